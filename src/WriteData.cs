@@ -1,0 +1,8 @@
+[System.Serializable]
+public class WriteData
+{
+    public float Delay;
+    public Curve route;
+    public int StartSize = 1;
+    public int endSize = 1;
+}
