@@ -1,4 +1,5 @@
 using UnityEngine;
+using Veltevia.UI;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Veltevia.UI;
 
 [ExecuteInEditMode]
 public class PositionateInPercentage : MonoBehaviour

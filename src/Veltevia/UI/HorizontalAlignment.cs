@@ -9,6 +9,7 @@ namespace Veltevia.UI
    {
         Uniform,
         Left,
-        Right
+        Right,
+        Middle
    }
 }

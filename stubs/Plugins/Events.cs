@@ -1,0 +1,1072 @@
+// Stand-in for NGUI's events: EventDelegate, UIButtonColor, UIButton, UIButtonScale, UIEventListener, UICamera, UIProgressBar, UISlider (plug-in stand-in; see README).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// A serializable call: a target MonoBehaviour and a method name (found by reflection, private
+/// ones too), or a delegate given in code.
+/// </summary>
+[Serializable]
+public class EventDelegate
+{
+    public delegate void Callback();
+
+    /// <summary>
+    /// An argument of the called method: a fixed value, an object, or a field/property of an object.
+    /// </summary>
+    [Serializable]
+    public class Parameter
+    {
+        public UnityEngine.Object obj;
+        public string field;
+
+        [NonSerialized] private object mValue;
+        [NonSerialized] public Type expectedType = typeof(void);
+
+        public Parameter()
+        {
+        }
+
+        public Parameter(UnityEngine.Object obj, string field)
+        {
+            this.obj = obj;
+            this.field = field;
+        }
+
+        public Parameter(object val)
+        {
+            mValue = val;
+        }
+
+        public object value
+        {
+            get
+            {
+                if (mValue != null)
+                {
+                    return mValue;
+                }
+                if (obj == null)
+                {
+                    return null;
+                }
+                if (string.IsNullOrEmpty(this.field))
+                {
+                    return obj;
+                }
+                Type t = obj.GetType();
+                const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+                PropertyInfo p = t.GetProperty(this.field, flags);
+                if (p != null)
+                {
+                    return p.GetValue(obj, null);
+                }
+                FieldInfo f = t.GetField(this.field, flags);
+                return f != null ? f.GetValue(obj) : null;
+            }
+            set { mValue = value; }
+        }
+    }
+
+    [SerializeField] private MonoBehaviour mTarget;
+    [SerializeField] private string mMethodName;
+    [SerializeField] private Parameter[] mParameters;
+
+    public bool oneShot;
+
+    [NonSerialized] private Callback mCallback;
+
+    public EventDelegate()
+    {
+    }
+
+    public EventDelegate(Callback call)
+    {
+        Set(call);
+    }
+
+    public EventDelegate(MonoBehaviour target, string methodName)
+    {
+        Set(target, methodName);
+    }
+
+    public MonoBehaviour target
+    {
+        get { return mTarget; }
+        set
+        {
+            mTarget = value;
+            mCallback = null;
+        }
+    }
+
+    public string methodName
+    {
+        get { return mMethodName; }
+        set
+        {
+            mMethodName = value;
+            mCallback = null;
+        }
+    }
+
+    public Parameter[] parameters
+    {
+        get { return mParameters; }
+        set { mParameters = value; }
+    }
+
+    /// <summary>
+    /// A code delegate, or a live target with a method name.
+    /// </summary>
+    public bool isValid
+    {
+        get
+        {
+            if (mCallback != null)
+            {
+                UnityEngine.Object o = mCallback.Target as UnityEngine.Object;
+                return !(o is UnityEngine.Object) || o != null;
+            }
+            return mTarget != null && !string.IsNullOrEmpty(mMethodName);
+        }
+    }
+
+    public bool isEnabled
+    {
+        get
+        {
+            if (!isValid)
+            {
+                return false;
+            }
+            MonoBehaviour mb = mCallback != null ? mCallback.Target as MonoBehaviour : mTarget;
+            return mb == null || mb.enabled;
+        }
+    }
+
+    private void Set(Callback call)
+    {
+        mCallback = call;
+        mTarget = call != null ? call.Target as MonoBehaviour : null;
+        mMethodName = call != null ? call.Method.Name : null;
+        mParameters = null;
+    }
+
+    private void Set(MonoBehaviour target, string methodName)
+    {
+        mCallback = null;
+        mTarget = target;
+        mMethodName = methodName;
+        mParameters = null;
+    }
+
+    private MethodInfo FindMethod(out ParameterInfo[] info)
+    {
+        info = null;
+        for (Type t = mTarget.GetType(); t != null; t = t.BaseType)
+        {
+            foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (m.Name == mMethodName)
+                {
+                    info = m.GetParameters();
+                    return m;
+                }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// Calls the delegate or the named method (its parameters from `parameters`, null where none
+    /// is given). Returns whether something was called.
+    /// </summary>
+    public bool Execute()
+    {
+        if (mCallback != null)
+        {
+            if (!isValid)
+            {
+                return false;
+            }
+            mCallback();
+            return true;
+        }
+        if (mTarget == null || string.IsNullOrEmpty(mMethodName))
+        {
+            return false;
+        }
+        ParameterInfo[] info;
+        MethodInfo method = FindMethod(out info);
+        if (method == null)
+        {
+            Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
+            return false;
+        }
+        object[] args = new object[info.Length];
+        for (int i = 0; i < info.Length; i++)
+        {
+            object v = mParameters != null && i < mParameters.Length && mParameters[i] != null ? mParameters[i].value : null;
+            if (v == null && info[i].ParameterType.IsValueType)
+            {
+                v = Activator.CreateInstance(info[i].ParameterType);
+            }
+            args[i] = v;
+        }
+        try
+        {
+            method.Invoke(method.IsStatic ? null : mTarget, args);
+        }
+        catch (TargetInvocationException ex) when (ex.InnerException != null)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(ex.InnerException).Throw();
+        }
+        return true;
+    }
+
+    public void Clear()
+    {
+        mTarget = null;
+        mMethodName = null;
+        mCallback = null;
+        mParameters = null;
+    }
+
+    public override bool Equals(object obj)
+    {
+        if (obj == null)
+        {
+            return !isValid;
+        }
+        if (obj is Callback)
+        {
+            Callback cb = (Callback)obj;
+            if (cb.Equals(mCallback))
+            {
+                return true;
+            }
+            MonoBehaviour mb = cb.Target as MonoBehaviour;
+            return mb != null && mTarget == mb && string.Equals(mMethodName, cb.Method.Name);
+        }
+        EventDelegate del = obj as EventDelegate;
+        if (del != null)
+        {
+            if (ReferenceEquals(del, this))
+            {
+                return true;
+            }
+            if (mCallback != null || del.mCallback != null)
+            {
+                return mCallback != null && mCallback.Equals(del.mCallback);
+            }
+            return mTarget == del.mTarget && string.Equals(mMethodName, del.mMethodName);
+        }
+        return false;
+    }
+
+    public override int GetHashCode()
+    {
+        return mMethodName != null ? mMethodName.GetHashCode() : 0;
+    }
+
+    public override string ToString()
+    {
+        if (mTarget != null)
+        {
+            return mTarget.GetType().Name + "/" + mMethodName;
+        }
+        return mMethodName ?? "[delegate]";
+    }
+
+    /// <summary>
+    /// Runs each delegate of the list, dropping one-shot ones; an exception is logged and the
+    /// rest still run, as NGUI does.
+    /// </summary>
+    public static void Execute(List<EventDelegate> list)
+    {
+        if (list == null)
+        {
+            return;
+        }
+        for (int i = 0; i < list.Count;)
+        {
+            EventDelegate del = list[i];
+            if (del != null)
+            {
+                try
+                {
+                    del.Execute();
+                }
+                catch (Exception ex)
+                {
+                    Debug.LogException(ex);
+                }
+                if (i >= list.Count)
+                {
+                    break;
+                }
+                if (list[i] != del)
+                {
+                    continue;
+                }
+                if (del.oneShot)
+                {
+                    list.RemoveAt(i);
+                    continue;
+                }
+            }
+            ++i;
+        }
+    }
+
+    public static bool IsValid(List<EventDelegate> list)
+    {
+        if (list != null)
+        {
+            foreach (EventDelegate del in list)
+            {
+                if (del != null && del.isValid)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
+    {
+        if (list == null)
+        {
+            return null;
+        }
+        EventDelegate del = new EventDelegate(callback);
+        list.Clear();
+        list.Add(del);
+        return del;
+    }
+
+    public static void Set(List<EventDelegate> list, EventDelegate del)
+    {
+        if (list != null)
+        {
+            list.Clear();
+            list.Add(del);
+        }
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
+    {
+        return Add(list, callback, false);
+    }
+
+    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
+    {
+        if (list == null)
+        {
+            return null;
+        }
+        foreach (EventDelegate d in list)
+        {
+            if (d != null && d.Equals(callback))
+            {
+                return d;
+            }
+        }
+        EventDelegate del = new EventDelegate(callback);
+        del.oneShot = oneShot;
+        list.Add(del);
+        return del;
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev)
+    {
+        Add(list, ev, ev != null && ev.oneShot);
+    }
+
+    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
+    {
+        if (list == null || ev == null)
+        {
+            return;
+        }
+        foreach (EventDelegate d in list)
+        {
+            if (d != null && d.Equals(ev))
+            {
+                return;
+            }
+        }
+        ev.oneShot = oneShot;
+        list.Add(ev);
+    }
+
+    public static bool Remove(List<EventDelegate> list, Callback callback)
+    {
+        if (list != null)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] != null && list[i].Equals(callback))
+                {
+                    list.RemoveAt(i);
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+
+    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
+    {
+        if (list != null)
+        {
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i] != null && list[i].Equals(ev))
+                {
+                    list.RemoveAt(i);
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+}
+
+/// <summary>
+/// Tints the tweenTarget's widget with the colour of the button's state (normal, hover, pressed,
+/// disabled).
+/// </summary>
+public class UIButtonColor : MonoBehaviour
+{
+    public enum State
+    {
+        Normal,
+        Hover,
+        Pressed,
+        Disabled,
+    }
+
+    public GameObject tweenTarget;
+    public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
+    public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
+    public Color disabledColor = Color.grey;
+    public float duration = 0.2f;
+
+    [NonSerialized] protected Color mDefaultColor;
+    [NonSerialized] protected bool mInitDone;
+    [NonSerialized] protected State mState = State.Normal;
+
+    public State state
+    {
+        get { return mState; }
+        set { SetState(value, false); }
+    }
+
+    public Color defaultColor
+    {
+        get
+        {
+            if (!mInitDone)
+            {
+                OnInit();
+            }
+            return mDefaultColor;
+        }
+        set
+        {
+            if (!mInitDone)
+            {
+                OnInit();
+            }
+            mDefaultColor = value;
+            if (mState == State.Normal)
+            {
+                ApplyColor(value);
+            }
+        }
+    }
+
+    public virtual bool isEnabled
+    {
+        get { return enabled; }
+        set { enabled = value; }
+    }
+
+    protected virtual void OnInit()
+    {
+        mInitDone = true;
+        if (tweenTarget == null)
+        {
+            tweenTarget = gameObject;
+        }
+        UIWidget w = tweenTarget.GetComponent<UIWidget>();
+        mDefaultColor = w != null ? w.color : Color.white;
+    }
+
+    protected virtual void Awake()
+    {
+        if (!mInitDone)
+        {
+            OnInit();
+        }
+    }
+
+    protected virtual void OnPress(bool isPressed)
+    {
+        if (isEnabled)
+        {
+            SetState(isPressed ? State.Pressed : State.Normal, false);
+        }
+    }
+
+    protected virtual void OnHover(bool isOver)
+    {
+        if (isEnabled)
+        {
+            SetState(isOver ? State.Hover : State.Normal, false);
+        }
+    }
+
+    protected virtual void OnDragOut()
+    {
+        if (isEnabled)
+        {
+            SetState(State.Normal, false);
+        }
+    }
+
+    public virtual void SetState(State state, bool immediate)
+    {
+        if (!mInitDone)
+        {
+            OnInit();
+        }
+        mState = state;
+        switch (state)
+        {
+            case State.Hover:
+                ApplyColor(hover);
+                break;
+            case State.Pressed:
+                ApplyColor(pressed);
+                break;
+            case State.Disabled:
+                ApplyColor(disabledColor);
+                break;
+            default:
+                ApplyColor(mDefaultColor);
+                break;
+        }
+    }
+
+    private void ApplyColor(Color c)
+    {
+        if (tweenTarget == null)
+        {
+            return;
+        }
+        UIWidget w = tweenTarget.GetComponent<UIWidget>();
+        if (w != null)
+        {
+            w.color = c;
+        }
+    }
+}
+
+/// <summary>
+/// Runs its onClick delegates on NGUI's OnClick while enabled (its collider on).
+/// </summary>
+public class UIButton : UIButtonColor
+{
+    public static UIButton current;
+
+    public bool dragHighlight = false;
+    public string hoverSprite;
+    public string pressedSprite;
+    public string disabledSprite;
+    public List<EventDelegate> onClick = new List<EventDelegate>();
+
+    /// <summary>
+    /// Enabled and with an enabled collider; setting it turns the collider on or off.
+    /// </summary>
+    public override bool isEnabled
+    {
+        get
+        {
+            if (!enabled)
+            {
+                return false;
+            }
+            Collider col = GetComponent<Collider>();
+            return col != null && col.enabled;
+        }
+        set
+        {
+            if (isEnabled == value)
+            {
+                return;
+            }
+            Collider col = GetComponent<Collider>();
+            if (col != null)
+            {
+                col.enabled = value;
+                SetState(value ? State.Normal : State.Disabled, false);
+            }
+            else
+            {
+                enabled = value;
+            }
+        }
+    }
+
+    protected virtual void OnEnable()
+    {
+        if (mInitDone)
+        {
+            SetState(isEnabled ? State.Normal : State.Disabled, true);
+        }
+    }
+
+    protected virtual void OnClick()
+    {
+        if (current == null && isEnabled)
+        {
+            current = this;
+            try
+            {
+                EventDelegate.Execute(onClick);
+            }
+            finally
+            {
+                current = null;
+            }
+        }
+    }
+}
+
+/// <summary>
+/// Scales the tweenTarget while hovered or pressed.
+/// </summary>
+public class UIButtonScale : MonoBehaviour
+{
+    public Transform tweenTarget;
+    public Vector3 hover = new Vector3(1.1f, 1.1f, 1.1f);
+    public Vector3 pressed = new Vector3(1.05f, 1.05f, 1.05f);
+    public float duration = 0.2f;
+
+    private Vector3 mScale;
+    private bool mStarted;
+
+    void Start()
+    {
+        if (!mStarted)
+        {
+            mStarted = true;
+            if (tweenTarget == null)
+            {
+                tweenTarget = transform;
+            }
+            mScale = tweenTarget.localScale;
+        }
+    }
+
+    void OnDisable()
+    {
+        if (mStarted && tweenTarget != null)
+        {
+            TweenScale tc = tweenTarget.GetComponent<TweenScale>();
+            if (tc != null)
+            {
+                tc.value = mScale;
+                tc.enabled = false;
+            }
+        }
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (enabled)
+        {
+            Start();
+            TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) : mScale).method = UITweener.Method.EaseInOut;
+        }
+    }
+
+    void OnHover(bool isOver)
+    {
+        if (enabled)
+        {
+            Start();
+            TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale).method = UITweener.Method.EaseInOut;
+        }
+    }
+}
+
+/// <summary>
+/// Delegates for NGUI's messages on one object: UIEventListener.Get(go).onClick += ...
+/// </summary>
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void FloatDelegate(GameObject go, float delta);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+    public delegate void ObjectDelegate(GameObject go, GameObject obj);
+    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
+
+    public object parameter;
+
+    public VoidDelegate onSubmit;
+    public VoidDelegate onClick;
+    public VoidDelegate onDoubleClick;
+    public BoolDelegate onHover;
+    public BoolDelegate onPress;
+    public BoolDelegate onSelect;
+    public FloatDelegate onScroll;
+    public VoidDelegate onDragStart;
+    public VectorDelegate onDrag;
+    public VoidDelegate onDragOver;
+    public VoidDelegate onDragOut;
+    public VoidDelegate onDragEnd;
+    public ObjectDelegate onDrop;
+    public KeyCodeDelegate onKey;
+
+    bool isColliderEnabled
+    {
+        get
+        {
+            Collider c = GetComponent<Collider>();
+            return c == null || c.enabled;
+        }
+    }
+
+    void OnSubmit() { if (isColliderEnabled && onSubmit != null) onSubmit(gameObject); }
+    void OnClick() { if (isColliderEnabled && onClick != null) onClick(gameObject); }
+    void OnDoubleClick() { if (isColliderEnabled && onDoubleClick != null) onDoubleClick(gameObject); }
+    void OnHover(bool isOver) { if (isColliderEnabled && onHover != null) onHover(gameObject, isOver); }
+    void OnPress(bool isPressed) { if (isColliderEnabled && onPress != null) onPress(gameObject, isPressed); }
+    void OnSelect(bool selected) { if (isColliderEnabled && onSelect != null) onSelect(gameObject, selected); }
+    void OnScroll(float delta) { if (isColliderEnabled && onScroll != null) onScroll(gameObject, delta); }
+    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
+    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
+    void OnDragOver() { if (isColliderEnabled && onDragOver != null) onDragOver(gameObject); }
+    void OnDragOut() { if (isColliderEnabled && onDragOut != null) onDragOut(gameObject); }
+    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
+    void OnDrop(GameObject go) { if (isColliderEnabled && onDrop != null) onDrop(gameObject, go); }
+    void OnKey(KeyCode key) { if (isColliderEnabled && onKey != null) onKey(gameObject, key); }
+
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null)
+        {
+            listener = go.AddComponent<UIEventListener>();
+        }
+        return listener;
+    }
+}
+
+/// <summary>
+/// Marks a camera as the one that sees (and takes input for) the UI.
+/// </summary>
+public class UICamera : MonoBehaviour
+{
+    public static List<UICamera> list = new List<UICamera>();
+
+    /// <summary>
+    /// Where the pointer was last pressed or moved, in screen pixels.
+    /// </summary>
+    public static Vector2 lastTouchPosition = Vector2.zero;
+
+    public static GameObject hoveredObject;
+
+    public bool useMouse = true;
+    public bool useTouch = true;
+    public bool useKeyboard = true;
+
+    public Camera cachedCamera
+    {
+        get { return GetComponent<Camera>(); }
+    }
+
+    /// <summary>
+    /// The camera of the first enabled UICamera on an active camera object, else Camera.main.
+    /// </summary>
+    public static Camera mainCamera
+    {
+        get
+        {
+            list.RemoveAll(c => c == null);
+            foreach (UICamera uc in list)
+            {
+                if (uc.enabled && uc.gameObject.activeInHierarchy)
+                {
+                    Camera cam = uc.GetComponent<Camera>();
+                    if (cam != null && cam.enabled)
+                    {
+                        return cam;
+                    }
+                }
+            }
+            return Camera.main;
+        }
+    }
+
+    public static UICamera FindCameraForLayer(int layer)
+    {
+        list.RemoveAll(c => c == null);
+        foreach (UICamera uc in list)
+        {
+            Camera cam = uc.GetComponent<Camera>();
+            if (cam != null && (cam.cullingMask & (1 << layer)) != 0)
+            {
+                return uc;
+            }
+        }
+        return null;
+    }
+
+    void Awake()
+    {
+        if (!list.Contains(this))
+        {
+            list.Add(this);
+        }
+    }
+
+    void OnDestroy()
+    {
+        list.Remove(this);
+    }
+
+    void Update()
+    {
+        if (Input.GetMouseButton(0))
+        {
+            Vector3 p = Input.mousePosition;
+            lastTouchPosition = new Vector2(p.x, p.y);
+        }
+    }
+}
+
+/// <summary>
+/// A value from 0 to 1 shown by a foreground widget's drawn part and a thumb; onChange runs when
+/// it changes.
+/// </summary>
+public class UIProgressBar : MonoBehaviour
+{
+    public enum FillDirection
+    {
+        LeftToRight,
+        RightToLeft,
+        BottomToTop,
+        TopToBottom,
+    }
+
+    public static UIProgressBar current;
+
+    public Transform thumb;
+    public int numberOfSteps = 0;
+    public List<EventDelegate> onChange = new List<EventDelegate>();
+
+    [SerializeField] protected UIWidget mBG;
+    [SerializeField] protected UIWidget mFG;
+    [SerializeField] protected float mValue = 1f;
+    [SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
+
+    public UIWidget foregroundWidget
+    {
+        get { return mFG; }
+        set
+        {
+            mFG = value;
+            ForceUpdate();
+        }
+    }
+
+    public UIWidget backgroundWidget
+    {
+        get { return mBG; }
+        set { mBG = value; }
+    }
+
+    public FillDirection fillDirection
+    {
+        get { return mFill; }
+        set
+        {
+            mFill = value;
+            ForceUpdate();
+        }
+    }
+
+    public float value
+    {
+        get
+        {
+            if (numberOfSteps > 1)
+            {
+                return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
+            }
+            return mValue;
+        }
+        set
+        {
+            float val = Mathf.Clamp01(value);
+            if (mValue == val)
+            {
+                return;
+            }
+            float before = this.value;
+            mValue = val;
+            if (before != this.value)
+            {
+                ForceUpdate();
+                if (current == null && NGUITools.GetActive(this) && EventDelegate.IsValid(onChange))
+                {
+                    current = this;
+                    try
+                    {
+                        EventDelegate.Execute(onChange);
+                    }
+                    finally
+                    {
+                        current = null;
+                    }
+                }
+            }
+        }
+    }
+
+    public float alpha
+    {
+        get { return mFG != null ? mFG.alpha : (mBG != null ? mBG.alpha : 1f); }
+        set
+        {
+            if (mFG != null)
+            {
+                mFG.alpha = value;
+            }
+            if (mBG != null)
+            {
+                mBG.alpha = value;
+            }
+        }
+    }
+
+    protected virtual void Start()
+    {
+        ForceUpdate();
+    }
+
+    private bool isHorizontal
+    {
+        get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; }
+    }
+
+    private bool isInverted
+    {
+        get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; }
+    }
+
+    /// <summary>
+    /// Shows the value: a filled sprite's fillAmount, else the foreground's drawRegion; the thumb
+    /// goes to the matching point along the foreground (or background).
+    /// </summary>
+    public virtual void ForceUpdate()
+    {
+        float v = value;
+        if (mFG != null)
+        {
+            UIBasicSprite sprite = mFG as UIBasicSprite;
+            if (sprite != null && sprite.type == UIBasicSprite.Type.Filled)
+            {
+                sprite.fillAmount = v;
+                sprite.invert = isInverted;
+            }
+            else if (isHorizontal)
+            {
+                mFG.drawRegion = isInverted ? new Vector4(1f - v, 0f, 1f, 1f) : new Vector4(0f, 0f, v, 1f);
+            }
+            else
+            {
+                mFG.drawRegion = isInverted ? new Vector4(0f, 1f - v, 1f, 1f) : new Vector4(0f, 0f, 1f, v);
+            }
+        }
+        UIWidget along = mFG != null ? mFG : mBG;
+        if (thumb != null && along != null)
+        {
+            Vector3[] c = along.localCorners;
+            float t = isInverted ? 1f - v : v;
+            Vector3 local = isHorizontal
+                ? new Vector3(Mathf.Lerp(c[0].x, c[2].x, t), (c[0].y + c[1].y) * 0.5f, 0f)
+                : new Vector3((c[0].x + c[2].x) * 0.5f, Mathf.Lerp(c[0].y, c[1].y, t), 0f);
+            Vector3 world = along.transform.TransformPoint(local);
+            Vector3 pos = thumb.position;
+            thumb.position = new Vector3(world.x, world.y, pos.z);
+        }
+    }
+
+    /// <summary>
+    /// The value at a screen point along the bar.
+    /// </summary>
+    public float ScreenToValue(Vector2 screenPos)
+    {
+        UIWidget along = mBG != null ? mBG : mFG;
+        Camera cam = UICamera.mainCamera;
+        if (along == null || cam == null)
+        {
+            return value;
+        }
+        float z = cam.WorldToScreenPoint(along.transform.position).z;
+        Vector3 local = along.transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, z)));
+        Vector3[] c = along.localCorners;
+        float t = isHorizontal
+            ? (c[2].x != c[0].x ? (local.x - c[0].x) / (c[2].x - c[0].x) : 0f)
+            : (c[1].y != c[0].y ? (local.y - c[0].y) / (c[1].y - c[0].y) : 0f);
+        t = Mathf.Clamp01(t);
+        return isInverted ? 1f - t : t;
+    }
+}
+
+/// <summary>
+/// A progress bar that the finger sets: pressing or dragging on it moves the value to the pointer.
+/// </summary>
+public class UISlider : UIProgressBar
+{
+    public static new UISlider current;
+
+    [Obsolete("Use 'value' instead")]
+    public float sliderValue
+    {
+        get { return value; }
+        set { this.value = value; }
+    }
+
+    private void OnPointer()
+    {
+        Vector3 p = Input.mousePosition;
+        value = ScreenToValue(new Vector2(p.x, p.y));
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (isPressed && enabled)
+        {
+            OnPointer();
+        }
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (enabled)
+        {
+            OnPointer();
+        }
+    }
+}

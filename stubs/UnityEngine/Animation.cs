@@ -1,0 +1,256 @@
+// Stand-in for Unity's legacy Animation, AnimationState and AnimationClip: clips play for their length (engine stand-in; see README).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public sealed partial class AnimationClip : Object
+    {
+        [SerializeField] float m_Length;
+
+        public AnimationClip() { }
+
+        /// <summary>The clip's duration in seconds (settable here so the host can make clips).</summary>
+        public float length { get { return m_Length; } set { m_Length = Math.Max(0f, value); } }
+        public float frameRate { get; set; } = 60f;
+        public WrapMode wrapMode { get; set; }
+        public bool legacy { get; set; } = true;
+    }
+
+    public enum WrapMode
+    {
+        Default = 0,
+        Once = 1,
+        Clamp = 1,
+        Loop = 2,
+        PingPong = 4,
+        ClampForever = 8
+    }
+
+    public enum PlayMode
+    {
+        StopSameLayer = 0,
+        StopAll = 4
+    }
+
+    public sealed partial class AnimationState
+    {
+        internal bool m_Enabled;
+        float m_Time;
+
+        internal AnimationState(string name, AnimationClip clip)
+        {
+            this.name = name;
+            this.clip = clip;
+        }
+
+        public string name { get; set; }
+        public AnimationClip clip { get; private set; }
+        public float length { get { return clip != null ? clip.length : 0f; } }
+        public float time { get { return m_Time; } set { m_Time = value; } }
+        public float normalizedTime
+        {
+            get { return length > 0f ? m_Time / length : 0f; }
+            set { m_Time = value * length; }
+        }
+        public float speed { get; set; } = 1f;
+        public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
+        public float weight { get; set; } = 1f;
+        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
+        public WrapMode wrapMode { get; set; }
+        public int layer { get; set; }
+
+        internal void Tick(float dt, WrapMode fallback)
+        {
+            if (!m_Enabled) return;
+            m_Time += dt * speed;
+            float len = length;
+            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : fallback);
+            if (m_Time < len && m_Time >= 0f) return;
+            switch (mode)
+            {
+                case WrapMode.Loop:
+                case WrapMode.PingPong:
+                    m_Time = len > 0f ? Mathf.Repeat(m_Time, len) : 0f;
+                    break;
+                case WrapMode.ClampForever:
+                    m_Time = Mathf.Clamp(m_Time, 0f, len);
+                    break;
+                default:
+                    m_Enabled = false;
+                    m_Time = 0f;
+                    break;
+            }
+        }
+    }
+
+    public sealed partial class Animation : Behaviour, IEnumerable
+    {
+        [SerializeField] AnimationClip m_Animation;
+        [SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
+        [SerializeField] bool m_PlayAutomatically = true;
+        [SerializeField] WrapMode m_WrapMode;
+
+        readonly List<AnimationState> m_States = new List<AnimationState>();
+
+        public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
+        public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
+        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
+        public bool animatePhysics { get; set; }
+
+        void SyncStates()
+        {
+            List<AnimationClip> clips = new List<AnimationClip>();
+            if (m_Animation != null) clips.Add(m_Animation);
+            if (m_Animations != null) clips.AddRange(m_Animations);
+            foreach (AnimationClip c in clips)
+            {
+                if (c != null && Find(c.name) == null) m_States.Add(new AnimationState(c.name, c));
+            }
+        }
+
+        AnimationState Find(string name)
+        {
+            foreach (AnimationState s in m_States)
+            {
+                if (s.name == name) return s;
+            }
+            return null;
+        }
+
+        public AnimationState this[string name]
+        {
+            get
+            {
+                SyncStates();
+                return Find(name);
+            }
+        }
+
+        public bool isPlaying
+        {
+            get
+            {
+                foreach (AnimationState s in m_States)
+                {
+                    if (s.m_Enabled) return true;
+                }
+                return false;
+            }
+        }
+
+        public bool IsPlaying(string name)
+        {
+            AnimationState s = this[name];
+            return s != null && s.m_Enabled;
+        }
+
+        public bool Play() { return m_Animation != null && Play(m_Animation.name); }
+
+        public bool Play(PlayMode mode) { return Play(); }
+
+        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+
+        public bool Play(string animation, PlayMode mode)
+        {
+            AnimationState state = this[animation];
+            if (state == null)
+            {
+                Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+                return false;
+            }
+            if (gameObject == null || !gameObject.activeInHierarchy) return false;
+            foreach (AnimationState s in m_States)
+            {
+                if (!ReferenceEquals(s, state)) s.m_Enabled = false;
+            }
+            state.m_Enabled = true;
+            return true;
+        }
+
+        public void CrossFade(string animation) { Play(animation); }
+        public void CrossFade(string animation, float fadeLength) { Play(animation); }
+
+        public void Stop()
+        {
+            SyncStates();
+            foreach (AnimationState s in m_States)
+            {
+                s.m_Enabled = false;
+                s.time = 0f;
+            }
+        }
+
+        public void Stop(string name)
+        {
+            AnimationState s = this[name];
+            if (s == null) return;
+            s.m_Enabled = false;
+            s.time = 0f;
+        }
+
+        public void Rewind()
+        {
+            SyncStates();
+            foreach (AnimationState s in m_States) s.time = 0f;
+        }
+
+        public void Rewind(string name)
+        {
+            AnimationState s = this[name];
+            if (s != null) s.time = 0f;
+        }
+
+        public void Sample() { }
+
+        public void AddClip(AnimationClip clip, string newName)
+        {
+            if (clip == null) return;
+            List<AnimationClip> list = new List<AnimationClip>(m_Animations ?? new AnimationClip[0]);
+            list.Add(clip);
+            m_Animations = list.ToArray();
+            SyncStates();
+            if (Find(newName) == null) m_States.Add(new AnimationState(newName, clip));
+        }
+
+        public void RemoveClip(string clipName)
+        {
+            AnimationState s = this[clipName];
+            if (s != null) m_States.Remove(s);
+        }
+
+        public AnimationClip GetClip(string name)
+        {
+            AnimationState s = this[name];
+            return s != null ? s.clip : null;
+        }
+
+        public int GetClipCount()
+        {
+            SyncStates();
+            return m_States.Count;
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            SyncStates();
+            return m_States.ToArray().GetEnumerator();
+        }
+
+        internal override void OnEngineEnable()
+        {
+            if (m_PlayAutomatically && m_Animation != null) Play();
+        }
+
+        internal override void OnEngineDisable()
+        {
+            foreach (AnimationState s in m_States) s.m_Enabled = false;
+        }
+
+        internal void Tick(float dt)
+        {
+            foreach (AnimationState s in m_States.ToArray()) s.Tick(dt, m_WrapMode);
+        }
+    }
+}

@@ -1,0 +1,266 @@
+// Stand-in for Unity's Application (scenes, URLs, paths, log callback), AsyncOperation and Handheld (engine stand-in; see README).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public sealed partial class Application
+    {
+        public delegate void LogCallback(string condition, string stackTrace, LogType type);
+
+        internal static LogCallback s_LogCallback;
+        static int s_LoadedLevel = -1;
+        static string s_LoadedLevelName = "";
+        static string s_PersistentDataPath;
+
+        public static int loadedLevel { get { return s_LoadedLevel; } }
+        public static string loadedLevelName { get { return s_LoadedLevelName; } }
+        public static int levelCount { get { return Scenes.Count; } }
+        public static bool isLoadingLevel { get { return Scenes.HasPending; } }
+
+        public static void LoadLevel(string name) { Scenes.Request(Scenes.IndexOf(name), name, null); }
+
+        public static void LoadLevel(int index) { Scenes.Request(index, null, null); }
+
+        public static AsyncOperation LoadLevelAsync(string levelName)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Scenes.Request(Scenes.IndexOf(levelName), levelName, op);
+            return op;
+        }
+
+        public static AsyncOperation LoadLevelAsync(int index)
+        {
+            AsyncOperation op = new AsyncOperation();
+            Scenes.Request(index, null, op);
+            return op;
+        }
+
+        internal static void SetLoaded(int index, string name)
+        {
+            s_LoadedLevel = index;
+            s_LoadedLevelName = name;
+        }
+
+        public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
+
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+        public static bool isEditor { get { return false; } }
+        public static bool isPlaying { get { return true; } }
+        public static bool isMobilePlatform { get { return true; } }
+        public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
+        public static int targetFrameRate { get; set; } = -1;
+        public static bool runInBackground { get; set; }
+
+        public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+        public static string dataPath { get { return AppContext.BaseDirectory; } }
+
+        public static string persistentDataPath
+        {
+            get
+            {
+                if (s_PersistentDataPath == null)
+                {
+                    s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
+                    Directory.CreateDirectory(s_PersistentDataPath);
+                }
+                return s_PersistentDataPath;
+            }
+        }
+
+        public static string temporaryCachePath { get { return persistentDataPath; } }
+
+        public static void Quit()
+        {
+            EngineHost.QuitRequested = true;
+            Console.Out.WriteLine("Application.Quit");
+        }
+
+        public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
+
+        public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallback = handler; }
+    }
+
+    public partial class AsyncOperation : YieldInstruction
+    {
+        internal float m_Progress;
+        internal bool m_IsDone;
+
+        public bool isDone { get { return m_IsDone; } }
+        public float progress { get { return m_Progress; } }
+        public int priority { get; set; }
+        public bool allowSceneActivation { get; set; } = true;
+    }
+
+    /// <summary>The scenes that the host registered and the loads that wait for the end of the frame.</summary>
+    internal static class Scenes
+    {
+        static readonly List<KeyValuePair<string, Action>> s_Builders = new List<KeyValuePair<string, Action>>();
+        static readonly List<Pending> s_Pending = new List<Pending>();
+        static bool s_Loading;
+
+        sealed class Pending
+        {
+            public int Index;
+            public string Name;
+            public AsyncOperation Op;
+        }
+
+        internal static int Count { get { return s_Builders.Count; } }
+        internal static bool HasPending { get { return s_Pending.Count > 0; } }
+
+        internal static void Register(string name, Action build)
+        {
+            for (int i = 0; i < s_Builders.Count; i++)
+            {
+                if (s_Builders[i].Key == name)
+                {
+                    s_Builders[i] = new KeyValuePair<string, Action>(name, build);
+                    return;
+                }
+            }
+            s_Builders.Add(new KeyValuePair<string, Action>(name, build));
+        }
+
+        internal static int IndexOf(string name)
+        {
+            for (int i = 0; i < s_Builders.Count; i++)
+            {
+                if (s_Builders[i].Key == name) return i;
+            }
+            return -1;
+        }
+
+        internal static void ClearPending() { s_Pending.Clear(); }
+
+        internal static void Request(int index, string name, AsyncOperation op)
+        {
+            if (index < 0 || index >= s_Builders.Count)
+            {
+                Debug.LogError("Scene '" + (name ?? index.ToString()) + "' couldn't be loaded because it has not been added to the build settings.");
+                if (op == null) return;
+                index = -1;
+            }
+            if (op == null && !World.InFrame && !s_Loading)
+            {
+                Load(index);
+                return;
+            }
+            s_Pending.Add(new Pending { Index = index, Name = name, Op = op });
+        }
+
+        /// <summary>At the end of a frame: synchronous loads happen; async ones progress, and load once allowed.</summary>
+        internal static void EndOfFrame()
+        {
+            foreach (Pending p in s_Pending.ToArray())
+            {
+                if (p.Op != null)
+                {
+                    if (p.Op.m_Progress < 0.9f) p.Op.m_Progress = Math.Min(0.9f, p.Op.m_Progress + 0.45f);
+                    if (p.Op.m_Progress < 0.9f || !p.Op.allowSceneActivation) continue;
+                }
+                s_Pending.Remove(p);
+                if (p.Index >= 0) Load(p.Index);
+                if (p.Op != null)
+                {
+                    p.Op.m_Progress = 1f;
+                    p.Op.m_IsDone = true;
+                }
+            }
+        }
+
+        internal static void Load(int index)
+        {
+            s_Loading = true;
+            try
+            {
+                World.DestroyScene(true);
+                Application.SetLoaded(index, s_Builders[index].Key);
+                Time.OnLevelLoaded();
+                World.BeginDefer();
+                try
+                {
+                    s_Builders[index].Value();
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
+                finally
+                {
+                    World.EndDefer();
+                }
+                foreach (GameObject go in World.AllObjectsInHierarchyOrder())
+                {
+                    if (go.m_Destroyed || !go.activeInHierarchy) continue;
+                    foreach (Component c in go.m_Components.ToArray())
+                    {
+                        if (c is MonoBehaviour && !c.m_Destroyed) Messages.Send(c, "OnLevelWasLoaded", index);
+                    }
+                }
+            }
+            finally
+            {
+                s_Loading = false;
+            }
+        }
+    }
+
+    public sealed partial class Handheld
+    {
+        public static void PlayFullScreenMovie(string path) { Console.Out.WriteLine("PlayFullScreenMovie: " + path); }
+
+        public static void PlayFullScreenMovie(string path, Color bgColor) { PlayFullScreenMovie(path); }
+
+        public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { PlayFullScreenMovie(path); }
+
+        public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+        {
+            PlayFullScreenMovie(path);
+        }
+
+        public static void Vibrate() { }
+    }
+
+    public enum FullScreenMovieControlMode
+    {
+        Full = 0,
+        Minimal = 1,
+        CancelOnInput = 2,
+        Hidden = 3
+    }
+
+    public enum FullScreenMovieScalingMode
+    {
+        None = 0,
+        AspectFit = 1,
+        AspectFill = 2,
+        Fill = 3
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        IPhonePlayer = 8,
+        Android = 11,
+        LinuxPlayer = 13
+    }
+
+    public enum NetworkReachability
+    {
+        NotReachable = 0,
+        ReachableViaCarrierDataNetwork = 1,
+        ReachableViaLocalAreaNetwork = 2
+    }
+
+    public enum SystemLanguage
+    {
+        English = 10,
+        Unknown = 42
+    }
+}

@@ -1,0 +1,201 @@
+// Stand-in for Unity's Time, Screen, Random, PlayerPrefs and SystemInfo (engine stand-in; see README).
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public sealed partial class Time
+    {
+        static float s_Time;
+        static float s_DeltaTime;
+        static float s_UnscaledTime;
+        static float s_UnscaledDeltaTime;
+        static float s_LevelLoadTime;
+        static int s_FrameCount;
+        static float s_TimeScale = 1f;
+
+        public static float time { get { return s_Time; } }
+        public static float deltaTime { get { return s_DeltaTime; } }
+        public static float unscaledTime { get { return s_UnscaledTime; } }
+        public static float unscaledDeltaTime { get { return s_UnscaledDeltaTime; } }
+        public static float smoothDeltaTime { get { return s_DeltaTime; } }
+        public static float realtimeSinceStartup { get { return s_UnscaledTime; } }
+        public static float timeSinceLevelLoad { get { return s_Time - s_LevelLoadTime; } }
+        public static int frameCount { get { return s_FrameCount; } }
+        public static float timeScale { get { return s_TimeScale; } set { s_TimeScale = Math.Max(0f, value); } }
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedTime { get { return s_Time; } }
+        public static float maximumDeltaTime { get; set; } = 0.333f;
+
+        internal static void Advance(float dt)
+        {
+            s_FrameCount++;
+            s_UnscaledDeltaTime = dt;
+            s_UnscaledTime += dt;
+            s_DeltaTime = dt * s_TimeScale;
+            s_Time += s_DeltaTime;
+        }
+
+        internal static void OnLevelLoaded() { s_LevelLoadTime = s_Time; }
+
+        internal static void Reset()
+        {
+            s_Time = s_DeltaTime = s_UnscaledTime = s_UnscaledDeltaTime = s_LevelLoadTime = 0f;
+            s_FrameCount = 0;
+            s_TimeScale = 1f;
+            fixedDeltaTime = 0.02f;
+        }
+    }
+
+    public sealed partial class Screen
+    {
+        internal static int s_Width = 1536;
+        internal static int s_Height = 2048;
+
+        public static int width { get { return s_Width; } }
+        public static int height { get { return s_Height; } }
+        public static float dpi { get { return 264f; } }
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static ScreenOrientation orientation { get; set; } = ScreenOrientation.Portrait;
+        public static bool autorotateToPortrait { get; set; } = true;
+        public static bool autorotateToPortraitUpsideDown { get; set; } = true;
+        public static bool autorotateToLandscapeLeft { get; set; } = true;
+        public static bool autorotateToLandscapeRight { get; set; } = true;
+        public static bool fullScreen { get; set; } = true;
+        public static Resolution currentResolution { get { return new Resolution { width = s_Width, height = s_Height, refreshRate = 60 }; } }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+            s_Width = width;
+            s_Height = height;
+        }
+
+        internal static void Reset()
+        {
+            s_Width = 1536;
+            s_Height = 2048;
+            sleepTimeout = SleepTimeout.SystemSetting;
+            orientation = ScreenOrientation.Portrait;
+            autorotateToPortrait = autorotateToPortraitUpsideDown = autorotateToLandscapeLeft = autorotateToLandscapeRight = true;
+        }
+    }
+
+    public partial struct Resolution
+    {
+        public int width { get; set; }
+        public int height { get; set; }
+        public int refreshRate { get; set; }
+    }
+
+    public sealed partial class SleepTimeout
+    {
+        public const int NeverSleep = -1;
+        public const int SystemSetting = -2;
+    }
+
+    public enum ScreenOrientation
+    {
+        Unknown = 0,
+        Portrait = 1,
+        PortraitUpsideDown = 2,
+        LandscapeLeft = 3,
+        LandscapeRight = 4,
+        AutoRotation = 5,
+        Landscape = 3
+    }
+
+    public sealed partial class Random
+    {
+        static int s_Seed = 12345;
+        static System.Random s_Rng = new System.Random(12345);
+
+        public static int seed
+        {
+            get { return s_Seed; }
+            set
+            {
+                s_Seed = value;
+                s_Rng = new System.Random(value);
+            }
+        }
+
+        public static float value { get { return (float)s_Rng.NextDouble(); } }
+
+        public static int Range(int min, int max)
+        {
+            if (min >= max) return min;
+            return s_Rng.Next(min, max);
+        }
+
+        public static float Range(float min, float max)
+        {
+            return min + (float)s_Rng.NextDouble() * (max - min);
+        }
+
+        public static Vector2 insideUnitCircle
+        {
+            get
+            {
+                double angle = s_Rng.NextDouble() * Math.PI * 2;
+                double r = Math.Sqrt(s_Rng.NextDouble());
+                return new Vector2((float)(Math.Cos(angle) * r), (float)(Math.Sin(angle) * r));
+            }
+        }
+
+        public static Vector3 insideUnitSphere
+        {
+            get
+            {
+                Vector3 v;
+                do
+                {
+                    v = new Vector3(Range(-1f, 1f), Range(-1f, 1f), Range(-1f, 1f));
+                }
+                while (v.sqrMagnitude > 1f);
+                return v;
+            }
+        }
+
+        public static Quaternion rotation { get { return Quaternion.Euler(Range(0f, 360f), Range(0f, 360f), Range(0f, 360f)); } }
+
+        internal static void Reset() { seed = 12345; }
+    }
+
+    public sealed partial class PlayerPrefs
+    {
+        static readonly Dictionary<string, object> s_Values = new Dictionary<string, object>();
+
+        public static void SetInt(string key, int value) { s_Values[key] = value; }
+        public static void SetFloat(string key, float value) { s_Values[key] = value; }
+        public static void SetString(string key, string value) { s_Values[key] = value ?? ""; }
+
+        public static int GetInt(string key) { return GetInt(key, 0); }
+        public static int GetInt(string key, int defaultValue) { object v; return s_Values.TryGetValue(key, out v) && v is int i ? i : defaultValue; }
+        public static float GetFloat(string key) { return GetFloat(key, 0f); }
+        public static float GetFloat(string key, float defaultValue) { object v; return s_Values.TryGetValue(key, out v) && v is float f ? f : defaultValue; }
+        public static string GetString(string key) { return GetString(key, ""); }
+        public static string GetString(string key, string defaultValue) { object v; return s_Values.TryGetValue(key, out v) && v is string s ? s : defaultValue; }
+
+        public static bool HasKey(string key) { return s_Values.ContainsKey(key); }
+        public static void DeleteKey(string key) { s_Values.Remove(key); }
+        public static void DeleteAll() { s_Values.Clear(); }
+        public static void Save() { }
+    }
+
+    public sealed partial class SystemInfo
+    {
+        public static string deviceUniqueIdentifier { get { return "0123456789abcdef0123456789abcdef"; } }
+        public static string deviceModel { get { return "Stand-in device"; } }
+        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
+    }
+
+    public enum DeviceType
+    {
+        Unknown = 0,
+        Handheld = 1,
+        Console = 2,
+        Desktop = 3
+    }
+}
