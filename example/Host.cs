@@ -358,7 +358,14 @@ public static class Host
         var source = go.GetComponent<AudioSource>();
         if (source != null && source.isPlaying && source.clip != null)
         {
-            parts.Add(string.Format(CultureInfo.InvariantCulture, "plays {0} {1:0.0}s/{2:0.0}s", source.clip.name, source.time, source.clip.length));
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "plays {0} {1:0.0}s/{2:0.0}s volume {3:0.##}", source.clip.name, source.time, source.clip.length, source.volume));
+        }
+
+        var animation = go.GetComponent<Animation>();
+        var state = animation != null && animation.clip != null ? animation[animation.clip.name] : null;
+        if (state != null)
+        {
+            parts.Add(string.Format(CultureInfo.InvariantCulture, "animation {0} {1:0.0}s/{2:0.0}s", state.name, state.time, state.length));
         }
 
         var cam = go.GetComponent<Camera>();

@@ -71,6 +71,7 @@ public static class TestHost
     /// </summary>
     public static void RegisterTestScene(string name, System.Action build)
     {
+        Reset();
         if (registeredTestScenes.Add(name))
         {
             EngineHost.RegisterScene(name, build);

@@ -44,7 +44,7 @@ namespace Veltevia.Story
 			if (this.Check("pageTurning", pageTurning != null, LogType.Assert) == true)
 			{
 				pageTurning.Finished += () => {
-					LoadPages(CurrentPageIndex, adjacentPagesCount, false);
+					LoadPages(CurrentPageIndex, adjacentPagesCount, true);
 				};
 			}
 		}

@@ -4,6 +4,7 @@ using Veltevia.Story.Ui;
 using UnityLibrary.Additions;
 using UnityLibrary.Extensions;
 using UnityLibrary.Effects;
+using Veltevia.UI;
 using System;
 
 namespace Veltevia.Story
@@ -110,6 +111,11 @@ namespace Veltevia.Story
 			{
 				audio.Stop();
 			}
+		}
+
+		private void ShowPages(DelegateCommand sender)
+		{
+			pageScrollView.Show(pageController);
 		}
 
 		private void OnInputTurnForward()
