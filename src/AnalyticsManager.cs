@@ -35,8 +35,16 @@ public class AnalyticsManager : MonoBehaviourSingletone<AnalyticsManager>
         EndStage("abandoned");
     }
 
+    /// <summary>
+    /// A completion is logged even when no scene started the stage (the story's quiz starts none).
+    /// </summary>
     public void LogStageCompleted()
     {
+        if (currentStage == null)
+        {
+            Debug.Log("Analytics: stage completed");
+        }
+
         EndStage("completed");
     }
 

@@ -2,6 +2,7 @@
 using System.Linq;
 using UnityEngine;
 using Veltevia.Story;
+using Veltevia.UI;
 using Xunit;
 
 public class StorySelectTests
@@ -122,7 +123,7 @@ public class StoryTests
         Assert.Equal(2, pages.CurrentPageIndex);
         Assert.False(pages.PageTurning.Ended == false);
 
-        Assert.Equal(new[] { "Page1(Clone)", "Page2(Clone)" }, TestHost.Find("Book").transform.Cast<Transform>().Select(t => t.name));
+        Assert.Equal(new[] { "Page1(Clone)", "Page2(Clone)", "Page3(Clone)" }, TestHost.Find("Book").transform.Cast<Transform>().Select(t => t.name));
     }
 
     [Fact]
@@ -162,7 +163,7 @@ public class StoryTests
 
         Assert.NotNull(TestHost.Find("TopMenuBar/Background"));
 
-        TestHost.Run("click Next", "wait 1.5");
+        TestHost.Run("click Next", "wait 1.5", "click Next", "wait 1.5");
         shown = TestHost.Run("show Positioner");
         Assert.Contains("Previous @(85,", shown);
         Assert.Contains("Home @(1451,", shown);
@@ -181,11 +182,11 @@ public class StoryTests
 
         TestHost.Run("click Pages", "wait 0.2");
         var shown = TestHost.Run("show Thumbnails");
-        Assert.Contains("label \"01/02\"", shown);
-        Assert.Contains("label \"02/02\"", shown);
-        Assert.Contains("sprite p2", shown);
+        Assert.Contains("label \"02/03\"", shown);
+        Assert.Contains("label \"03/03\"", shown);
+        Assert.Contains("sprite p3", shown);
         var border = Assert.Single(Host.FindAll("PageView(Clone)/Border"));
-        Assert.Equal("01/02", border.transform.parent.GetComponentInChildren<UILabel>().text);
+        Assert.Equal("01/03", border.transform.parent.GetComponentInChildren<UILabel>().text);
 
         TestHost.Run("click PageView(Clone)#1", "wait 1.5");
         Assert.Null(TestHost.Find("Thumbnails"));
@@ -237,5 +238,80 @@ public class StoryTests
         TestHost.Run("click ReadByMyself", "wait 1.5", "click Previous", "wait 0.2");
         Assert.Same(intro, TestHost.Find<Animation>("Intro"));
         Assert.Equal(1f, intro["Intro"].normalizedTime);
+    }
+}
+
+public class ComprehensionTests
+{
+    private static void OpenQuiz()
+    {
+        StoryTests.Open(0, "ReadByMyself");
+        TestHost.Run("key RightArrow", "wait 1.5", "key RightArrow", "wait 1.5");
+    }
+
+    private static string[] Texts(string path)
+    {
+        return Host.FindAll(path).Select(go => go.GetComponent<UILabel>().text).ToArray();
+    }
+
+    [Fact]
+    public void TheQuizShowsThreeNumberedQuestionsWithoutEmptyOrRepeatedAnswers()
+    {
+        OpenQuiz();
+
+        Assert.Equal(new[] { "1. Who woke up early?", "2. What did she find?", "3. Where was it?" }, Texts("QuestionView(Clone)/Question"));
+        Assert.Equal(new[] { "Bella the bear", "a bird" }, Texts("QuestionView(Clone)/Answers/AnswerView(Clone)/Answer").Take(2));
+        Assert.Empty(TestHost.Errors);
+    }
+
+    [Fact]
+    public void ARightAnswerIsCircledAndAWrongOneStruckThrough()
+    {
+        OpenQuiz();
+        var first = TestHost.Find("QuestionView(Clone)#0");
+        Assert.Equal(4, first.GetComponentInChildren<GridPositioner>().ColumnCount);
+        Assert.Equal(2, TestHost.Find("QuestionView(Clone)#1").GetComponentInChildren<GridPositioner>().ColumnCount);
+
+        TestHost.Run("click AnswerView(Clone)#0", "wait 0.5");
+        Assert.True(Host.FindAll("AnswerView(Clone)/Solved")[0].GetComponent<AudioSource>().isPlaying);
+        Assert.Contains("#00FF00", TestHost.Run("show Paint"));
+        var other = TestHost.Run("show AnswerView(Clone)#1");
+        Assert.Contains("alpha 0.2", other);
+        Assert.Contains("collider off", other);
+
+        TestHost.Run("click AnswerView(Clone)#3", "wait 0.5");
+        Assert.True(Host.FindAll("AnswerView(Clone)/Unsolved")[3].GetComponent<AudioSource>().isPlaying);
+        Assert.Contains("#0000FF", TestHost.Run("show Paint"));
+        Assert.Contains("collider off", TestHost.Run("show AnswerView(Clone)#2"));
+        Assert.Contains("has its collider off", TestHost.Run("click AnswerView(Clone)#2"));
+    }
+
+    [Fact]
+    public void EachSolvedQuestionFillsACheckmarkAndAllSolvedCompleteTheStage()
+    {
+        OpenQuiz();
+
+        TestHost.Run("click AnswerView(Clone)#6", "wait 0.2");
+        var checks = Host.FindAll("Result/AnswerState(Clone)/Checkmark");
+        Assert.Single(checks);
+        Assert.Equal("AnswerState(Clone)", checks[0].transform.parent.name);
+        Assert.Same(TestHost.Find("AnswerState(Clone)#0"), checks[0].transform.parent.gameObject);
+
+        TestHost.Run("click AnswerView(Clone)#0", "click AnswerView(Clone)#2", "wait 0.2");
+        Assert.Equal(3, Host.FindAll("Result/AnswerState(Clone)/Checkmark").Count);
+        Assert.Contains("[Log] Analytics: stage completed", TestHost.Logs);
+    }
+
+    [Fact]
+    public void ComingBackPicksUnseenQuestionsThenUnsolvedOnes()
+    {
+        OpenQuiz();
+        TestHost.Run("click AnswerView(Clone)#0", "click AnswerView(Clone)#3", "click AnswerView(Clone)#6", "wait 0.2");
+
+        TestHost.Run("key LeftArrow", "wait 1.5", "key RightArrow", "wait 1.5");
+
+        Assert.Equal(new[] { "1. What did she find?", "2. When did she wake up?", "3. Which letter is this book about?" }, Texts("QuestionView(Clone)/Question"));
+        Assert.Empty(Host.FindAll("Result/AnswerState(Clone)/Checkmark"));
+        Assert.Contains("collider on", TestHost.Run("show AnswerView(Clone)#0"));
     }
 }

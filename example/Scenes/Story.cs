@@ -2,6 +2,8 @@
 using UnityEngine;
 using UnityLibrary.Effects;
 using Veltevia.Story;
+using Veltevia.Story.Comprehension;
+using Veltevia.Story.Comprehension.Ui;
 using Veltevia.Story.Ui;
 using Veltevia.UI;
 
@@ -11,25 +13,37 @@ namespace Scenes
     /// The story book: the pages (PageController's grid) under the main camera, which carries the
     /// top bar, the thumbnail strip, the tips and the page curl; the Story object with the page,
     /// story and input controllers. Each letter's pages (Resources "Letters/{L}/Story/Pages/Page{i}"):
-    /// the title page with its mode buttons, two common pages with a bubble and a narrated text box.
+    /// the title page with its mode buttons, two common pages with a bubble and a narrated text box,
+    /// the quiz page (ComprehensionView; the ComprehensionController on the Story object and the
+    /// Drawing on the camera paint its marks).
     /// </summary>
     public static class StoryScene
     {
-        public const int Pages = 3;
+        public const int Pages = 4;
 
         private static GameObject pageView;
+
+        private static GameObject answerView;
 
         public static void RegisterResources()
         {
             var atlas = Build.Atlas(StorySelectScene.Atlas, ("page", 1536, 2048), ("bubble", 400, 300), ("button", 300, 150), ("thumb", 300, 200));
             var font = Build.Font("Fonts/Billy Bold");
+            answerView = Build.Prefab("AnswerView", go =>
+            {
+                Build.Collider(go, 100, 80);
+                Build.Add<QuestionAnswerView>(go, ("label", Build.Label(go.transform, "Answer", font, "", 60, null, 3)),
+                    ("animatedElement", go.AddComponent<AnimatedElement>()), ("solvedEffect", Effect(go, "Solved")), ("unsolvedEffect", Effect(go, "Unsolved")));
+            });
+            var quiz = Build.Prefab("Page" + (Pages - 1), go => QuizPage(go, atlas, font));
             foreach (var l in new[] { "B", "D", "F" })
             {
                 var path = "Letters/" + l + "/Story/";
                 EngineHost.RegisterResource(path + "Audio/title", Build.Clip("title" + l, 2f));
-                Build.Atlas(path + "Atlases/" + l + "_Story_Thumbnails", ("p1", 300, 200), ("p2", 300, 200));
+                Build.Atlas(path + "Atlases/" + l + "_Story_Thumbnails", ("p1", 300, 200), ("p2", 300, 200), ("p3", 300, 200));
                 Build.Prefab("Page0", go => TitlePage(go, atlas, l), path + "Pages/Page0");
-                for (var i = 1; i < Pages; i++)
+                EngineHost.RegisterResource(path + "Pages/Page" + (Pages - 1), quiz);
+                for (var i = 1; i < Pages - 1; i++)
                 {
                     var n = i;
                     Build.Prefab("Page" + n, go => CommonPage(go, atlas, font, path, n), path + "Pages/Page" + n);
@@ -52,6 +66,10 @@ namespace Scenes
             var camera = Build.UiCamera(root).gameObject;
             var grid = Build.Add<UIGrid>(Build.Object("Book", root.transform));
             var story = Build.Object("Story");
+            var paint = Build.Object("Paint", camera.transform).AddComponent<UITexture>();
+            paint.width = 1536;
+            Build.Add<Drawing>(camera, ("brushMat", new Material(Shader.Find("Brush"))), ("root", root), ("uirenderText", paint));
+            Build.Add<ComprehensionController>(story, ("comprehensionDataPath", "Quiz"));
 
             var turning = Build.Object("PageTurning", camera.transform, new Vector3(0f, 0f, -1f));
             var curl = Build.Object("Page", turning.transform);
@@ -97,6 +115,13 @@ namespace Scenes
             return Build.Add<AudioSource>(go, ("clip", clip), ("playOnAwake", false));
         }
 
+        private static Effect Effect(GameObject parent, string name)
+        {
+            var go = Build.Object(name, parent.transform);
+            Source(go, Build.Clip(name, 1f));
+            return Build.Add<Effect>(go);
+        }
+
         private static GameObject Button(Transform parent, string name, UIAtlas atlas, Vector3 position)
         {
             var button = Build.Sprite(parent, name, atlas, "button", 300, 150, position, 5).gameObject;
@@ -139,6 +164,29 @@ namespace Scenes
             Build.Add<AudioNarrator>(label.gameObject, ("label", label), ("labelsFile", Resources.Load<TextAsset>(path + "Narration/Page" + n)));
             Build.Add<UIButton>(label.gameObject).onClick.Add(new EventDelegate(text, "PlayMedia"));
             Build.Add<MediaManager>(go, ("autoplayDelay", 0.5f), ("autoplayMediaList", new Media[] { media, text }));
+        }
+
+        private static void QuizPage(GameObject go, UIAtlas atlas, UIFont font)
+        {
+            var question = Build.Prefab("QuestionView", q =>
+            {
+                var answers = Build.Add<GridPositioner>(Build.Object("Answers", q.transform, new Vector3(0f, -80f, 0f)), ("size", new Vector2(1200f, 120f)), ("columnCount", 4));
+                Build.Add<QuestionView>(q, ("textLabel", Build.Label(q.transform, "Question", font, "", 60, new Vector3(0f, 80f, 0f), 2)),
+                    ("gridPositioner", answers), ("answerViewPrefab", answerView), ("background", Build.Sprite(q.transform, "Background", atlas, "bubble", 1400, 400)),
+                    ("crossColors", new[] { Color.red, Color.blue, Prefabs.Rgb(0xFF8800) }));
+            });
+            var state = Build.Prefab("AnswerState", a =>
+            {
+                Build.Sprite(a.transform, "Box", atlas, "button", 120, 120);
+                Build.Add<AnswerStateView>(a, ("checkmark", Build.Sprite(a.transform, "Checkmark", atlas, "thumb", 100, 100, null, 1).gameObject));
+            });
+
+            var view = Build.Object("Quiz", go.transform);
+            var result = Build.Object("Result", view.transform);
+            Build.Add<ComprehensionResultView>(result, ("answerStateViewPrefab", state), ("gridPositioner", Build.Add<GridPositioner>(result, ("size", new Vector2(600f, 150f)), ("columnCount", 0))));
+            Build.Add<ComprehensionView>(view, ("questionViewPrefab", question), ("comprehensionResultView", result),
+                ("gridPositioner", Build.Add<GridPositioner>(view, ("size", new Vector2(1400f, 1800f)), ("columnCount", 1))));
+            Build.Add<ComprehensionPage>(go, ("comprehensionView", view));
         }
     }
 }
