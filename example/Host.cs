@@ -269,6 +269,9 @@ public static class Host
             {
                 ShowObject(text, root, 0);
             }
+
+            var sleep = Screen.sleepTimeout;
+            text.Append("screen sleep: ").Append(sleep == SleepTimeout.NeverSleep ? "never" : sleep == SleepTimeout.SystemSetting ? "system setting" : sleep + " s").Append('\n');
         }
         else
         {

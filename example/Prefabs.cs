@@ -39,6 +39,7 @@ public static class Prefabs
             terminator.SetActive(false);
 
             // Clears the bars beside the UI on screens wider than 0.76; Awake removes it on narrower ones.
+            go.AddComponent<RateMyAppSceneCounter>();
             var camera = go.AddComponent<Camera>();
             camera.clearFlags = CameraClearFlags.SolidColor;
             camera.backgroundColor = Color.black;

@@ -89,6 +89,7 @@ public class RateMyApp : MonoBehaviourSingletone<RateMyApp>
     {
         url = URL(SceneManager.Instance.CurrentLetters);
         startTime = Time.timeSinceLevelLoad;
+        TryRate();
     }
 
     /// <summary>
