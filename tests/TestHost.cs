@@ -14,6 +14,12 @@ public static class TestHost
 {
     public static readonly List<string> Logs = new List<string>();
 
+    static TestHost()
+    {
+        // The app's scenes first, so that test scenes never take their build indices.
+        Host.Init(1536, 2048, false);
+    }
+
     /// <summary>
     /// Destroys everything, clears the logs and sets the screen; scenes and resources stay registered.
     /// </summary>
