@@ -77,7 +77,6 @@ public static class TestHost
     /// </summary>
     public static void RegisterTestScene(string name, System.Action build)
     {
-        Host.Init(1536, 2048, false);
         if (registeredTestScenes.Add(name))
         {
             EngineHost.RegisterScene(name, build);
