@@ -1,0 +1,113 @@
+// The tests' part: the activities menu, the activity frame and spot the difference, as the host builds them.
+using UnityEngine;
+using Xunit;
+
+public class ActivitiesMenuTests
+{
+    [Fact]
+    public void FillCoversTheScreenOnlyHomeShowsAndButtonsLoadScenes()
+    {
+        TestHost.Load("ActivitiesSelectMenu");
+
+        Assert.Contains("back @(0,0) sprite fill 1536x2048", TestHost.Run("show Camera"));
+        var bar = TestHost.Run("show Buttons");
+        Assert.Contains("ButtonHome @(120,1948)", bar);
+        Assert.DoesNotContain("ButtonBack", bar);
+        TestHost.Run("click Spots", "wait 1");
+        Assert.Equal("Spots", Application.loadedLevelName);
+
+        TestHost.Load("ActivitiesSelectMenu");
+        TestHost.Run("click ButtonHome", "wait 1");
+        Assert.Equal("MainMenu", Application.loadedLevelName);
+        Assert.Empty(TestHost.Errors);
+    }
+}
+
+public class ActivityFrameTests
+{
+    [Fact]
+    public void PlayHidesThePickerAndBackShowsItAgainWithTheStageLines()
+    {
+        TestHost.Load("Spots");
+        Assert.Contains("Letter2", TestHost.Run("show ActivitySelection"));
+
+        TestHost.Run("wait 0.1", "click Letter1");
+        Assert.Equal(1, SceneManager.Instance.CurrentLetterIndex);
+        Assert.Null(TestHost.Find("ActivitySelection"));
+        var bar = TestHost.Run("show Buttons");
+        Assert.Contains("ButtonBack", bar);
+        Assert.Contains("ButtonPlayAgain", bar);
+        Assert.Contains("ButtonHelp", bar);
+        Assert.DoesNotContain("ButtonLeave", bar);
+
+        TestHost.Run("click ButtonBack");
+        Assert.NotNull(TestHost.Find("ThreeLetters"));
+        Assert.Null(TestHost.Find("Game"));
+        Assert.Contains("ButtonLeave", TestHost.Run("show Buttons"));
+        Assert.Contains("[Log] Analytics: stage 'D Spots' playing", TestHost.Logs);
+        Assert.Contains(TestHost.Logs, l => l.StartsWith("[Log] Analytics: stage 'D Spots' abandoned"));
+        Assert.Empty(TestHost.Errors);
+    }
+
+    [Fact]
+    public void WithOneLetterAndNoPickerTheActivityStartsAtOnce()
+    {
+        TestHost.Reset();
+        Object.Instantiate(Prefabs.SceneManagerPrefab(new TextAsset("D")));
+        Host.Start("Spots");
+        TestHost.Run("wait 0.1");
+
+        Assert.Null(TestHost.Find("ThreeLetters"));
+        Assert.Equal("0/3 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.Contains("[Log] Analytics: stage 'D Spots' playing", TestHost.Logs);
+    }
+
+    [Fact]
+    public void DestroyOnBackStopsTheActivity()
+    {
+        TestHost.Load("Spots");
+        var controller = Camera.main.GetComponent<ActivityController>();
+        Build.Set(controller, "DestroyOnBack", true);
+
+        TestHost.Run("wait 0.1", "click Letter0", "click ButtonBack");
+
+        Assert.True((GameObject)Build.Get(TestHost.Find<SpotControllerView>("Spots"), "Activity_GO") == null);
+        Assert.Contains(TestHost.Logs, l => l.StartsWith("[Log] Analytics: stage 'B Spots' abandoned"));
+    }
+}
+
+public class SpotsTests
+{
+    [Fact]
+    public void FindingEveryPairMarksCountsAndShowsHoorayThenPlayAgainClears()
+    {
+        TestHost.Load("Spots");
+        TestHost.Run("wait 0.1", "click Letter0");
+        Assert.Equal("0/3 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.Equal(3, TestHost.Find("Stars").transform.childCount);
+
+        TestHost.Run("click Picture2Spot0");
+        Assert.True(TestHost.Find<AudioSource>("SpotEffect").isPlaying);
+        TestHost.Run("wait 1.5");
+        Assert.Equal("1/3 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.True(TestHost.Find<Spot>("Picture1Spot0").IsSelected);
+        Assert.Contains("#FF0000", TestHost.Run("show DrawingTexture"));
+        Assert.NotNull(TestHost.Find("Check"));
+
+        TestHost.Run("click Picture1Spot0");
+        Assert.Equal("1/3 differences", TestHost.Find<UILabel>("Progress").text);
+
+        TestHost.Run("click Picture1Spot1", "click Picture2Spot2", "wait 1.5");
+        Assert.Equal("3/3 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.Null(TestHost.Find("Picture1"));
+        Assert.Contains("Hooray @(768,1424)", TestHost.Run("show Game"));
+        Assert.Contains(TestHost.Logs, l => l.StartsWith("[Log] Analytics: stage 'B Spots' completed"));
+
+        TestHost.Run("click ButtonPlayAgain", "wait 0.1");
+        Assert.Equal("0/3 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.Null(TestHost.Find("Hooray"));
+        Assert.Null(TestHost.Find("Check"));
+        Assert.Contains("painted 0", TestHost.Run("show DrawingTexture"));
+        Assert.Empty(TestHost.Errors);
+    }
+}
