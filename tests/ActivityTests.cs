@@ -39,6 +39,8 @@ public class ActivityFrameTests
         Assert.Contains("ButtonPlayAgain", bar);
         Assert.Contains("ButtonHelp", bar);
         Assert.DoesNotContain("ButtonLeave", bar);
+        TestHost.Run("click ButtonHelp");
+        Assert.NotNull(TestHost.Find("Help"));
 
         TestHost.Run("click ButtonBack");
         Assert.NotNull(TestHost.Find("ThreeLetters"));

@@ -62,15 +62,15 @@ namespace Scenes
             var controller = ActivityFrame.MainCamera(root);
             var atlas = Build.Atlas(Atlas);
 
-            var help = Build.Sprite(root.transform, "Help", atlas, "help", 1200, 600, null, 70).gameObject;
+            var view = Build.Object("Spots", root.transform);
+            var game = Build.Object("Game", view);
+            var help = Build.Sprite(game.transform, "Help", atlas, "help", 1200, 600, null, 70).gameObject;
             Build.Label(help.transform, "Label", Build.Font("Fonts/Billy Bold"), "Find the differences!", 80, null, 71);
             Build.Collider(help, 1200, 600);
             Build.Add<UIButton>(help).onClick.Add(new EventDelegate(help.AddComponent<DeactivateCommand>(), "Execute"));
             var show = help.AddComponent<ActivateCommand>();
             help.SetActive(false);
 
-            var view = Build.Object("Spots", root.transform);
-            var game = Build.Object("Game", view);
             var spots = Build.Object("SpotController", game);
             var effect = Build.Object("SpotEffect", game);
             Build.Add<AudioSource>(effect, ("clip", Build.Clip("Found", 1f)), ("playOnAwake", false));
