@@ -35,6 +35,7 @@ public class MainMenuTests
 
     [Theory]
     [InlineData("Stories", "StorySelect")]
+    [InlineData("Activities", "ActivitiesSelectMenu")]
     [InlineData("buttonabout", "AboutApp")]
     public void AButtonLoadsItsScene(string button, string scene)
     {
