@@ -23,7 +23,6 @@ public class EventDelegate
         public string field;
 
         [NonSerialized] private object mValue;
-        [NonSerialized] public Type expectedType = typeof(void);
 
         public Parameter()
         {
@@ -66,7 +65,6 @@ public class EventDelegate
                 FieldInfo f = t.GetField(this.field, flags);
                 return f != null ? f.GetValue(obj) : null;
             }
-            set { mValue = value; }
         }
     }
 
@@ -92,29 +90,8 @@ public class EventDelegate
         Set(target, methodName);
     }
 
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set
-        {
-            mTarget = value;
-            mCallback = null;
-        }
-    }
-
-    public string methodName
-    {
-        get { return mMethodName; }
-        set
-        {
-            mMethodName = value;
-            mCallback = null;
-        }
-    }
-
     public Parameter[] parameters
     {
-        get { return mParameters; }
         set { mParameters = value; }
     }
 
@@ -131,19 +108,6 @@ public class EventDelegate
                 return !(o is UnityEngine.Object) || o != null;
             }
             return mTarget != null && !string.IsNullOrEmpty(mMethodName);
-        }
-    }
-
-    public bool isEnabled
-    {
-        get
-        {
-            if (!isValid)
-            {
-                return false;
-            }
-            MonoBehaviour mb = mCallback != null ? mCallback.Target as MonoBehaviour : mTarget;
-            return mb == null || mb.enabled;
         }
     }
 
@@ -227,14 +191,6 @@ public class EventDelegate
         return true;
     }
 
-    public void Clear()
-    {
-        mTarget = null;
-        mMethodName = null;
-        mCallback = null;
-        mParameters = null;
-    }
-
     public override bool Equals(object obj)
     {
         if (obj == null)
@@ -270,15 +226,6 @@ public class EventDelegate
     public override int GetHashCode()
     {
         return mMethodName != null ? mMethodName.GetHashCode() : 0;
-    }
-
-    public override string ToString()
-    {
-        if (mTarget != null)
-        {
-            return mTarget.GetType().Name + "/" + mMethodName;
-        }
-        return mMethodName ?? "[delegate]";
     }
 
     /// <summary>
@@ -337,51 +284,6 @@ public class EventDelegate
         return false;
     }
 
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list != null)
-        {
-            list.Clear();
-            list.Add(del);
-        }
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-    {
-        return Add(list, callback, false);
-    }
-
-    public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        foreach (EventDelegate d in list)
-        {
-            if (d != null && d.Equals(callback))
-            {
-                return d;
-            }
-        }
-        EventDelegate del = new EventDelegate(callback);
-        del.oneShot = oneShot;
-        list.Add(del);
-        return del;
-    }
-
     public static void Add(List<EventDelegate> list, EventDelegate ev)
     {
         Add(list, ev, ev != null && ev.oneShot);
@@ -403,38 +305,6 @@ public class EventDelegate
         ev.oneShot = oneShot;
         list.Add(ev);
     }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                if (list[i] != null && list[i].Equals(callback))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                if (list[i] != null && list[i].Equals(ev))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
 }
 
 /// <summary>
@@ -455,28 +325,13 @@ public class UIButtonColor : MonoBehaviour
     public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
     public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
     public Color disabledColor = Color.grey;
-    public float duration = 0.2f;
 
     [NonSerialized] protected Color mDefaultColor;
     [NonSerialized] protected bool mInitDone;
     [NonSerialized] protected State mState = State.Normal;
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
-
     public Color defaultColor
     {
-        get
-        {
-            if (!mInitDone)
-            {
-                OnInit();
-            }
-            return mDefaultColor;
-        }
         set
         {
             if (!mInitDone)
@@ -494,7 +349,6 @@ public class UIButtonColor : MonoBehaviour
     public virtual bool isEnabled
     {
         get { return enabled; }
-        set { enabled = value; }
     }
 
     protected virtual void OnInit()
@@ -521,22 +375,6 @@ public class UIButtonColor : MonoBehaviour
         if (isEnabled)
         {
             SetState(isPressed ? State.Pressed : State.Normal, false);
-        }
-    }
-
-    protected virtual void OnHover(bool isOver)
-    {
-        if (isEnabled)
-        {
-            SetState(isOver ? State.Hover : State.Normal, false);
-        }
-    }
-
-    protected virtual void OnDragOut()
-    {
-        if (isEnabled)
-        {
-            SetState(State.Normal, false);
         }
     }
 
@@ -585,14 +423,10 @@ public class UIButton : UIButtonColor
 {
     public static UIButton current;
 
-    public bool dragHighlight = false;
-    public string hoverSprite;
-    public string pressedSprite;
-    public string disabledSprite;
     public List<EventDelegate> onClick = new List<EventDelegate>();
 
     /// <summary>
-    /// Enabled and with an enabled collider; setting it turns the collider on or off.
+    /// Enabled and with an enabled collider.
     /// </summary>
     public override bool isEnabled
     {
@@ -604,23 +438,6 @@ public class UIButton : UIButtonColor
             }
             Collider col = GetComponent<Collider>();
             return col != null && col.enabled;
-        }
-        set
-        {
-            if (isEnabled == value)
-            {
-                return;
-            }
-            Collider col = GetComponent<Collider>();
-            if (col != null)
-            {
-                col.enabled = value;
-                SetState(value ? State.Normal : State.Disabled, false);
-            }
-            else
-            {
-                enabled = value;
-            }
         }
     }
 
@@ -650,7 +467,7 @@ public class UIButton : UIButtonColor
 }
 
 /// <summary>
-/// Scales the tweenTarget while hovered or pressed.
+/// Scales the tweenTarget while pressed.
 /// </summary>
 public class UIButtonScale : MonoBehaviour
 {
@@ -696,15 +513,6 @@ public class UIButtonScale : MonoBehaviour
             TweenScale.Begin(tweenTarget.gameObject, duration, isPressed ? Vector3.Scale(mScale, pressed) : mScale).method = UITweener.Method.EaseInOut;
         }
     }
-
-    void OnHover(bool isOver)
-    {
-        if (enabled)
-        {
-            Start();
-            TweenScale.Begin(tweenTarget.gameObject, duration, isOver ? Vector3.Scale(mScale, hover) : mScale).method = UITweener.Method.EaseInOut;
-        }
-    }
 }
 
 /// <summary>
@@ -714,27 +522,10 @@ public class UIEventListener : MonoBehaviour
 {
     public delegate void VoidDelegate(GameObject go);
     public delegate void BoolDelegate(GameObject go, bool state);
-    public delegate void FloatDelegate(GameObject go, float delta);
-    public delegate void VectorDelegate(GameObject go, Vector2 delta);
-    public delegate void ObjectDelegate(GameObject go, GameObject obj);
-    public delegate void KeyCodeDelegate(GameObject go, KeyCode key);
 
-    public object parameter;
-
-    public VoidDelegate onSubmit;
     public VoidDelegate onClick;
-    public VoidDelegate onDoubleClick;
-    public BoolDelegate onHover;
     public BoolDelegate onPress;
-    public BoolDelegate onSelect;
-    public FloatDelegate onScroll;
-    public VoidDelegate onDragStart;
-    public VectorDelegate onDrag;
     public VoidDelegate onDragOver;
-    public VoidDelegate onDragOut;
-    public VoidDelegate onDragEnd;
-    public ObjectDelegate onDrop;
-    public KeyCodeDelegate onKey;
 
     bool isColliderEnabled
     {
@@ -745,20 +536,9 @@ public class UIEventListener : MonoBehaviour
         }
     }
 
-    void OnSubmit() { if (isColliderEnabled && onSubmit != null) onSubmit(gameObject); }
     void OnClick() { if (isColliderEnabled && onClick != null) onClick(gameObject); }
-    void OnDoubleClick() { if (isColliderEnabled && onDoubleClick != null) onDoubleClick(gameObject); }
-    void OnHover(bool isOver) { if (isColliderEnabled && onHover != null) onHover(gameObject, isOver); }
     void OnPress(bool isPressed) { if (isColliderEnabled && onPress != null) onPress(gameObject, isPressed); }
-    void OnSelect(bool selected) { if (isColliderEnabled && onSelect != null) onSelect(gameObject, selected); }
-    void OnScroll(float delta) { if (isColliderEnabled && onScroll != null) onScroll(gameObject, delta); }
-    void OnDragStart() { if (onDragStart != null) onDragStart(gameObject); }
-    void OnDrag(Vector2 delta) { if (onDrag != null) onDrag(gameObject, delta); }
     void OnDragOver() { if (isColliderEnabled && onDragOver != null) onDragOver(gameObject); }
-    void OnDragOut() { if (isColliderEnabled && onDragOut != null) onDragOut(gameObject); }
-    void OnDragEnd() { if (onDragEnd != null) onDragEnd(gameObject); }
-    void OnDrop(GameObject go) { if (isColliderEnabled && onDrop != null) onDrop(gameObject, go); }
-    void OnKey(KeyCode key) { if (isColliderEnabled && onKey != null) onKey(gameObject, key); }
 
     public static UIEventListener Get(GameObject go)
     {
@@ -777,22 +557,6 @@ public class UIEventListener : MonoBehaviour
 public class UICamera : MonoBehaviour
 {
     public static List<UICamera> list = new List<UICamera>();
-
-    /// <summary>
-    /// Where the pointer was last pressed or moved, in screen pixels.
-    /// </summary>
-    public static Vector2 lastTouchPosition = Vector2.zero;
-
-    public static GameObject hoveredObject;
-
-    public bool useMouse = true;
-    public bool useTouch = true;
-    public bool useKeyboard = true;
-
-    public Camera cachedCamera
-    {
-        get { return GetComponent<Camera>(); }
-    }
 
     /// <summary>
     /// The camera of the first enabled UICamera on an active camera object, else Camera.main.
@@ -817,20 +581,6 @@ public class UICamera : MonoBehaviour
         }
     }
 
-    public static UICamera FindCameraForLayer(int layer)
-    {
-        list.RemoveAll(c => c == null);
-        foreach (UICamera uc in list)
-        {
-            Camera cam = uc.GetComponent<Camera>();
-            if (cam != null && (cam.cullingMask & (1 << layer)) != 0)
-            {
-                return uc;
-            }
-        }
-        return null;
-    }
-
     void Awake()
     {
         if (!list.Contains(this))
@@ -843,20 +593,10 @@ public class UICamera : MonoBehaviour
     {
         list.Remove(this);
     }
-
-    void Update()
-    {
-        if (Input.GetMouseButton(0))
-        {
-            Vector3 p = Input.mousePosition;
-            lastTouchPosition = new Vector2(p.x, p.y);
-        }
-    }
 }
 
 /// <summary>
-/// A value from 0 to 1 shown by a foreground widget's drawn part and a thumb; onChange runs when
-/// it changes.
+/// A value from 0 to 1 shown by a thumb along a foreground widget; onChange runs when it changes.
 /// </summary>
 public class UIProgressBar : MonoBehaviour
 {
@@ -864,7 +604,6 @@ public class UIProgressBar : MonoBehaviour
     {
         LeftToRight,
         RightToLeft,
-        BottomToTop,
         TopToBottom,
     }
 
@@ -878,32 +617,6 @@ public class UIProgressBar : MonoBehaviour
     [SerializeField] protected UIWidget mFG;
     [SerializeField] protected float mValue = 1f;
     [SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
-
-    public UIWidget foregroundWidget
-    {
-        get { return mFG; }
-        set
-        {
-            mFG = value;
-            ForceUpdate();
-        }
-    }
-
-    public UIWidget backgroundWidget
-    {
-        get { return mBG; }
-        set { mBG = value; }
-    }
-
-    public FillDirection fillDirection
-    {
-        get { return mFill; }
-        set
-        {
-            mFill = value;
-            ForceUpdate();
-        }
-    }
 
     public float value
     {
@@ -943,22 +656,6 @@ public class UIProgressBar : MonoBehaviour
         }
     }
 
-    public float alpha
-    {
-        get { return mFG != null ? mFG.alpha : (mBG != null ? mBG.alpha : 1f); }
-        set
-        {
-            if (mFG != null)
-            {
-                mFG.alpha = value;
-            }
-            if (mBG != null)
-            {
-                mBG.alpha = value;
-            }
-        }
-    }
-
     protected virtual void Start()
     {
         ForceUpdate();
@@ -975,29 +672,11 @@ public class UIProgressBar : MonoBehaviour
     }
 
     /// <summary>
-    /// Shows the value: a filled sprite's fillAmount, else the foreground's drawRegion; the thumb
-    /// goes to the matching point along the foreground (or background).
+    /// Shows the value: the thumb goes to the matching point along the foreground (or background).
     /// </summary>
     public virtual void ForceUpdate()
     {
         float v = value;
-        if (mFG != null)
-        {
-            UIBasicSprite sprite = mFG as UIBasicSprite;
-            if (sprite != null && sprite.type == UIBasicSprite.Type.Filled)
-            {
-                sprite.fillAmount = v;
-                sprite.invert = isInverted;
-            }
-            else if (isHorizontal)
-            {
-                mFG.drawRegion = isInverted ? new Vector4(1f - v, 0f, 1f, 1f) : new Vector4(0f, 0f, v, 1f);
-            }
-            else
-            {
-                mFG.drawRegion = isInverted ? new Vector4(0f, 1f - v, 1f, 1f) : new Vector4(0f, 0f, 1f, v);
-            }
-        }
         UIWidget along = mFG != null ? mFG : mBG;
         if (thumb != null && along != null)
         {
@@ -1035,19 +714,10 @@ public class UIProgressBar : MonoBehaviour
 }
 
 /// <summary>
-/// A progress bar that the finger sets: pressing or dragging on it moves the value to the pointer.
+/// A progress bar that the finger sets: pressing on it moves the value to the pointer.
 /// </summary>
 public class UISlider : UIProgressBar
 {
-    public static new UISlider current;
-
-    [Obsolete("Use 'value' instead")]
-    public float sliderValue
-    {
-        get { return value; }
-        set { this.value = value; }
-    }
-
     private void OnPointer()
     {
         Vector3 p = Input.mousePosition;
@@ -1057,14 +727,6 @@ public class UISlider : UIProgressBar
     void OnPress(bool isPressed)
     {
         if (isPressed && enabled)
-        {
-            OnPointer();
-        }
-    }
-
-    void OnDrag(Vector2 delta)
-    {
-        if (enabled)
         {
             OnPointer();
         }

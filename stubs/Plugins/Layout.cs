@@ -12,10 +12,7 @@ public class UIRoot : MonoBehaviour
     {
         Flexible,
         Constrained,
-        ConstrainedOnMobiles,
-        PixelPerfect = Flexible,
         FixedSize = Constrained,
-        FixedSizeOnMobiles = ConstrainedOnMobiles,
     }
 
     public static List<UIRoot> list = new List<UIRoot>();
@@ -51,20 +48,6 @@ public class UIRoot : MonoBehaviour
             }
             return Mathf.Max(2, manualHeight);
         }
-    }
-
-    /// <summary>
-    /// Virtual pixels per screen pixel.
-    /// </summary>
-    public float pixelSizeAdjustment
-    {
-        get { return activeHeight / (float)Mathf.Max(1, Screen.height); }
-    }
-
-    public static float GetPixelSizeAdjustment(GameObject go)
-    {
-        UIRoot root = NGUITools.FindInParents<UIRoot>(go);
-        return root != null ? root.pixelSizeAdjustment : 1f;
     }
 
     protected virtual void OnEnable()
@@ -103,9 +86,7 @@ public static class UIDrawCall
     public enum Clipping
     {
         None = 0,
-        TextureMask = 1,
         SoftClip = 3,
-        ConstrainButDontClip = 4,
     }
 }
 
@@ -115,13 +96,10 @@ public static class UIDrawCall
 public class UIPanel : UIRect
 {
     [SerializeField] private float mAlpha = 1f;
-    [SerializeField] private int mDepth = 0;
     [SerializeField] private UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
     [SerializeField] private Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
     [SerializeField] private Vector2 mClipSoftness = new Vector2(4f, 4f);
     [SerializeField] private Vector2 mClipOffset = Vector2.zero;
-
-    public int sortingOrder;
 
     public override float alpha
     {
@@ -129,21 +107,9 @@ public class UIPanel : UIRect
         set { mAlpha = Mathf.Clamp01(value); }
     }
 
-    public int depth
-    {
-        get { return mDepth; }
-        set { mDepth = value; }
-    }
-
     public UIDrawCall.Clipping clipping
     {
         get { return mClipping; }
-        set { mClipping = value; }
-    }
-
-    public bool hasClipping
-    {
-        get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; }
     }
 
     /// <summary>
@@ -164,7 +130,6 @@ public class UIPanel : UIRect
     public Vector2 clipSoftness
     {
         get { return mClipSoftness; }
-        set { mClipSoftness = value; }
     }
 
     /// <summary>
@@ -228,7 +193,7 @@ public class UIPanel : UIRect
     /// <summary>
     /// Sets the clip rectangle to that size centred at (x, y), rounded to even sizes as NGUI does.
     /// </summary>
-    public override void SetRect(float x, float y, float width, float height)
+    public void SetRect(float x, float y, float width, float height)
     {
         int finalWidth = Mathf.FloorToInt(width + 0.5f);
         int finalHeight = Mathf.FloorToInt(height + 0.5f);
@@ -243,24 +208,6 @@ public class UIPanel : UIRect
             finalHeight = 2;
         }
         baseClipRegion = new Vector4(Mathf.Floor(x + 0.5f), Mathf.Floor(y + 0.5f), finalWidth, finalHeight);
-    }
-
-    /// <summary>
-    /// Whether a world point lies inside the clip rectangle (always, without clipping).
-    /// </summary>
-    public bool IsVisible(Vector3 worldPos)
-    {
-        if (mClipping == UIDrawCall.Clipping.None || mClipping == UIDrawCall.Clipping.ConstrainButDontClip)
-        {
-            return true;
-        }
-        Vector3 p = transform.InverseTransformPoint(worldPos);
-        Vector4 cr = finalClipRegion;
-        return Mathf.Abs(p.x - cr.x) <= cr.z * 0.5f && Mathf.Abs(p.y - cr.y) <= cr.w * 0.5f;
-    }
-
-    public void Refresh()
-    {
     }
 }
 
@@ -281,7 +228,6 @@ public class UIGrid : MonoBehaviour
         Alphabetic,
         Horizontal,
         Vertical,
-        Custom,
     }
 
     public Arrangement arrangement = Arrangement.Horizontal;
@@ -291,25 +237,12 @@ public class UIGrid : MonoBehaviour
     public float cellWidth = 200f;
     public float cellHeight = 200f;
     public bool hideInactive = true;
-    public bool keepWithinPanel = false;
 
     public delegate void OnReposition();
 
     public OnReposition onReposition;
 
     private bool mReposition;
-
-    public bool repositionNow
-    {
-        set
-        {
-            if (value)
-            {
-                mReposition = true;
-                enabled = true;
-            }
-        }
-    }
 
     protected virtual void Start()
     {
@@ -426,25 +359,13 @@ public class UIScrollView : MonoBehaviour
         Custom,
     }
 
-    public enum DragEffect
-    {
-        None,
-        Momentum,
-        MomentumAndSpring,
-    }
-
     public Movement movement = Movement.Horizontal;
-    public DragEffect dragEffect = DragEffect.MomentumAndSpring;
-    public bool restrictWithinPanel = true;
-    public bool disableDragIfFits = false;
-    public float momentumAmount = 35f;
     public Vector2 customMovement = new Vector2(1f, 0f);
     public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
 
     public static UIScrollView current;
 
     private UIPanel mPanel;
-    private bool mPressed;
 
     public UIPanel panel
     {
@@ -456,11 +377,6 @@ public class UIScrollView : MonoBehaviour
             }
             return mPanel;
         }
-    }
-
-    public bool isDragging
-    {
-        get { return mPressed; }
     }
 
     public bool canMoveHorizontally
@@ -547,25 +463,6 @@ public class UIScrollView : MonoBehaviour
         panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
     }
 
-    /// <summary>
-    /// Moves the content by a local offset, the clip region staying in place.
-    /// </summary>
-    public void MoveRelative(Vector3 relative)
-    {
-        transform.localPosition += relative;
-        Vector2 co = panel.clipOffset;
-        co.x -= relative.x;
-        co.y -= relative.y;
-        panel.clipOffset = co;
-    }
-
-    public void MoveAbsolute(Vector3 absolute)
-    {
-        Vector3 a = transform.InverseTransformPoint(absolute);
-        Vector3 b = transform.InverseTransformPoint(Vector3.zero);
-        MoveRelative(a - b);
-    }
-
     public void DisableSpring()
     {
         SpringPanel sp = GetComponent<SpringPanel>();
@@ -577,7 +474,6 @@ public class UIScrollView : MonoBehaviour
 
     public void Press(bool pressed)
     {
-        mPressed = pressed;
         if (pressed)
         {
             DisableSpring();
@@ -588,35 +484,6 @@ public class UIScrollView : MonoBehaviour
             current = null;
         }
     }
-
-    /// <summary>
-    /// Drags the content by a screen-pixel delta, along the axes it may move on.
-    /// </summary>
-    public void Drag(Vector2 screenDelta)
-    {
-        Camera cam = UICamera.mainCamera;
-        if (cam == null || transform.parent == null)
-        {
-            return;
-        }
-        Vector3 a = cam.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
-        Vector3 b = cam.ScreenToWorldPoint(new Vector3(screenDelta.x, screenDelta.y, 0f));
-        Vector3 offset = transform.parent.InverseTransformPoint(b) - transform.parent.InverseTransformPoint(a);
-        if (!canMoveHorizontally)
-        {
-            offset.x = 0f;
-        }
-        if (!canMoveVertically)
-        {
-            offset.y = 0f;
-        }
-        offset.z = 0f;
-        MoveRelative(offset);
-    }
-
-    public void UpdateScrollbars(bool recalculateBounds)
-    {
-    }
 }
 
 /// <summary>
@@ -625,8 +492,6 @@ public class UIScrollView : MonoBehaviour
 public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
-
-    public static SpringPanel current;
 
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
@@ -670,9 +535,7 @@ public class SpringPanel : MonoBehaviour
         }
         if (trigger && onFinished != null)
         {
-            current = this;
             onFinished();
-            current = null;
         }
     }
 
@@ -700,12 +563,6 @@ public class UICenterOnChild : MonoBehaviour
     public SpringPanel.OnFinished onFinished;
 
     private UIScrollView mScrollView;
-    private GameObject mCenteredObject;
-
-    public GameObject centeredObject
-    {
-        get { return mCenteredObject; }
-    }
 
     private UIScrollView scrollView
     {
@@ -716,40 +573,6 @@ public class UICenterOnChild : MonoBehaviour
                 mScrollView = NGUITools.FindInParents<UIScrollView>(gameObject);
             }
             return mScrollView;
-        }
-    }
-
-    /// <summary>
-    /// Centres on the active child nearest to the panel's centre.
-    /// </summary>
-    public void Recenter()
-    {
-        UIScrollView sv = scrollView;
-        if (sv == null || sv.panel == null)
-        {
-            return;
-        }
-        Vector3[] corners = sv.panel.worldCorners;
-        Vector3 center = (corners[2] + corners[0]) * 0.5f;
-        Transform best = null;
-        float min = float.MaxValue;
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
-            if (!t.gameObject.activeInHierarchy)
-            {
-                continue;
-            }
-            float d = Vector3.SqrMagnitude(t.position - center);
-            if (d < min)
-            {
-                min = d;
-                best = t;
-            }
-        }
-        if (best != null)
-        {
-            CenterOn(best, center);
         }
     }
 
@@ -772,7 +595,6 @@ public class UICenterOnChild : MonoBehaviour
             return;
         }
         Transform panelTrans = sv.panel.transform;
-        mCenteredObject = target.gameObject;
         Vector3 cp = panelTrans.InverseTransformPoint(target.position);
         Vector3 cc = panelTrans.InverseTransformPoint(panelCenter);
         Vector3 localOffset = cp - cc;
@@ -811,15 +633,6 @@ public class UIDragScrollView : MonoBehaviour
         if (sv != null && enabled && NGUITools.GetActive(gameObject))
         {
             sv.Press(pressed);
-        }
-    }
-
-    void OnDrag(Vector2 delta)
-    {
-        UIScrollView sv = Find();
-        if (sv != null && enabled && NGUITools.GetActive(gameObject))
-        {
-            sv.Drag(delta);
         }
     }
 }

@@ -10,17 +10,11 @@ public static class NGUITools
     public static float soundVolume
     {
         get { return PlayerPrefs.GetFloat("Sound", 1f); }
-        set { PlayerPrefs.SetFloat("Sound", value); }
     }
 
     public static AudioSource PlaySound(AudioClip clip)
     {
         return PlaySound(clip, 1f, 1f);
-    }
-
-    public static AudioSource PlaySound(AudioClip clip, float volume)
-    {
-        return PlaySound(clip, volume, 1f);
     }
 
     /// <summary>
@@ -63,14 +57,6 @@ public static class NGUITools
         return go != null && go.activeInHierarchy;
     }
 
-    public static void SetActive(GameObject go, bool state)
-    {
-        if (go != null)
-        {
-            go.SetActive(state);
-        }
-    }
-
     /// <summary>
     /// The component T on the object or the nearest of its parents.
     /// </summary>
@@ -91,53 +77,6 @@ public static class NGUITools
             trans = trans.parent;
         }
         return null;
-    }
-
-    /// <summary>
-    /// A new child object of the parent, at its origin, in its layer.
-    /// </summary>
-    public static GameObject AddChild(GameObject parent)
-    {
-        GameObject go = new GameObject();
-        if (parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static GameObject AddChild(GameObject parent, GameObject prefab)
-    {
-        GameObject go = (GameObject)Object.Instantiate(prefab);
-        if (go != null && parent != null)
-        {
-            Transform t = go.transform;
-            t.parent = parent.transform;
-            t.localPosition = Vector3.zero;
-            t.localRotation = Quaternion.identity;
-            t.localScale = Vector3.one;
-            go.layer = parent.layer;
-        }
-        return go;
-    }
-
-    public static GameObject GetRoot(GameObject go)
-    {
-        Transform t = go.transform;
-        while (t.parent != null)
-        {
-            t = t.parent;
-        }
-        return t.gameObject;
-    }
-
-    public static void MarkParentAsChanged(GameObject go)
-    {
     }
 }
 
@@ -186,16 +125,6 @@ public static class NGUIMath
             cumulative = Mathf.Lerp(cumulative, 1f, step);
         }
         return cumulative;
-    }
-
-    public static float SpringLerp(float from, float to, float strength, float deltaTime)
-    {
-        return Mathf.Lerp(from, to, SpringLerp(strength, deltaTime));
-    }
-
-    public static Vector2 SpringLerp(Vector2 from, Vector2 to, float strength, float deltaTime)
-    {
-        return Vector2.Lerp(from, to, SpringLerp(strength, deltaTime));
     }
 
     public static Vector3 SpringLerp(Vector3 from, Vector3 to, float strength, float deltaTime)

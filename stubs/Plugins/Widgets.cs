@@ -13,30 +13,6 @@ public abstract class UIRect : MonoBehaviour
     public abstract float alpha { get; set; }
 
     /// <summary>
-    /// This rect's alpha times the alphas of the rects above it.
-    /// </summary>
-    public virtual float finalAlpha
-    {
-        get
-        {
-            UIRect p = parent;
-            return p != null ? p.finalAlpha * alpha : alpha;
-        }
-    }
-
-    /// <summary>
-    /// The closest UIRect above this one.
-    /// </summary>
-    public UIRect parent
-    {
-        get { return transform.parent != null ? NGUITools.FindInParents<UIRect>(transform.parent) : null; }
-    }
-
-    public Transform cachedTransform { get { return transform; } }
-
-    public GameObject cachedGameObject { get { return gameObject; } }
-
-    /// <summary>
     /// Corners in local space: bottom-left, top-left, top-right, bottom-right.
     /// </summary>
     public abstract Vector3[] localCorners { get; }
@@ -52,10 +28,6 @@ public abstract class UIRect : MonoBehaviour
             }
             return c;
         }
-    }
-
-    public virtual void SetRect(float x, float y, float width, float height)
-    {
     }
 }
 
@@ -92,11 +64,6 @@ public class UIWidget : UIRect
 
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
     public float aspectRatio = 1f;
-
-    /// <summary>
-    /// The part of the widget drawn (x0, y0, x1, y1 as shares of its size).
-    /// </summary>
-    public Vector4 drawRegion = new Vector4(0f, 0f, 1f, 1f);
 
     public Color color
     {
@@ -142,7 +109,6 @@ public class UIWidget : UIRect
     /// </summary>
     public Pivot pivot
     {
-        get { return mPivot; }
         set
         {
             if (mPivot == value)
@@ -196,33 +162,12 @@ public class UIWidget : UIRect
         }
     }
 
-    public Vector2 localSize
-    {
-        get { return new Vector2(mWidth, mHeight); }
-    }
-
     /// <summary>
     /// Where the pivot lies in the rectangle: (0, 0) bottom-left to (1, 1) top-right.
     /// </summary>
     public Vector2 pivotOffset
     {
         get { return NGUIMath.GetPivotOffset(mPivot); }
-    }
-
-    public UIPanel panel
-    {
-        get { return NGUITools.FindInParents<UIPanel>(transform); }
-    }
-
-    public virtual Texture mainTexture
-    {
-        get { return null; }
-        set { }
-    }
-
-    public bool isVisible
-    {
-        get { return enabled && gameObject.activeInHierarchy && finalAlpha > 0.001f; }
     }
 
     public override Vector3[] localCorners
@@ -266,18 +211,6 @@ public class UIWidget : UIRect
         }
         OnResize();
         MarkAsChanged();
-    }
-
-    /// <summary>
-    /// Places the widget at (x, y) (its centre) with that size, in its parent's space.
-    /// </summary>
-    public override void SetRect(float x, float y, float width, float height)
-    {
-        Vector2 po = pivotOffset;
-        float fx = Mathf.Lerp(x - width * 0.5f, x + width * 0.5f, po.x);
-        float fy = Mathf.Lerp(y - height * 0.5f, y + height * 0.5f, po.y);
-        transform.localPosition = new Vector3(Mathf.Floor(fx + 0.5f), Mathf.Floor(fy + 0.5f), transform.localPosition.z);
-        SetDimensions(Mathf.FloorToInt(width + 0.5f), Mathf.FloorToInt(height + 0.5f));
     }
 
     protected virtual void OnResize()
@@ -334,36 +267,12 @@ public abstract class UIBasicSprite : UIWidget
         Simple,
         Sliced,
         Tiled,
-        Filled,
-        Advanced,
-    }
-
-    public enum FillDirection
-    {
-        Horizontal,
-        Vertical,
-        Radial90,
-        Radial180,
-        Radial360,
-    }
-
-    public enum Flip
-    {
-        Nothing,
-        Horizontally,
-        Vertically,
-        Both,
     }
 
     [SerializeField] protected Type mType = Type.Simple;
-    [SerializeField] protected FillDirection mFillDirection = FillDirection.Radial360;
-    [SerializeField] protected float mFillAmount = 1f;
-    [SerializeField] protected bool mInvert = false;
-    [SerializeField] protected Flip mFlip = Flip.Nothing;
 
     public virtual Type type
     {
-        get { return mType; }
         set
         {
             if (mType != value)
@@ -373,66 +282,17 @@ public abstract class UIBasicSprite : UIWidget
             }
         }
     }
-
-    public FillDirection fillDirection
-    {
-        get { return mFillDirection; }
-        set { mFillDirection = value; }
-    }
-
-    public float fillAmount
-    {
-        get { return mFillAmount; }
-        set { mFillAmount = Mathf.Clamp01(value); }
-    }
-
-    public bool invert
-    {
-        get { return mInvert; }
-        set { mInvert = value; }
-    }
-
-    public Flip flip
-    {
-        get { return mFlip; }
-        set { mFlip = value; }
-    }
-
-    public virtual Vector4 border
-    {
-        get { return Vector4.zero; }
-    }
 }
 
 /// <summary>
-/// One sprite of an atlas: its name, place and size in pixels, borders and padding.
+/// One sprite of an atlas: its name and size in pixels.
 /// </summary>
 [Serializable]
 public class UISpriteData
 {
     public string name = "Sprite";
-    public int x;
-    public int y;
     public int width;
     public int height;
-    public int borderLeft;
-    public int borderRight;
-    public int borderTop;
-    public int borderBottom;
-    public int paddingLeft;
-    public int paddingRight;
-    public int paddingTop;
-    public int paddingBottom;
-
-    public bool hasBorder
-    {
-        get { return (borderLeft | borderRight | borderTop | borderBottom) != 0; }
-    }
-
-    public bool hasPadding
-    {
-        get { return (paddingLeft | paddingRight | paddingTop | paddingBottom) != 0; }
-    }
 }
 
 /// <summary>
@@ -440,52 +300,11 @@ public class UISpriteData
 /// </summary>
 public class UIAtlas : MonoBehaviour
 {
-    [SerializeField] private Material material;
     [SerializeField] private List<UISpriteData> mSprites = new List<UISpriteData>();
-    [SerializeField] private float mPixelSize = 1f;
-    [SerializeField] private UIAtlas mReplacement;
-
-    public Material spriteMaterial
-    {
-        get { return mReplacement != null ? mReplacement.spriteMaterial : material; }
-        set { material = value; }
-    }
-
-    public Texture texture
-    {
-        get
-        {
-            Material m = spriteMaterial;
-            return m != null ? m.mainTexture : null;
-        }
-    }
 
     public List<UISpriteData> spriteList
     {
-        get { return mReplacement != null ? mReplacement.spriteList : mSprites; }
-        set
-        {
-            if (mReplacement != null)
-            {
-                mReplacement.spriteList = value;
-            }
-            else
-            {
-                mSprites = value ?? new List<UISpriteData>();
-            }
-        }
-    }
-
-    public float pixelSize
-    {
-        get { return mReplacement != null ? mReplacement.pixelSize : mPixelSize; }
-        set { mPixelSize = value; }
-    }
-
-    public UIAtlas replacement
-    {
-        get { return mReplacement; }
-        set { mReplacement = value != this ? value : null; }
+        get { return mSprites; }
     }
 
     /// <summary>
@@ -520,36 +339,6 @@ public class UIAtlas : MonoBehaviour
             }
         }
         return null;
-    }
-
-    public List<string> GetListOfSprites()
-    {
-        List<string> names = new List<string>();
-        foreach (UISpriteData sp in spriteList)
-        {
-            if (sp != null && !string.IsNullOrEmpty(sp.name))
-            {
-                names.Add(sp.name);
-            }
-        }
-        return names;
-    }
-
-    public List<string> GetListOfSprites(string match)
-    {
-        List<string> names = new List<string>();
-        foreach (string name in GetListOfSprites())
-        {
-            if (string.IsNullOrEmpty(match) || name.IndexOf(match, StringComparison.OrdinalIgnoreCase) >= 0)
-            {
-                names.Add(name);
-            }
-        }
-        return names;
-    }
-
-    public void MarkAsChanged()
-    {
     }
 }
 
@@ -587,30 +376,6 @@ public class UISprite : UIBasicSprite
         }
     }
 
-    public bool isValid
-    {
-        get { return GetAtlasSprite() != null; }
-    }
-
-    public override Texture mainTexture
-    {
-        get { return mAtlas != null ? mAtlas.texture : null; }
-    }
-
-    public override Vector4 border
-    {
-        get
-        {
-            UISpriteData sp = GetAtlasSprite();
-            return sp != null ? new Vector4(sp.borderLeft, sp.borderBottom, sp.borderRight, sp.borderTop) : Vector4.zero;
-        }
-    }
-
-    public float pixelSize
-    {
-        get { return mAtlas != null ? mAtlas.pixelSize : 1f; }
-    }
-
     /// <summary>
     /// The atlas sprite named spriteName; with no name set, the atlas's first sprite (as NGUI).
     /// </summary>
@@ -634,8 +399,7 @@ public class UISprite : UIBasicSprite
     }
 
     /// <summary>
-    /// Takes the atlas sprite's size (with its padding), except for tiled sprites and sliced ones
-    /// that have borders.
+    /// Takes the atlas sprite's size, except for tiled sprites.
     /// </summary>
     public override void MakePixelPerfect()
     {
@@ -649,11 +413,7 @@ public class UISprite : UIBasicSprite
         {
             return;
         }
-        if (mType == Type.Simple || mType == Type.Filled || !sp.hasBorder)
-        {
-            SetPixelSize(pixelSize * (sp.width + sp.paddingLeft + sp.paddingRight),
-                pixelSize * (sp.height + sp.paddingTop + sp.paddingBottom));
-        }
+        SetPixelSize(sp.width, sp.height);
     }
 }
 
@@ -677,11 +437,6 @@ public class UI2DSprite : UIBasicSprite
         }
     }
 
-    public override Texture mainTexture
-    {
-        get { return mSprite != null ? mSprite.texture : null; }
-    }
-
     public override void MakePixelPerfect()
     {
         base.MakePixelPerfect();
@@ -702,7 +457,7 @@ public class UITexture : UIBasicSprite
     [SerializeField] private Texture mTexture;
     [SerializeField] private Rect mRect = new Rect(0f, 0f, 1f, 1f);
 
-    public override Texture mainTexture
+    public Texture mainTexture
     {
         get { return mTexture; }
         set
@@ -717,7 +472,6 @@ public class UITexture : UIBasicSprite
 
     public Rect uvRect
     {
-        get { return mRect; }
         set { mRect = value; }
     }
 
@@ -733,62 +487,18 @@ public class UITexture : UIBasicSprite
 }
 
 /// <summary>
-/// A bitmap font. The host makes one by adding the component to a prefab and setting defaultSize.
+/// A bitmap font. The host makes one by adding the component to a prefab; labels take glyph sizes
+/// from their font size alone.
 /// </summary>
 public class UIFont : MonoBehaviour
 {
-    [SerializeField] private int mDefaultSize = 16;
-    [SerializeField] private Font mDynamicFont;
-    [SerializeField] private UIAtlas mAtlas;
-    [SerializeField] private UIFont mReplacement;
-
-    /// <summary>
-    /// The size in pixels the font's glyphs were made at.
-    /// </summary>
-    public int defaultSize
-    {
-        get { return mReplacement != null ? mReplacement.defaultSize : mDefaultSize; }
-        set { mDefaultSize = value; }
-    }
-
-    public Font dynamicFont
-    {
-        get { return mReplacement != null ? mReplacement.dynamicFont : mDynamicFont; }
-        set { mDynamicFont = value; }
-    }
-
-    public bool isDynamic
-    {
-        get { return dynamicFont != null; }
-    }
-
-    public UIAtlas atlas
-    {
-        get { return mAtlas; }
-        set { mAtlas = value; }
-    }
-
-    public UIFont replacement
-    {
-        get { return mReplacement; }
-        set { mReplacement = value != this ? value : null; }
-    }
 }
 
 /// <summary>
-/// Text alignment of NGUI labels.
+/// NGUI's text helpers: the stripping of its markup tags.
 /// </summary>
 public static class NGUIText
 {
-    public enum Alignment
-    {
-        Automatic,
-        Left,
-        Center,
-        Right,
-        Justified,
-    }
-
     static readonly Regex encoding = new Regex(@"\[(?:[0-9a-fA-F]{6}|[0-9a-fA-F]{8}|-|/?[bisu]|/?sub|/?sup|/?url(?:=[^\]]*)?|c|/c)\]");
 
     /// <summary>
@@ -813,13 +523,6 @@ public class UILabel : UIWidget
         ResizeHeight,
     }
 
-    public enum Effect
-    {
-        None,
-        Shadow,
-        Outline,
-    }
-
     /// <summary>
     /// A glyph's width as a share of the font size.
     /// </summary>
@@ -827,20 +530,10 @@ public class UILabel : UIWidget
 
     [SerializeField] private string mText = string.Empty;
     [SerializeField] private int mFontSize = 16;
-    [SerializeField] private UIFont mFont;
-    [SerializeField] private Font mTrueTypeFont;
     [SerializeField] private Overflow mOverflow = Overflow.ShrinkContent;
-    [SerializeField] private NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
     [SerializeField] private bool mEncoding = true;
-    [SerializeField] private int mMaxLineCount = 0;
-    [SerializeField] private int mSpacingX = 0;
-    [SerializeField] private int mSpacingY = 0;
-    [SerializeField] private Effect mEffectStyle = Effect.None;
-    [SerializeField] private Color mEffectColor = Color.black;
 
     private Vector2 mPrintedSize;
-    private string mProcessedText = string.Empty;
-    private float mScale = 1f;
 
     public string text
     {
@@ -858,7 +551,6 @@ public class UILabel : UIWidget
 
     public int fontSize
     {
-        get { return mFontSize; }
         set
         {
             value = Mathf.Clamp(value, 0, 256);
@@ -871,77 +563,20 @@ public class UILabel : UIWidget
     }
 
     /// <summary>
-    /// The size the font was made at: the bitmap font's size, else fontSize.
+    /// Either font is taken and ignored: the layout depends on fontSize alone.
     /// </summary>
-    public int defaultFontSize
-    {
-        get { return mTrueTypeFont != null || mFont == null ? mFontSize : mFont.defaultSize; }
-    }
-
     public UIFont bitmapFont
     {
-        get { return mFont; }
-        set
-        {
-            if (mFont != value)
-            {
-                mFont = value;
-                if (value != null)
-                {
-                    mTrueTypeFont = null;
-                }
-                ProcessText();
-            }
-        }
-    }
-
-    [Obsolete("Use UILabel.bitmapFont instead")]
-    public UIFont font
-    {
-        get { return bitmapFont; }
-        set { bitmapFont = value; }
+        set { }
     }
 
     public Font trueTypeFont
     {
-        get { return mTrueTypeFont != null ? mTrueTypeFont : (mFont != null ? mFont.dynamicFont : null); }
-        set
-        {
-            if (mTrueTypeFont != value)
-            {
-                mTrueTypeFont = value;
-                if (value != null)
-                {
-                    mFont = null;
-                }
-                ProcessText();
-            }
-        }
-    }
-
-    /// <summary>
-    /// Either font: a UIFont or a Unity Font.
-    /// </summary>
-    public UnityEngine.Object ambigiousFont
-    {
-        get { return mFont != null ? (UnityEngine.Object)mFont : mTrueTypeFont; }
-        set
-        {
-            UIFont bf = value as UIFont;
-            if (bf != null)
-            {
-                bitmapFont = bf;
-            }
-            else
-            {
-                trueTypeFont = value as Font;
-            }
-        }
+        set { }
     }
 
     public Overflow overflowMethod
     {
-        get { return mOverflow; }
         set
         {
             if (mOverflow != value)
@@ -952,15 +587,8 @@ public class UILabel : UIWidget
         }
     }
 
-    public NGUIText.Alignment alignment
-    {
-        get { return mAlignment; }
-        set { mAlignment = value; }
-    }
-
     public bool supportEncoding
     {
-        get { return mEncoding; }
         set
         {
             if (mEncoding != value)
@@ -969,57 +597,6 @@ public class UILabel : UIWidget
                 ProcessText();
             }
         }
-    }
-
-    public int maxLineCount
-    {
-        get { return mMaxLineCount; }
-        set
-        {
-            if (mMaxLineCount != value)
-            {
-                mMaxLineCount = Mathf.Max(value, 0);
-                ProcessText();
-            }
-        }
-    }
-
-    public bool multiLine
-    {
-        get { return mMaxLineCount != 1; }
-        set { maxLineCount = value ? 0 : 1; }
-    }
-
-    public int spacingX
-    {
-        get { return mSpacingX; }
-        set
-        {
-            mSpacingX = value;
-            ProcessText();
-        }
-    }
-
-    public int spacingY
-    {
-        get { return mSpacingY; }
-        set
-        {
-            mSpacingY = value;
-            ProcessText();
-        }
-    }
-
-    public Effect effectStyle
-    {
-        get { return mEffectStyle; }
-        set { mEffectStyle = value; }
-    }
-
-    public Color effectColor
-    {
-        get { return mEffectColor; }
-        set { mEffectColor = value; }
     }
 
     /// <summary>
@@ -1034,26 +611,6 @@ public class UILabel : UIWidget
         }
     }
 
-    /// <summary>
-    /// The text as it is laid out: tags stripped, wrapped at the width, clamped lines dropped.
-    /// </summary>
-    public string processedText
-    {
-        get
-        {
-            ProcessText();
-            return mProcessedText;
-        }
-    }
-
-    /// <summary>
-    /// The font size actually printed (smaller than fontSize when ShrinkContent had to shrink).
-    /// </summary>
-    public int finalFontSize
-    {
-        get { return Mathf.RoundToInt(mFontSize * mScale); }
-    }
-
     protected override void OnResize()
     {
         ProcessText();
@@ -1065,9 +622,9 @@ public class UILabel : UIWidget
     }
 
     /// <summary>
-    /// Lays the text out: each glyph GlyphWidth * size wide and each line size tall (plus
-    /// spacing); lines wrap at the widget's width unless the label resizes freely; ResizeFreely
-    /// and ResizeHeight make the widget follow the text, ShrinkContent shrinks the text to fit.
+    /// Lays the text out: each glyph GlyphWidth * size wide and each line size tall; lines wrap at
+    /// the widget's width unless the label resizes freely; ResizeFreely and ResizeHeight make the
+    /// widget follow the text, ShrinkContent shrinks the text to fit.
     /// </summary>
     public void ProcessText()
     {
@@ -1090,16 +647,13 @@ public class UILabel : UIWidget
         }
         if (mOverflow == Overflow.ClampContent && mFontSize > 0)
         {
-            float lineHeight = mFontSize + mSpacingY;
-            int fit = Mathf.Max(0, Mathf.FloorToInt((mHeight + mSpacingY) / lineHeight));
+            int fit = Mathf.Max(0, Mathf.FloorToInt(mHeight / (float)mFontSize));
             if (lines.Count > fit)
             {
                 lines.RemoveRange(fit, lines.Count - fit);
                 size = Measure(lines, mFontSize);
             }
         }
-        mScale = scale;
-        mProcessedText = string.Join("\n", lines.ToArray());
         mPrintedSize = size;
 
         if (mOverflow == Overflow.ResizeFreely)
@@ -1120,8 +674,8 @@ public class UILabel : UIWidget
         {
             return lines;
         }
-        float glyph = fs * GlyphWidth + mSpacingX;
-        int perLine = glyph > 0 && maxWidth < float.MaxValue ? Mathf.Max(1, Mathf.FloorToInt((maxWidth + mSpacingX) / glyph)) : int.MaxValue;
+        float glyph = fs * GlyphWidth;
+        int perLine = glyph > 0 && maxWidth < float.MaxValue ? Mathf.Max(1, Mathf.FloorToInt(maxWidth / glyph)) : int.MaxValue;
         foreach (string raw in plain.Replace("\r", string.Empty).Split('\n'))
         {
             string rest = raw;
@@ -1142,10 +696,6 @@ public class UILabel : UIWidget
             }
             lines.Add(rest);
         }
-        if (mMaxLineCount > 0 && lines.Count > mMaxLineCount)
-        {
-            lines.RemoveRange(mMaxLineCount, lines.Count - mMaxLineCount);
-        }
         return lines;
     }
 
@@ -1160,8 +710,8 @@ public class UILabel : UIWidget
         {
             longest = Mathf.Max(longest, line.Length);
         }
-        float w = longest > 0 ? longest * (fs * GlyphWidth + mSpacingX) - mSpacingX : 0f;
-        float h = lines.Count * fs + (lines.Count - 1) * mSpacingY;
+        float w = longest * (fs * GlyphWidth);
+        float h = lines.Count * fs;
         return new Vector2(w, h);
     }
 
