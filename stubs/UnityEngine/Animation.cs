@@ -13,16 +13,12 @@ namespace UnityEngine
 
         /// <summary>The clip's duration in seconds (settable here so the host can make clips).</summary>
         public float length { get { return m_Length; } set { m_Length = Math.Max(0f, value); } }
-        public float frameRate { get; set; } = 60f;
         public WrapMode wrapMode { get; set; }
-        public bool legacy { get; set; } = true;
     }
 
     public enum WrapMode
     {
         Default = 0,
-        Once = 1,
-        Clamp = 1,
         Loop = 2,
         PingPong = 4,
         ClampForever = 8
@@ -30,8 +26,7 @@ namespace UnityEngine
 
     public enum PlayMode
     {
-        StopSameLayer = 0,
-        StopAll = 4
+        StopSameLayer = 0
     }
 
     public sealed partial class AnimationState
@@ -55,11 +50,7 @@ namespace UnityEngine
             set { m_Time = value * length; }
         }
         public float speed { get; set; } = 1f;
-        public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
-        public float weight { get; set; } = 1f;
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
         public WrapMode wrapMode { get; set; }
-        public int layer { get; set; }
 
         internal void Tick(float dt, WrapMode fallback)
         {
@@ -96,8 +87,6 @@ namespace UnityEngine
 
         public AnimationClip clip { get { return m_Animation; } set { m_Animation = value; } }
         public bool playAutomatically { get { return m_PlayAutomatically; } set { m_PlayAutomatically = value; } }
-        public WrapMode wrapMode { get { return m_WrapMode; } set { m_WrapMode = value; } }
-        public bool animatePhysics { get; set; }
 
         void SyncStates()
         {
@@ -128,27 +117,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isPlaying
-        {
-            get
-            {
-                foreach (AnimationState s in m_States)
-                {
-                    if (s.m_Enabled) return true;
-                }
-                return false;
-            }
-        }
-
-        public bool IsPlaying(string name)
-        {
-            AnimationState s = this[name];
-            return s != null && s.m_Enabled;
-        }
-
         public bool Play() { return m_Animation != null && Play(m_Animation.name); }
-
-        public bool Play(PlayMode mode) { return Play(); }
 
         public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 
@@ -169,9 +138,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void CrossFade(string animation) { Play(animation); }
-        public void CrossFade(string animation, float fadeLength) { Play(animation); }
-
         public void Stop()
         {
             SyncStates();
@@ -180,56 +146,6 @@ namespace UnityEngine
                 s.m_Enabled = false;
                 s.time = 0f;
             }
-        }
-
-        public void Stop(string name)
-        {
-            AnimationState s = this[name];
-            if (s == null) return;
-            s.m_Enabled = false;
-            s.time = 0f;
-        }
-
-        public void Rewind()
-        {
-            SyncStates();
-            foreach (AnimationState s in m_States) s.time = 0f;
-        }
-
-        public void Rewind(string name)
-        {
-            AnimationState s = this[name];
-            if (s != null) s.time = 0f;
-        }
-
-        public void Sample() { }
-
-        public void AddClip(AnimationClip clip, string newName)
-        {
-            if (clip == null) return;
-            List<AnimationClip> list = new List<AnimationClip>(m_Animations ?? new AnimationClip[0]);
-            list.Add(clip);
-            m_Animations = list.ToArray();
-            SyncStates();
-            if (Find(newName) == null) m_States.Add(new AnimationState(newName, clip));
-        }
-
-        public void RemoveClip(string clipName)
-        {
-            AnimationState s = this[clipName];
-            if (s != null) m_States.Remove(s);
-        }
-
-        public AnimationClip GetClip(string name)
-        {
-            AnimationState s = this[name];
-            return s != null ? s.clip : null;
-        }
-
-        public int GetClipCount()
-        {
-            SyncStates();
-            return m_States.Count;
         }
 
         public IEnumerator GetEnumerator()

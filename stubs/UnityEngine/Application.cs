@@ -12,12 +12,9 @@ namespace UnityEngine
         internal static LogCallback s_LogCallback;
         static int s_LoadedLevel = -1;
         static string s_LoadedLevelName = "";
-        static string s_PersistentDataPath;
 
         public static int loadedLevel { get { return s_LoadedLevel; } }
         public static string loadedLevelName { get { return s_LoadedLevelName; } }
-        public static int levelCount { get { return Scenes.Count; } }
-        public static bool isLoadingLevel { get { return Scenes.HasPending; } }
 
         public static void LoadLevel(string name) { Scenes.Request(Scenes.IndexOf(name), name, null); }
 
@@ -30,13 +27,6 @@ namespace UnityEngine
             return op;
         }
 
-        public static AsyncOperation LoadLevelAsync(int index)
-        {
-            AsyncOperation op = new AsyncOperation();
-            Scenes.Request(index, null, op);
-            return op;
-        }
-
         internal static void SetLoaded(int index, string name)
         {
             s_LoadedLevel = index;
@@ -44,43 +34,11 @@ namespace UnityEngine
         }
 
         public static void OpenURL(string url) { Console.Out.WriteLine("OpenURL: " + url); }
-
-        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
-        public static bool isEditor { get { return false; } }
-        public static bool isPlaying { get { return true; } }
-        public static bool isMobilePlatform { get { return true; } }
         public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
-        public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
 
         public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
-        public static string dataPath { get { return AppContext.BaseDirectory; } }
-
-        public static string persistentDataPath
-        {
-            get
-            {
-                if (s_PersistentDataPath == null)
-                {
-                    s_PersistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-" + Environment.ProcessId);
-                    Directory.CreateDirectory(s_PersistentDataPath);
-                }
-                return s_PersistentDataPath;
-            }
-        }
-
-        public static string temporaryCachePath { get { return persistentDataPath; } }
-
-        public static void Quit()
-        {
-            EngineHost.QuitRequested = true;
-            Console.Out.WriteLine("Application.Quit");
-        }
 
         public static void RegisterLogCallback(LogCallback handler) { s_LogCallback = handler; }
-
-        public static void RegisterLogCallbackThreaded(LogCallback handler) { s_LogCallback = handler; }
     }
 
     public partial class AsyncOperation : YieldInstruction
@@ -90,7 +48,6 @@ namespace UnityEngine
 
         public bool isDone { get { return m_IsDone; } }
         public float progress { get { return m_Progress; } }
-        public int priority { get; set; }
         public bool allowSceneActivation { get; set; } = true;
     }
 
@@ -107,9 +64,6 @@ namespace UnityEngine
             public string Name;
             public AsyncOperation Op;
         }
-
-        internal static int Count { get { return s_Builders.Count; } }
-        internal static bool HasPending { get { return s_Pending.Count > 0; } }
 
         internal static void Register(string name, Action build)
         {
@@ -212,55 +166,17 @@ namespace UnityEngine
     {
         public static void PlayFullScreenMovie(string path) { Console.Out.WriteLine("PlayFullScreenMovie: " + path); }
 
-        public static void PlayFullScreenMovie(string path, Color bgColor) { PlayFullScreenMovie(path); }
-
         public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { PlayFullScreenMovie(path); }
-
-        public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
-        {
-            PlayFullScreenMovie(path);
-        }
-
-        public static void Vibrate() { }
     }
 
     public enum FullScreenMovieControlMode
     {
-        Full = 0,
-        Minimal = 1,
-        CancelOnInput = 2,
-        Hidden = 3
-    }
-
-    public enum FullScreenMovieScalingMode
-    {
-        None = 0,
-        AspectFit = 1,
-        AspectFill = 2,
-        Fill = 3
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        IPhonePlayer = 8,
-        Android = 11,
-        LinuxPlayer = 13
+        CancelOnInput = 2
     }
 
     public enum NetworkReachability
     {
         NotReachable = 0,
-        ReachableViaCarrierDataNetwork = 1,
         ReachableViaLocalAreaNetwork = 2
-    }
-
-    public enum SystemLanguage
-    {
-        English = 10,
-        Unknown = 42
     }
 }

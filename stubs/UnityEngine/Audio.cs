@@ -28,10 +28,6 @@ namespace UnityEngine
         }
 
         public float length { get { return m_Frequency > 0 ? (float)m_Samples / m_Frequency : 0f; } }
-        public int samples { get { return m_Samples; } }
-        public int channels { get { return m_Channels; } }
-        public int frequency { get { return m_Frequency; } }
-        public bool isReadyToPlay { get { return true; } }
     }
 
     public partial class AudioSource : Behaviour
@@ -40,7 +36,6 @@ namespace UnityEngine
         [SerializeField] float m_Volume = 1f;
         [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
-        [SerializeField] bool m_Mute;
         [SerializeField] bool m_PlayOnAwake = true;
 
         bool m_Playing;
@@ -62,11 +57,7 @@ namespace UnityEngine
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
         public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
-        public bool mute { get { return m_Mute; } set { m_Mute = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
-        public bool ignoreListenerVolume { get; set; }
-        public float panLevel { get; set; }
-        public float spatialBlend { get; set; }
 
         public bool isPlaying { get { return (m_Playing && !m_Paused) || m_OneShots.Count > 0; } }
 
@@ -76,12 +67,6 @@ namespace UnityEngine
             set { m_Time = m_Clip == null ? 0f : Mathf.Clamp(value, 0f, m_Clip.length); }
         }
 
-        public int timeSamples
-        {
-            get { return m_Clip == null ? 0 : (int)(m_Time * m_Clip.frequency); }
-            set { time = m_Clip == null ? 0f : (float)value / m_Clip.frequency; }
-        }
-
         public void Play()
         {
             if (m_Clip == null || !isActiveAndEnabledInternal) return;
@@ -89,12 +74,6 @@ namespace UnityEngine
             m_Playing = true;
             m_Paused = false;
         }
-
-        public void Play(ulong delay) { Play(); }
-
-        public void PlayDelayed(float delay) { Play(); }
-
-        public void PlayOneShot(AudioClip clip) { PlayOneShot(clip, 1f); }
 
         public void PlayOneShot(AudioClip clip, float volumeScale)
         {
@@ -114,8 +93,6 @@ namespace UnityEngine
         {
             if (m_Playing) m_Paused = true;
         }
-
-        public void UnPause() { m_Paused = false; }
 
         bool isActiveAndEnabledInternal { get { return enabled && gameObject != null && gameObject.activeInHierarchy && !gameObject.m_IsAsset; } }
 
@@ -160,11 +137,5 @@ namespace UnityEngine
                 }
             }
         }
-    }
-
-    public sealed partial class AudioListener : Behaviour
-    {
-        public static float volume { get; set; } = 1f;
-        public static bool pause { get; set; }
     }
 }

@@ -157,13 +157,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames for the given number of seconds.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-4));
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
         // Input feeding
 
         /// <summary>A finger down, or moving, at that screen pixel; it stays down until Lift.</summary>
@@ -176,9 +169,6 @@ namespace UnityEngine
 
         /// <summary>Input.GetAxis("Mouse ScrollWheel") for the next frame.</summary>
         public static void SetWheel(float delta) { Input.SetWheel(delta); }
-
-        /// <summary>An axis value that stays until changed.</summary>
-        public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
 
         /// <summary>The message, with its argument, to every component of every active object.</summary>
         public static void SendToAll(string message, object arg)

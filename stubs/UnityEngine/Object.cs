@@ -27,10 +27,6 @@ namespace UnityEngine
 
         internal virtual void SetNameInternal(string value) { m_Name = value ?? ""; }
 
-        public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID() { return m_InstanceID; }
-
         internal static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.m_Destroyed; }
 
         public static bool operator ==(Object x, Object y)
@@ -69,11 +65,6 @@ namespace UnityEngine
             return World.Instantiate(original, null, null);
         }
 
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return World.Instantiate(original, position, rotation);
-        }
-
         public static T Instantiate<T>(T original) where T : Object
         {
             return (T)World.Instantiate(original, null, null);
@@ -86,16 +77,6 @@ namespace UnityEngine
             if (IsNull(obj)) return;
             World.QueueDestroy(obj, t);
         }
-
-        public static void DestroyImmediate(Object obj) { DestroyImmediate(obj, false); }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            if (IsNull(obj)) return;
-            World.DestroyNow(obj);
-        }
-
-        public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 
         public static void DontDestroyOnLoad(Object target)
         {
@@ -118,31 +99,5 @@ namespace UnityEngine
         {
             return (T)FindObjectOfType(typeof(T));
         }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            return new List<Object>(World.FindObjects(type)).ToArray();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            List<T> list = new List<T>();
-            foreach (Object o in World.FindObjects(typeof(T))) list.Add((T)o);
-            return list.ToArray();
-        }
-    }
-
-    [Flags]
-    public enum HideFlags
-    {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
     }
 }

@@ -7,10 +7,7 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor = 2
     }
 
     public sealed partial class Camera : Behaviour
@@ -23,34 +20,26 @@ namespace UnityEngine
         [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] float m_Depth;
         [SerializeField] int m_CullingMask = -1;
-        [SerializeField] int m_EventMask = -1;
         [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         [SerializeField] Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
         [SerializeField] RenderTexture m_TargetTexture;
         [SerializeField] float m_Aspect = -1f;
 
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
-        public bool isOrthoGraphic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
-        public float fieldOfView { get { return m_FieldOfView; } set { m_FieldOfView = value; } }
         public float nearClipPlane { get { return m_NearClipPlane; } set { m_NearClipPlane = value; } }
         public float farClipPlane { get { return m_FarClipPlane; } set { m_FarClipPlane = value; } }
-        public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
         public float depth { get { return m_Depth; } set { m_Depth = value; } }
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
-        public int eventMask { get { return m_EventMask; } set { m_EventMask = value; } }
         public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
         public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
-        public bool useOcclusionCulling { get; set; }
 
         public float aspect
         {
             get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
             set { m_Aspect = value; }
         }
-
-        public void ResetAspect() { m_Aspect = -1f; }
 
         float TargetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
         float TargetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
@@ -123,21 +112,6 @@ namespace UnityEngine
 
         public Vector3 ScreenToWorldPoint(Vector3 position) { return ViewportToWorldPoint(ScreenToViewportPoint(position)); }
 
-        public Ray ScreenPointToRay(Vector3 position)
-        {
-            if (m_Orthographic)
-            {
-                Vector3 origin = ScreenToWorldPoint(new Vector3(position.x, position.y, m_NearClipPlane));
-                return new Ray(origin, transform.forward);
-            }
-            Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, 1f));
-            return new Ray(transform.position, far - transform.position);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position) { return ScreenPointToRay(ViewportToScreenPoint(position)); }
-
-        public void Render() { }
-
         public static Camera main
         {
             get
@@ -149,8 +123,6 @@ namespace UnityEngine
                 return null;
             }
         }
-
-        public static Camera current { get { return null; } }
 
         public static Camera[] allCameras
         {
@@ -165,22 +137,12 @@ namespace UnityEngine
                 return list.ToArray();
             }
         }
-
-        public static int allCamerasCount { get { return allCameras.Length; } }
     }
 
     public partial class Renderer : Component
     {
-        [SerializeField] bool m_Enabled = true;
         [SerializeField] Material[] m_Materials = new Material[0];
         bool m_Instanced;
-
-        public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
-        public bool isVisible { get { return m_Enabled && gameObject.activeInHierarchy; } }
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public bool castShadows { get; set; }
-        public bool receiveShadows { get; set; }
 
         public Material sharedMaterial
         {
@@ -191,12 +153,6 @@ namespace UnityEngine
                 m_Materials[0] = value;
                 m_Instanced = false;
             }
-        }
-
-        public Material[] sharedMaterials
-        {
-            get { return (Material[])(m_Materials ?? new Material[0]).Clone(); }
-            set { m_Materials = value == null ? new Material[0] : (Material[])value.Clone(); }
         }
 
         /// <summary>As Unity: the first access gives this renderer its own copy of the shared material.</summary>
@@ -221,25 +177,6 @@ namespace UnityEngine
                 m_Instanced = true;
             }
         }
-
-        public Material[] materials { get { return sharedMaterials; } set { sharedMaterials = value; } }
-
-        public Bounds bounds
-        {
-            get
-            {
-                MeshFilter mf = GetComponent<MeshFilter>();
-                if (mf == null || mf.sharedMesh == null) return new Bounds(transform.position, Vector3.zero);
-                Bounds local = mf.sharedMesh.bounds;
-                Bounds b = new Bounds(transform.TransformPoint(local.center), Vector3.zero);
-                Vector3 min = local.min, max = local.max;
-                for (int i = 0; i < 8; i++)
-                {
-                    b.Encapsulate(transform.TransformPoint(new Vector3((i & 1) == 0 ? min.x : max.x, (i & 2) == 0 ? min.y : max.y, (i & 4) == 0 ? min.z : max.z)));
-                }
-                return b;
-            }
-        }
     }
 
     public partial class MeshRenderer : Renderer
@@ -249,8 +186,6 @@ namespace UnityEngine
     public sealed partial class MeshFilter : Component
     {
         [SerializeField] Mesh m_Mesh;
-
-        public Mesh sharedMesh { get { return m_Mesh; } set { m_Mesh = value; } }
 
         public Mesh mesh
         {
@@ -277,28 +212,8 @@ namespace UnityEngine
 
         public Vector3[] vertices { get { return (Vector3[])m_Vertices.Clone(); } set { m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
         public Vector2[] uv { get { return (Vector2[])m_UV.Clone(); } set { m_UV = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
-        public Vector2[] uv2 { get { return (Vector2[])m_UV2.Clone(); } set { m_UV2 = value == null ? new Vector2[0] : (Vector2[])value.Clone(); } }
-        public Vector3[] normals { get { return (Vector3[])m_Normals.Clone(); } set { m_Normals = value == null ? new Vector3[0] : (Vector3[])value.Clone(); } }
-        public Color[] colors { get { return (Color[])m_Colors.Clone(); } set { m_Colors = value == null ? new Color[0] : (Color[])value.Clone(); } }
-
-        public Color32[] colors32
-        {
-            get
-            {
-                Color32[] r = new Color32[m_Colors.Length];
-                for (int i = 0; i < r.Length; i++) r[i] = m_Colors[i];
-                return r;
-            }
-            set
-            {
-                m_Colors = new Color[value == null ? 0 : value.Length];
-                for (int i = 0; i < m_Colors.Length; i++) m_Colors[i] = value[i];
-            }
-        }
 
         public int[] triangles { get { return (int[])m_Triangles.Clone(); } set { m_Triangles = value == null ? new int[0] : (int[])value.Clone(); } }
-        public int vertexCount { get { return m_Vertices.Length; } }
-        public Bounds bounds { get { return m_Bounds; } set { m_Bounds = value; } }
 
         public void RecalculateBounds()
         {
@@ -328,18 +243,6 @@ namespace UnityEngine
             m_Normals = n;
         }
 
-        public void Clear()
-        {
-            m_Vertices = new Vector3[0];
-            m_UV = new Vector2[0];
-            m_UV2 = new Vector2[0];
-            m_Normals = new Vector3[0];
-            m_Colors = new Color[0];
-            m_Triangles = new int[0];
-        }
-
-        public void MarkDynamic() { }
-
         internal override Object CloneAsset()
         {
             Mesh copy = new Mesh();
@@ -360,8 +263,6 @@ namespace UnityEngine
 
         Shader() { }
 
-        public bool isSupported { get { return true; } }
-
         public static Shader Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
@@ -374,8 +275,6 @@ namespace UnityEngine
             }
             return s;
         }
-
-        public static int PropertyToID(string name) { return name.GetHashCode(); }
     }
 
     public partial class Material : Object
@@ -398,53 +297,13 @@ namespace UnityEngine
             m_Shader = source.m_Shader;
             name = source.name;
         }
-
-        public Material(string contents)
-        {
-            m_Shader = Shader.Find("Custom/Material");
-        }
-
-        public Shader shader { get { return m_Shader; } set { m_Shader = value; } }
-        public int renderQueue { get; set; } = 2000;
-        public int passCount { get { return 1; } }
-
-        public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
         public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-
-        public Vector2 mainTextureOffset
-        {
-            get { Vector4 v = GetVector("_MainTex_ST"); return new Vector2(v.z, v.w); }
-            set { Vector4 v = GetTextureST(); v.z = value.x; v.w = value.y; m_Vectors["_MainTex_ST"] = v; }
-        }
-
-        public Vector2 mainTextureScale
-        {
-            get { Vector4 v = GetTextureST(); return new Vector2(v.x, v.y); }
-            set { Vector4 v = GetTextureST(); v.x = value.x; v.y = value.y; m_Vectors["_MainTex_ST"] = v; }
-        }
-
-        Vector4 GetTextureST()
-        {
-            Vector4 v;
-            return m_Vectors.TryGetValue("_MainTex_ST", out v) ? v : new Vector4(1, 1, 0, 0);
-        }
 
         public void SetColor(string propertyName, Color color) { m_Colors[propertyName] = color; }
         public Color GetColor(string propertyName) { Color c; return m_Colors.TryGetValue(propertyName, out c) ? c : Color.white; }
         public void SetFloat(string propertyName, float value) { m_Floats[propertyName] = value; }
-        public float GetFloat(string propertyName) { float f; return m_Floats.TryGetValue(propertyName, out f) ? f : 0f; }
-        public void SetInt(string propertyName, int value) { SetFloat(propertyName, value); }
-        public int GetInt(string propertyName) { return (int)GetFloat(propertyName); }
-        public void SetVector(string propertyName, Vector4 vector) { m_Vectors[propertyName] = vector; }
-        public Vector4 GetVector(string propertyName) { Vector4 v; return m_Vectors.TryGetValue(propertyName, out v) ? v : Vector4.zero; }
         public void SetTexture(string propertyName, Texture texture) { m_Textures[propertyName] = texture; }
         public Texture GetTexture(string propertyName) { Texture t; return m_Textures.TryGetValue(propertyName, out t) ? t : null; }
-
-        public bool HasProperty(string propertyName)
-        {
-            return m_Colors.ContainsKey(propertyName) || m_Floats.ContainsKey(propertyName) || m_Vectors.ContainsKey(propertyName)
-                || m_Textures.ContainsKey(propertyName) || propertyName == "_Color" || propertyName == "_MainTex";
-        }
 
         /// <summary>Makes this the material that GL draws with (its _Color).</summary>
         public bool SetPass(int pass)
@@ -470,35 +329,18 @@ namespace UnityEngine
 
     public enum FilterMode
     {
-        Point = 0,
-        Bilinear = 1,
-        Trilinear = 2
-    }
-
-    public enum TextureWrapMode
-    {
-        Repeat = 0,
-        Clamp = 1
+        Bilinear = 1
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
         RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7
+        RGBA32 = 4
     }
 
     public enum RenderTextureFormat
     {
-        ARGB32 = 0,
-        Depth = 1,
-        ARGBHalf = 2,
-        RGB565 = 4,
-        ARGB4444 = 5,
-        Default = 7
+        ARGB32 = 0
     }
 
     public partial class Texture : Object
@@ -506,10 +348,6 @@ namespace UnityEngine
         public virtual int width { get; set; }
         public virtual int height { get; set; }
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-        public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
-        public Vector2 texelSize { get { return new Vector2(width > 0 ? 1f / width : 0f, height > 0 ? 1f / height : 0f); } }
 
         /// <summary>Pixels, bottom row first, as GetPixels gives them.</summary>
         internal Color[] m_Pixels;
@@ -553,7 +391,6 @@ namespace UnityEngine
         public override int width { get { return m_Width; } set { } }
         public override int height { get { return m_Height; } set { } }
         public TextureFormat format { get; private set; }
-        public int mipmapCount { get { return 1; } }
 
         internal override Color[] NewPixels(int n)
         {
@@ -562,94 +399,9 @@ namespace UnityEngine
             return p;
         }
 
-        public static Texture2D whiteTexture { get { return new Texture2D(4, 4); } }
-
-        public static Texture2D blackTexture
-        {
-            get
-            {
-                Texture2D t = new Texture2D(4, 4);
-                for (int i = 0; i < t.Pixels.Length; i++) t.Pixels[i] = new Color(0, 0, 0, 0);
-                return t;
-            }
-        }
-
-        public Color GetPixel(int x, int y)
-        {
-            if (m_Width == 0 || m_Height == 0) return Color.clear;
-            x = Mathf.Clamp(x, 0, m_Width - 1);
-            y = Mathf.Clamp(y, 0, m_Height - 1);
-            return Pixels[y * m_Width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * m_Width), (int)(v * m_Height));
-        }
-
-        public void SetPixel(int x, int y, Color color)
-        {
-            if (x < 0 || y < 0 || x >= m_Width || y >= m_Height) return;
-            Pixels[y * m_Width + x] = color;
-        }
-
         public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            Color[] r = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++) r[j * blockWidth + i] = GetPixel(x + i, y + j);
-            }
-            return r;
-        }
-
-        public void SetPixels(Color[] colors)
-        {
-            if (colors == null || colors.Length != Pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            Array.Copy(colors, Pixels, colors.Length);
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-            {
-                for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-            }
-        }
-
-        public Color32[] GetPixels32()
-        {
-            Color[] p = Pixels;
-            Color32[] r = new Color32[p.Length];
-            for (int i = 0; i < p.Length; i++) r[i] = p[i];
-            return r;
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Color[] p = Pixels;
-            for (int i = 0; i < p.Length && i < colors.Length; i++) p[i] = colors[i];
-        }
-
         public void Apply() { }
-        public void Apply(bool updateMipmaps) { }
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-
-        public bool Resize(int width, int height)
-        {
-            m_Width = width;
-            m_Height = height;
-            m_Pixels = null;
-            return true;
-        }
-
-        public bool Resize(int width, int height, TextureFormat format, bool hasMipMap)
-        {
-            this.format = format;
-            return Resize(width, height);
-        }
 
         /// <summary>Copies pixels of the active render texture (or, with none active, of the screen) into this texture.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
@@ -681,8 +433,6 @@ namespace UnityEngine
         int m_Height;
         bool m_Created;
 
-        public RenderTexture(int width, int height, int depth) : this(width, height, depth, RenderTextureFormat.Default) { }
-
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_Width = width;
@@ -696,9 +446,6 @@ namespace UnityEngine
         public int depth { get; set; }
         public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
-        public bool isPowerOfTwo { get; set; }
-        public bool isCubemap { get; set; }
-        public int antiAliasing { get; set; } = 1;
 
         public static RenderTexture active { get { return s_Active; } set { s_Active = value; } }
 
@@ -715,35 +462,8 @@ namespace UnityEngine
             return true;
         }
 
-        public void Release()
-        {
-            m_Pixels = null;
-            m_Created = false;
-        }
-
-        public bool IsCreated() { return m_Created; }
-
-        public void DiscardContents() { }
-
         /// <summary>The painted pixels, bottom row first (for the host; Unity reads them back with Texture2D.ReadPixels).</summary>
         public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
-
-        public static RenderTexture GetTemporary(int width, int height) { return GetTemporary(width, height, 0); }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format)
-        {
-            return new RenderTexture(width, height, depthBuffer, format);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-            if (temp != null) temp.Release();
-        }
     }
 
     public sealed partial class Sprite : Object
@@ -752,10 +472,8 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
@@ -777,7 +495,6 @@ namespace UnityEngine
         public const int TRIANGLES = 4;
         public const int TRIANGLE_STRIP = 5;
         public const int QUADS = 7;
-        public const int LINES = 1;
 
         enum MatrixMode
         {
@@ -808,30 +525,15 @@ namespace UnityEngine
         {
             if (s_Stack.Count > 0) s_Matrix = s_Stack.Pop();
         }
-
-        public static void LoadOrtho() { s_Matrix = new MatrixState { Mode = MatrixMode.Ortho }; }
         public static void LoadPixelMatrix() { s_Matrix = new MatrixState { Mode = MatrixMode.Pixel }; }
-
-        public static void LoadPixelMatrix(float left, float right, float bottom, float top)
-        {
-            s_Matrix = new MatrixState { Mode = MatrixMode.CustomPixel, Left = left, Right = right, Bottom = bottom, Top = top };
-        }
-
-        public static void LoadIdentity() { s_Matrix = new MatrixState { Mode = MatrixMode.Identity }; }
 
         public static void Begin(int mode)
         {
             s_Mode = mode;
             s_Vertices.Clear();
         }
-
-        public static void Color(Color c) { s_Color = c; }
         public static void Vertex3(float x, float y, float z) { s_Vertices.Add(new KeyValuePair<Vector3, Color?>(new Vector3(x, y, z), s_Color)); }
-        public static void Vertex(Vector3 v) { Vertex3(v.x, v.y, v.z); }
         public static void TexCoord2(float x, float y) { }
-        public static void TexCoord(Vector3 v) { }
-        public static void TexCoord3(float x, float y, float z) { }
-        public static void MultiTexCoord2(int unit, float x, float y) { }
 
         public static void End()
         {
@@ -869,8 +571,6 @@ namespace UnityEngine
             Color[] target = TargetPixels(out w, out h);
             for (int i = 0; i < target.Length; i++) target[i] = backgroundColor;
         }
-
-        public static void Viewport(Rect pixelRect) { }
 
         /// <summary>The pixels that GL draws into and ReadPixels reads: the active render texture, else the screen (white).</summary>
         internal static Color[] TargetPixels(out int width, out int height)

@@ -104,23 +104,6 @@ namespace UnityEngine
             return null;
         }
 
-        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
-
-        public static Object[] LoadAll(string path, Type systemTypeInstance)
-        {
-            path = Normalize(path);
-            List<Object> list = new List<Object>();
-            foreach (KeyValuePair<string, Object> kv in s_Registered)
-            {
-                if (kv.Key == path || kv.Key.StartsWith(path + "/") || path.Length == 0)
-                {
-                    Object fit = Fit(kv.Value, systemTypeInstance, kv.Key);
-                    if (fit != null) list.Add(fit);
-                }
-            }
-            return list.ToArray();
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             AsyncOperation op = new AsyncOperation();
@@ -128,8 +111,6 @@ namespace UnityEngine
             op.m_IsDone = true;
             return op;
         }
-
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 
     public partial class TextAsset : Object
@@ -149,23 +130,11 @@ namespace UnityEngine
             }
         }
 
-        public byte[] bytes { get { return (byte[])m_Bytes.Clone(); } }
-
         public override string ToString() { return text; }
     }
 
     public partial class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject { return (T)CreateInstance(typeof(T)); }
-
-        public static ScriptableObject CreateInstance(Type type)
-        {
-            ScriptableObject so = (ScriptableObject)Activator.CreateInstance(type, true);
-            Messages.Invoke(so, "Awake", null, false);
-            SendEnable(so);
-            return so;
-        }
-
         internal static void SendEnable(ScriptableObject so) { Messages.Invoke(so, "OnEnable", null, false); }
 
         internal override Object CloneAsset()

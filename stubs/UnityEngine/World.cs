@@ -49,17 +49,6 @@ namespace UnityEngine
             }
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            int i = 0;
-            foreach (GameObject r in Roots())
-            {
-                if (ReferenceEquals(r, go)) return i;
-                i++;
-            }
-            return -1;
-        }
-
         internal static List<GameObject> AllObjectsInHierarchyOrder()
         {
             List<GameObject> list = new List<GameObject>();

@@ -37,8 +37,6 @@ namespace UnityEngine
             m_Done = true;
         }
 
-        public WWW(string url, byte[] postData) : this(url) { }
-
         static string LocalPath(string url)
         {
             string p = url;
@@ -66,8 +64,6 @@ namespace UnityEngine
             m_Done = true;
         }
 
-        public string url { get { return m_Url; } }
-
         public bool isDone
         {
             get
@@ -76,9 +72,6 @@ namespace UnityEngine
                 return m_Done;
             }
         }
-
-        public float progress { get { return isDone ? 1f : 0.5f; } }
-        public float uploadProgress { get { return 1f; } }
 
         public string error
         {
@@ -97,21 +90,6 @@ namespace UnityEngine
                 return m_Bytes ?? new byte[0];
             }
         }
-
-        public int bytesDownloaded { get { return bytes.Length; } }
-
-        public string text
-        {
-            get
-            {
-                string s = Encoding.UTF8.GetString(bytes);
-                return s.Length > 0 && s[0] == '\uFEFF' ? s.Substring(1) : s;
-            }
-        }
-
-        public AudioClip audioClip { get { return GetAudioClip(true); } }
-
-        public AudioClip GetAudioClip(bool threeD) { return GetAudioClip(threeD, false); }
 
         public AudioClip GetAudioClip(bool threeD, bool stream) { return GetAudioClip(threeD, stream, AudioType.UNKNOWN); }
 
@@ -149,22 +127,11 @@ namespace UnityEngine
             return AudioClip.Create(name, samples, channels, frequency, stream);
         }
 
-        public Texture2D texture { get { return new Texture2D(2, 2); } }
-
-        public static string EscapeURL(string s) { return Uri.EscapeDataString(s ?? ""); }
-
-        public static string UnEscapeURL(string s) { return Uri.UnescapeDataString(s ?? ""); }
-
         public void Dispose() { }
     }
 
     public enum AudioType
     {
-        UNKNOWN = 0,
-        ACC = 1,
-        AIFF = 2,
-        MPEG = 13,
-        OGGVORBIS = 14,
-        WAV = 20
+        UNKNOWN = 0
     }
 }
