@@ -61,7 +61,6 @@ namespace UnityEngine
         sealed class Pending
         {
             public int Index;
-            public string Name;
             public AsyncOperation Op;
         }
 
@@ -102,7 +101,7 @@ namespace UnityEngine
                 Load(index);
                 return;
             }
-            s_Pending.Add(new Pending { Index = index, Name = name, Op = op });
+            s_Pending.Add(new Pending { Index = index, Op = op });
         }
 
         /// <summary>At the end of a frame: synchronous loads happen; async ones progress, and load once allowed.</summary>

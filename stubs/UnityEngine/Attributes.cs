@@ -21,13 +21,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, Inherited = true, AllowMultiple = false)]
     public sealed partial class RangeAttribute : PropertyAttribute
     {
-        public readonly float min;
-        public readonly float max;
-
         public RangeAttribute(float min, float max)
         {
-            this.min = min;
-            this.max = max;
         }
     }
 
@@ -39,9 +34,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Method, AllowMultiple = true)]
     public sealed partial class ContextMenu : Attribute
     {
-        public readonly string menuItem;
-
-        public ContextMenu(string name) { menuItem = name; }
+        public ContextMenu(string name) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

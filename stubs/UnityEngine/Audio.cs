@@ -7,7 +7,6 @@ namespace UnityEngine
     public sealed partial class AudioClip : Object
     {
         int m_Samples;
-        int m_Channels = 1;
         int m_Frequency = 44100;
 
         internal AudioClip() { }
@@ -17,7 +16,6 @@ namespace UnityEngine
             AudioClip clip = new AudioClip();
             clip.name = name;
             clip.m_Samples = Math.Max(0, lengthSamples);
-            clip.m_Channels = Math.Max(1, channels);
             clip.m_Frequency = Math.Max(1, frequency);
             return clip;
         }

@@ -21,9 +21,6 @@ namespace UnityEngine
         /// <summary>What Debug.isDebugBuild returns.</summary>
         public static bool DebugBuild { get; set; } = true;
 
-        /// <summary>Set when the code calls Application.Quit.</summary>
-        public static bool QuitRequested { get; set; }
-
         /// <summary>Where Resources.Load looks for .txt and .json files.</summary>
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -54,7 +51,6 @@ namespace UnityEngine
             Resources.ClearLoaded();
             s_GuiText.Clear();
             DebugBuild = true;
-            QuitRequested = false;
         }
 
         public static void RegisterScene(string name, Action build) { Scenes.Register(name, build); }

@@ -50,7 +50,6 @@ namespace UnityEngine
     {
         public GUIStyle() { }
 
-        public string name { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; }
         public FontStyle fontStyle { get; set; }
@@ -86,10 +85,10 @@ namespace UnityEngine
 
     public sealed partial class GUISkin : ScriptableObject
     {
-        public GUIStyle label { get; set; } = new GUIStyle { name = "label" };
-        public GUIStyle textField { get; set; } = new GUIStyle { name = "textfield" };
-        public GUIStyle button { get; set; } = new GUIStyle { name = "button", alignment = TextAnchor.MiddleCenter };
-        public GUIStyle toggle { get; set; } = new GUIStyle { name = "toggle", padding = new RectOffset(15, 0, 3, 0) };
+        public GUIStyle label { get; set; } = new GUIStyle();
+        public GUIStyle textField { get; set; } = new GUIStyle();
+        public GUIStyle button { get; set; } = new GUIStyle { alignment = TextAnchor.MiddleCenter };
+        public GUIStyle toggle { get; set; } = new GUIStyle { padding = new RectOffset(15, 0, 3, 0) };
     }
 
     public sealed partial class GUILayoutOption
@@ -109,12 +108,6 @@ namespace UnityEngine
         }
 
         public static Color color { get; set; } = Color.white;
-        public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
-        public static bool enabled { get; set; } = true;
-        public static bool changed { get; set; }
-        public static int depth { get; set; }
-        public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
 
         internal static void Record(string text)
         {
@@ -143,11 +136,7 @@ namespace UnityEngine
         internal static void Reset()
         {
             s_Skin = null;
-            color = backgroundColor = contentColor = Color.white;
-            enabled = true;
-            changed = false;
-            depth = 0;
-            matrix = Matrix4x4.identity;
+            color = Color.white;
         }
     }
 

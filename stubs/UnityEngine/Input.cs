@@ -26,7 +26,6 @@ namespace UnityEngine
         static float s_Wheel;
 
         public static bool simulateMouseWithTouches { get; set; } = true;
-        public static bool multiTouchEnabled { get; set; } = true;
 
         public static Touch[] touches { get { return (Touch[])s_Touches.Clone(); } }
         public static int touchCount { get { return s_Touches.Length; } }
@@ -100,9 +99,7 @@ namespace UnityEngine
             {
                 Touch t = new Touch();
                 t.fingerId = 0;
-                t.tapCount = 1;
                 t.position = s_HostPos;
-                t.deltaTime = Time.deltaTime;
                 if (!wasDown)
                 {
                     t.phase = TouchPhase.Began;
@@ -127,10 +124,8 @@ namespace UnityEngine
             {
                 Touch t = new Touch();
                 t.fingerId = 0;
-                t.tapCount = 1;
                 t.position = s_Pos;
                 t.phase = TouchPhase.Ended;
-                t.deltaTime = Time.deltaTime;
                 s_Touches = new[] { t };
                 s_Down = false;
                 s_MouseUpThisFrame = true;
@@ -160,7 +155,6 @@ namespace UnityEngine
             s_Axes.Clear();
             s_PrevButtons.Clear();
             simulateMouseWithTouches = true;
-            multiTouchEnabled = true;
         }
     }
 
@@ -169,8 +163,6 @@ namespace UnityEngine
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 

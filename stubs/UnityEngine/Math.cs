@@ -257,24 +257,6 @@ namespace UnityEngine
         public override string ToString() { return string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w); }
     }
 
-    public partial struct Matrix4x4
-    {
-        public float m00;
-        public float m11;
-        public float m22;
-        public float m33;
-
-        public static Matrix4x4 identity
-        {
-            get
-            {
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = m.m11 = m.m22 = m.m33 = 1f;
-                return m;
-            }
-        }
-    }
-
     public partial struct Rect : IEquatable<Rect>
     {
         public float x;

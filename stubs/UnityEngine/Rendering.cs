@@ -385,12 +385,10 @@ namespace UnityEngine
         {
             m_Width = Math.Max(0, width);
             m_Height = Math.Max(0, height);
-            this.format = format;
         }
 
         public override int width { get { return m_Width; } set { } }
         public override int height { get { return m_Height; } set { } }
-        public TextureFormat format { get; private set; }
 
         internal override Color[] NewPixels(int n)
         {
@@ -431,34 +429,27 @@ namespace UnityEngine
         static RenderTexture s_Active;
         int m_Width;
         int m_Height;
-        bool m_Created;
 
         public RenderTexture(int width, int height, int depth, RenderTextureFormat format)
         {
             m_Width = width;
             m_Height = height;
-            this.depth = depth;
-            this.format = format;
         }
 
         public override int width { get { return m_Width; } set { m_Width = value; } }
         public override int height { get { return m_Height; } set { m_Height = value; } }
-        public int depth { get; set; }
-        public RenderTextureFormat format { get; set; }
         public bool useMipMap { get; set; }
 
         public static RenderTexture active { get { return s_Active; } set { s_Active = value; } }
 
         internal override Color[] NewPixels(int n)
         {
-            m_Created = true;
             return new Color[n];
         }
 
         public bool Create()
         {
             Color[] unused = Pixels;
-            m_Created = true;
             return true;
         }
 
@@ -472,8 +463,6 @@ namespace UnityEngine
 
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Vector2 pivot { get; private set; }
-        public float pixelsPerUnit { get; private set; }
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
 
@@ -482,8 +471,6 @@ namespace UnityEngine
             Sprite s = new Sprite();
             s.texture = texture;
             s.rect = rect;
-            s.pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height);
-            s.pixelsPerUnit = pixelsPerUnit > 0f ? pixelsPerUnit : 100f;
             if (texture != null) s.name = texture.name;
             return s;
         }

@@ -10,7 +10,6 @@ namespace UnityEngine
         static float s_Time;
         static float s_DeltaTime;
         static float s_UnscaledTime;
-        static float s_UnscaledDeltaTime;
         static float s_LevelLoadTime;
         static int s_FrameCount;
         static float s_TimeScale = 1f;
@@ -24,7 +23,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             s_FrameCount++;
-            s_UnscaledDeltaTime = dt;
             s_UnscaledTime += dt;
             s_DeltaTime = dt * s_TimeScale;
             s_Time += s_DeltaTime;
@@ -34,7 +32,7 @@ namespace UnityEngine
 
         internal static void Reset()
         {
-            s_Time = s_DeltaTime = s_UnscaledTime = s_UnscaledDeltaTime = s_LevelLoadTime = 0f;
+            s_Time = s_DeltaTime = s_UnscaledTime = s_LevelLoadTime = 0f;
             s_FrameCount = 0;
             s_TimeScale = 1f;
             fixedDeltaTime = 0.02f;
