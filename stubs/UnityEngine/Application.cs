@@ -135,11 +135,7 @@ namespace UnityEngine
                 World.BeginDefer();
                 try
                 {
-                    s_Builders[index].Value();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
+                    World.Guarded(s_Builders[index].Value);
                 }
                 finally
                 {

@@ -1,4 +1,4 @@
-// Stand-in for Unity's AudioClip, AudioSource and AudioListener: playback time runs with the frames (engine stand-in; see README).
+// Stand-in for Unity's AudioClip and AudioSource: playback time runs with the frames (engine stand-in; see README).
 using System;
 using System.Collections.Generic;
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math types: Mathf, vectors, Quaternion, Matrix4x4, Rect, Bounds, Ray (engine stand-in; see README).
+// Stand-in for Unity's math types: Mathf, vectors, Quaternion, Rect, Bounds (engine stand-in; see README).
 using System;
 using System.Globalization;
 

@@ -163,14 +163,7 @@ namespace UnityEngine
             if (b != null && b.enabled && !c.m_EnableCalled)
             {
                 c.m_EnableCalled = true;
-                try
-                {
-                    c.OnEngineEnable();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Guarded(c.OnEngineEnable);
                 if (c is MonoBehaviour) Messages.Send(c, "OnEnable");
             }
         }
@@ -179,15 +172,21 @@ namespace UnityEngine
         {
             if (!c.m_EnableCalled) return;
             c.m_EnableCalled = false;
+            Guarded(c.OnEngineDisable);
+            if (c is MonoBehaviour) Messages.Send(c, "OnDisable");
+        }
+
+        /// <summary>Runs the action; an exception it throws is logged, as Unity logs one from a callback.</summary>
+        internal static void Guarded(Action action)
+        {
             try
             {
-                c.OnEngineDisable();
+                action();
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
             }
-            if (c is MonoBehaviour) Messages.Send(c, "OnDisable");
         }
 
         internal static void OnEnabledChanged(Behaviour b)
