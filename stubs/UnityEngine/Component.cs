@@ -1,5 +1,4 @@
 // Stand-in for Unity's Component and Behaviour (engine stand-in; see README).
-using System;
 
 namespace UnityEngine
 {

@@ -1,6 +1,5 @@
 // Stand-in for Unity's immediate-mode GUI (GUI, GUILayout, GUIStyle, GUISkin, GUIContent) and Font: the text drawn is recorded (engine stand-in; see README).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

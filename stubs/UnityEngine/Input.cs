@@ -1,5 +1,4 @@
 // Stand-in for Unity's Input, Touch and KeyCode, fed by the host (engine stand-in; see README).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine

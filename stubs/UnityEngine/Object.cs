@@ -1,6 +1,5 @@
 // Stand-in for Unity's Object: null rules, Instantiate, Destroy, Find (engine stand-in; see README).
 using System;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Collider and BoxCollider (engine stand-in; see README).
-using System;
 
 namespace UnityEngine
 {

@@ -1,7 +1,5 @@
 // Stand-in for Unity's Time, Screen, Random, PlayerPrefs and SystemInfo (engine stand-in; see README).
-using System;
 using System.Collections.Generic;
-using System.Globalization;
 
 namespace UnityEngine
 {

@@ -1,5 +1,4 @@
 // Stand-in for Unity's Transform: hierarchy and local/world pose (engine stand-in; see README).
-using System;
 using System.Collections;
 using System.Collections.Generic;
 
