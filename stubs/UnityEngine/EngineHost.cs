@@ -21,9 +21,6 @@ namespace UnityEngine
         /// <summary>What Debug.isDebugBuild returns.</summary>
         public static bool DebugBuild { get; set; } = true;
 
-        /// <summary>Set when the code calls Application.Quit.</summary>
-        public static bool QuitRequested { get; set; }
-
         /// <summary>Where Resources.Load looks for .txt and .json files.</summary>
         public static string ResourcesPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "Resources");
 
@@ -54,7 +51,6 @@ namespace UnityEngine
             Resources.ClearLoaded();
             s_GuiText.Clear();
             DebugBuild = true;
-            QuitRequested = false;
         }
 
         public static void RegisterScene(string name, Action build) { Scenes.Register(name, build); }
@@ -157,13 +153,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Runs frames for the given number of seconds.</summary>
-        public static void Run(float seconds)
-        {
-            int frames = Math.Max(1, (int)Math.Ceiling(seconds / FrameTime - 1e-4));
-            for (int i = 0; i < frames; i++) Frame();
-        }
-
         // Input feeding
 
         /// <summary>A finger down, or moving, at that screen pixel; it stays down until Lift.</summary>
@@ -176,9 +165,6 @@ namespace UnityEngine
 
         /// <summary>Input.GetAxis("Mouse ScrollWheel") for the next frame.</summary>
         public static void SetWheel(float delta) { Input.SetWheel(delta); }
-
-        /// <summary>An axis value that stays until changed.</summary>
-        public static void SetAxis(string name, float value) { Input.SetAxis(name, value); }
 
         /// <summary>The message, with its argument, to every component of every active object.</summary>
         public static void SendToAll(string message, object arg)

@@ -49,17 +49,6 @@ namespace UnityEngine
             }
         }
 
-        internal static int RootIndex(GameObject go)
-        {
-            int i = 0;
-            foreach (GameObject r in Roots())
-            {
-                if (ReferenceEquals(r, go)) return i;
-                i++;
-            }
-            return -1;
-        }
-
         internal static List<GameObject> AllObjectsInHierarchyOrder()
         {
             List<GameObject> list = new List<GameObject>();
@@ -174,14 +163,7 @@ namespace UnityEngine
             if (b != null && b.enabled && !c.m_EnableCalled)
             {
                 c.m_EnableCalled = true;
-                try
-                {
-                    c.OnEngineEnable();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                }
+                Guarded(c.OnEngineEnable);
                 if (c is MonoBehaviour) Messages.Send(c, "OnEnable");
             }
         }
@@ -190,15 +172,21 @@ namespace UnityEngine
         {
             if (!c.m_EnableCalled) return;
             c.m_EnableCalled = false;
+            Guarded(c.OnEngineDisable);
+            if (c is MonoBehaviour) Messages.Send(c, "OnDisable");
+        }
+
+        /// <summary>Runs the action; an exception it throws is logged, as Unity logs one from a callback.</summary>
+        internal static void Guarded(Action action)
+        {
             try
             {
-                c.OnEngineDisable();
+                action();
             }
             catch (Exception e)
             {
                 Debug.LogException(e);
             }
-            if (c is MonoBehaviour) Messages.Send(c, "OnDisable");
         }
 
         internal static void OnEnabledChanged(Behaviour b)
