@@ -72,8 +72,6 @@ public class EventDelegate
     [SerializeField] private string mMethodName;
     [SerializeField] private Parameter[] mParameters;
 
-    public bool oneShot;
-
     [NonSerialized] private Callback mCallback;
 
     public EventDelegate()
@@ -229,8 +227,8 @@ public class EventDelegate
     }
 
     /// <summary>
-    /// Runs each delegate of the list, dropping one-shot ones; an exception is logged and the
-    /// rest still run, as NGUI does.
+    /// Runs each delegate of the list; an exception is logged and the rest still run, as NGUI
+    /// does.
     /// </summary>
     public static void Execute(List<EventDelegate> list)
     {
@@ -259,11 +257,6 @@ public class EventDelegate
                 {
                     continue;
                 }
-                if (del.oneShot)
-                {
-                    list.RemoveAt(i);
-                    continue;
-                }
             }
             ++i;
         }
@@ -286,11 +279,6 @@ public class EventDelegate
 
     public static void Add(List<EventDelegate> list, EventDelegate ev)
     {
-        Add(list, ev, ev != null && ev.oneShot);
-    }
-
-    public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-    {
         if (list == null || ev == null)
         {
             return;
@@ -302,21 +290,19 @@ public class EventDelegate
                 return;
             }
         }
-        ev.oneShot = oneShot;
         list.Add(ev);
     }
 }
 
 /// <summary>
-/// Tints the tweenTarget's widget with the colour of the button's state (normal, hover, pressed,
-/// disabled).
+/// Tints the tweenTarget's widget with the colour of the button's state (normal, pressed,
+/// disabled). The hover colour is taken and unused: nothing hovers here.
 /// </summary>
 public class UIButtonColor : MonoBehaviour
 {
     public enum State
     {
         Normal,
-        Hover,
         Pressed,
         Disabled,
     }
@@ -387,9 +373,6 @@ public class UIButtonColor : MonoBehaviour
         mState = state;
         switch (state)
         {
-            case State.Hover:
-                ApplyColor(hover);
-                break;
             case State.Pressed:
                 ApplyColor(pressed);
                 break;
@@ -596,38 +579,18 @@ public class UICamera : MonoBehaviour
 }
 
 /// <summary>
-/// A value from 0 to 1 shown by a thumb along a foreground widget; onChange runs when it changes.
+/// A value from 0 to 1 shown by a thumb along a foreground widget, filled left to right.
 /// </summary>
 public class UIProgressBar : MonoBehaviour
 {
-    public enum FillDirection
-    {
-        LeftToRight,
-        RightToLeft,
-        TopToBottom,
-    }
-
-    public static UIProgressBar current;
-
     public Transform thumb;
-    public int numberOfSteps = 0;
-    public List<EventDelegate> onChange = new List<EventDelegate>();
 
-    [SerializeField] protected UIWidget mBG;
     [SerializeField] protected UIWidget mFG;
     [SerializeField] protected float mValue = 1f;
-    [SerializeField] protected FillDirection mFill = FillDirection.LeftToRight;
 
     public float value
     {
-        get
-        {
-            if (numberOfSteps > 1)
-            {
-                return Mathf.Round(mValue * (numberOfSteps - 1)) / (numberOfSteps - 1);
-            }
-            return mValue;
-        }
+        get { return mValue; }
         set
         {
             float val = Mathf.Clamp01(value);
@@ -635,24 +598,8 @@ public class UIProgressBar : MonoBehaviour
             {
                 return;
             }
-            float before = this.value;
             mValue = val;
-            if (before != this.value)
-            {
-                ForceUpdate();
-                if (current == null && NGUITools.GetActive(this) && EventDelegate.IsValid(onChange))
-                {
-                    current = this;
-                    try
-                    {
-                        EventDelegate.Execute(onChange);
-                    }
-                    finally
-                    {
-                        current = null;
-                    }
-                }
-            }
+            ForceUpdate();
         }
     }
 
@@ -661,31 +608,17 @@ public class UIProgressBar : MonoBehaviour
         ForceUpdate();
     }
 
-    private bool isHorizontal
-    {
-        get { return mFill == FillDirection.LeftToRight || mFill == FillDirection.RightToLeft; }
-    }
-
-    private bool isInverted
-    {
-        get { return mFill == FillDirection.RightToLeft || mFill == FillDirection.TopToBottom; }
-    }
-
     /// <summary>
-    /// Shows the value: the thumb goes to the matching point along the foreground (or background).
+    /// Shows the value: the thumb goes to the matching point along the foreground.
     /// </summary>
     public virtual void ForceUpdate()
     {
         float v = value;
-        UIWidget along = mFG != null ? mFG : mBG;
-        if (thumb != null && along != null)
+        if (thumb != null && mFG != null)
         {
-            Vector3[] c = along.localCorners;
-            float t = isInverted ? 1f - v : v;
-            Vector3 local = isHorizontal
-                ? new Vector3(Mathf.Lerp(c[0].x, c[2].x, t), (c[0].y + c[1].y) * 0.5f, 0f)
-                : new Vector3((c[0].x + c[2].x) * 0.5f, Mathf.Lerp(c[0].y, c[1].y, t), 0f);
-            Vector3 world = along.transform.TransformPoint(local);
+            Vector3[] c = mFG.localCorners;
+            Vector3 local = new Vector3(Mathf.Lerp(c[0].x, c[2].x, v), (c[0].y + c[1].y) * 0.5f, 0f);
+            Vector3 world = mFG.transform.TransformPoint(local);
             Vector3 pos = thumb.position;
             thumb.position = new Vector3(world.x, world.y, pos.z);
         }
@@ -696,20 +629,16 @@ public class UIProgressBar : MonoBehaviour
     /// </summary>
     public float ScreenToValue(Vector2 screenPos)
     {
-        UIWidget along = mBG != null ? mBG : mFG;
         Camera cam = UICamera.mainCamera;
-        if (along == null || cam == null)
+        if (mFG == null || cam == null)
         {
             return value;
         }
-        float z = cam.WorldToScreenPoint(along.transform.position).z;
-        Vector3 local = along.transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, z)));
-        Vector3[] c = along.localCorners;
-        float t = isHorizontal
-            ? (c[2].x != c[0].x ? (local.x - c[0].x) / (c[2].x - c[0].x) : 0f)
-            : (c[1].y != c[0].y ? (local.y - c[0].y) / (c[1].y - c[0].y) : 0f);
-        t = Mathf.Clamp01(t);
-        return isInverted ? 1f - t : t;
+        float z = cam.WorldToScreenPoint(mFG.transform.position).z;
+        Vector3 local = mFG.transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(screenPos.x, screenPos.y, z)));
+        Vector3[] c = mFG.localCorners;
+        float t = c[2].x != c[0].x ? (local.x - c[0].x) / (c[2].x - c[0].x) : 0f;
+        return Mathf.Clamp01(t);
     }
 }
 

@@ -1,4 +1,4 @@
-// Stand-in for NGUI's layout classes: UIRoot, UIPanel, UIDrawCall.Clipping, UIGrid, UIScrollView, SpringPanel, UICenterOnChild, UIDragScrollView (plug-in stand-in; see README).
+// Stand-in for NGUI's layout classes: UIRoot, UIPanel, UIGrid, UIScrollView, SpringPanel, UICenterOnChild, UIDragScrollView (plug-in stand-in; see README).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,44 +10,23 @@ public class UIRoot : MonoBehaviour
 {
     public enum Scaling
     {
-        Flexible,
-        Constrained,
-        FixedSize = Constrained,
+        FixedSize,
     }
 
     public static List<UIRoot> list = new List<UIRoot>();
 
     /// <summary>
-    /// FixedSize by default here: the app's roots all use manualHeight.
+    /// Only FixedSize here: the app's roots all use manualHeight.
     /// </summary>
     public Scaling scalingStyle = Scaling.FixedSize;
     public int manualHeight = 720;
-    public int minimumHeight = 320;
-    public int maximumHeight = 1536;
 
     /// <summary>
-    /// The virtual height of the screen: manualHeight, or the screen's height (clamped to
-    /// minimumHeight..maximumHeight) for PixelPerfect.
+    /// The virtual height of the screen: manualHeight.
     /// </summary>
     public int activeHeight
     {
-        get
-        {
-            if (scalingStyle == Scaling.Flexible)
-            {
-                int h = Mathf.Max(2, Screen.height);
-                if (h < minimumHeight)
-                {
-                    return minimumHeight;
-                }
-                if (h > maximumHeight)
-                {
-                    return maximumHeight;
-                }
-                return h;
-            }
-            return Mathf.Max(2, manualHeight);
-        }
+        get { return Mathf.Max(2, manualHeight); }
     }
 
     protected virtual void OnEnable()
@@ -81,35 +60,20 @@ public class UIRoot : MonoBehaviour
     }
 }
 
-public static class UIDrawCall
-{
-    public enum Clipping
-    {
-        None = 0,
-        SoftClip = 3,
-    }
-}
-
 /// <summary>
-/// A group of widgets with its own alpha, depth and clipping rectangle.
+/// A group of widgets with its own alpha and clip rectangle; it does not clip (the app's panels
+/// all have clipping None), so its corners are the screen's.
 /// </summary>
 public class UIPanel : UIRect
 {
     [SerializeField] private float mAlpha = 1f;
-    [SerializeField] private UIDrawCall.Clipping mClipping = UIDrawCall.Clipping.None;
     [SerializeField] private Vector4 mClipRange = new Vector4(0f, 0f, 300f, 200f);
-    [SerializeField] private Vector2 mClipSoftness = new Vector2(4f, 4f);
     [SerializeField] private Vector2 mClipOffset = Vector2.zero;
 
     public override float alpha
     {
         get { return mAlpha; }
         set { mAlpha = Mathf.Clamp01(value); }
-    }
-
-    public UIDrawCall.Clipping clipping
-    {
-        get { return mClipping; }
     }
 
     /// <summary>
@@ -127,67 +91,41 @@ public class UIPanel : UIRect
         set { mClipOffset = value; }
     }
 
-    public Vector2 clipSoftness
-    {
-        get { return mClipSoftness; }
-    }
-
     /// <summary>
-    /// The clip rectangle moved by clipOffset; without clipping, the screen in local units.
+    /// Without clipping, the screen in local units: centre x, y and width, height.
     /// </summary>
     public Vector4 finalClipRegion
     {
         get
         {
-            if (mClipping != UIDrawCall.Clipping.None)
-            {
-                return new Vector4(mClipRange.x + mClipOffset.x, mClipRange.y + mClipOffset.y, mClipRange.z, mClipRange.w);
-            }
-            Vector3[] c = ScreenCornersLocal();
+            Vector3[] c = localCorners;
             return new Vector4((c[0].x + c[2].x) * 0.5f, (c[0].y + c[2].y) * 0.5f, c[2].x - c[0].x, c[2].y - c[0].y);
         }
     }
 
+    /// <summary>
+    /// The screen's corners in local units.
+    /// </summary>
     public override Vector3[] localCorners
     {
         get
         {
-            if (mClipping == UIDrawCall.Clipping.None)
+            Camera cam = UICamera.mainCamera;
+            if (cam == null)
             {
-                return ScreenCornersLocal();
+                return new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
             }
-            Vector4 cr = finalClipRegion;
-            float x0 = cr.x - cr.z * 0.5f;
-            float y0 = cr.y - cr.w * 0.5f;
-            float x1 = x0 + cr.z;
-            float y1 = y0 + cr.w;
+            float z = cam.WorldToScreenPoint(transform.position).z;
+            Vector3 bl = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(0f, 0f, z)));
+            Vector3 tr = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, z)));
             return new Vector3[]
             {
-                new Vector3(x0, y0, 0f),
-                new Vector3(x0, y1, 0f),
-                new Vector3(x1, y1, 0f),
-                new Vector3(x1, y0, 0f),
+                new Vector3(bl.x, bl.y, 0f),
+                new Vector3(bl.x, tr.y, 0f),
+                new Vector3(tr.x, tr.y, 0f),
+                new Vector3(tr.x, bl.y, 0f),
             };
         }
-    }
-
-    private Vector3[] ScreenCornersLocal()
-    {
-        Camera cam = UICamera.mainCamera;
-        if (cam == null)
-        {
-            return new Vector3[] { Vector3.zero, Vector3.zero, Vector3.zero, Vector3.zero };
-        }
-        float z = cam.WorldToScreenPoint(transform.position).z;
-        Vector3 bl = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(0f, 0f, z)));
-        Vector3 tr = transform.InverseTransformPoint(cam.ScreenToWorldPoint(new Vector3(Screen.width, Screen.height, z)));
-        return new Vector3[]
-        {
-            new Vector3(bl.x, bl.y, 0f),
-            new Vector3(bl.x, tr.y, 0f),
-            new Vector3(tr.x, tr.y, 0f),
-            new Vector3(tr.x, bl.y, 0f),
-        };
     }
 
     /// <summary>
@@ -222,27 +160,10 @@ public class UIGrid : MonoBehaviour
         Vertical,
     }
 
-    public enum Sorting
-    {
-        None,
-        Alphabetic,
-        Horizontal,
-        Vertical,
-    }
-
     public Arrangement arrangement = Arrangement.Horizontal;
-    public Sorting sorting = Sorting.None;
-    public UIWidget.Pivot pivot = UIWidget.Pivot.TopLeft;
     public int maxPerLine = 0;
     public float cellWidth = 200f;
     public float cellHeight = 200f;
-    public bool hideInactive = true;
-
-    public delegate void OnReposition();
-
-    public OnReposition onReposition;
-
-    private bool mReposition;
 
     protected virtual void Start()
     {
@@ -252,117 +173,46 @@ public class UIGrid : MonoBehaviour
 
     protected virtual void Update()
     {
-        if (mReposition)
-        {
-            Reposition();
-        }
         enabled = false;
     }
 
     /// <summary>
-    /// The children that take a cell, in layout order.
-    /// </summary>
-    public List<Transform> GetChildList()
-    {
-        List<Transform> list = new List<Transform>();
-        for (int i = 0; i < transform.childCount; i++)
-        {
-            Transform t = transform.GetChild(i);
-            if (!hideInactive || (t != null && t.gameObject.activeSelf))
-            {
-                list.Add(t);
-            }
-        }
-        if (sorting == Sorting.Alphabetic)
-        {
-            list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-        }
-        else if (sorting == Sorting.Horizontal)
-        {
-            list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
-        }
-        else if (sorting == Sorting.Vertical)
-        {
-            list.Sort((a, b) => b.localPosition.y.CompareTo(a.localPosition.y));
-        }
-        return list;
-    }
-
-    /// <summary>
-    /// Places child i of the list at cell (x, y): x steps by cellWidth to the right, y by
-    /// cellHeight downward, starting a new line after maxPerLine (0: one line). The grid's pivot
-    /// other than TopLeft shifts the whole block so the pivot point sits at the grid's origin.
+    /// Places the active children, in hierarchy order, in cells (x, y): x steps by cellWidth to
+    /// the right, y by cellHeight downward, starting a new line after maxPerLine (0: one line),
+    /// the first cell's top-left at the grid's origin.
     /// </summary>
     public virtual void Reposition()
     {
-        mReposition = false;
-        List<Transform> list = GetChildList();
         int x = 0;
         int y = 0;
-        int maxX = 0;
-        int maxY = 0;
-        foreach (Transform t in list)
+        for (int i = 0; i < transform.childCount; i++)
         {
+            Transform t = transform.GetChild(i);
+            if (t == null || !t.gameObject.activeSelf)
+            {
+                continue;
+            }
             float depth = t.localPosition.z;
-            Vector3 pos = arrangement == Arrangement.Horizontal
+            t.localPosition = arrangement == Arrangement.Horizontal
                 ? new Vector3(cellWidth * x, -cellHeight * y, depth)
                 : new Vector3(cellWidth * y, -cellHeight * x, depth);
-            t.localPosition = pos;
-            maxX = Mathf.Max(maxX, x);
-            maxY = Mathf.Max(maxY, y);
             if (++x >= maxPerLine && maxPerLine > 0)
             {
                 x = 0;
                 ++y;
             }
         }
-        if (pivot != UIWidget.Pivot.TopLeft && list.Count > 0)
-        {
-            Vector2 po = NGUIMath.GetPivotOffset(pivot);
-            float fx;
-            float fy;
-            if (arrangement == Arrangement.Horizontal)
-            {
-                fx = Mathf.Lerp(0f, maxX * cellWidth, po.x);
-                fy = Mathf.Lerp(-maxY * cellHeight, 0f, po.y);
-            }
-            else
-            {
-                fx = Mathf.Lerp(0f, maxY * cellWidth, po.x);
-                fy = Mathf.Lerp(-maxX * cellHeight, 0f, po.y);
-            }
-            foreach (Transform t in list)
-            {
-                Vector3 p = t.localPosition;
-                t.localPosition = new Vector3(p.x - fx, p.y - fy, p.z);
-            }
-        }
-        if (onReposition != null)
-        {
-            onReposition();
-        }
     }
 }
 
 /// <summary>
 /// Moves its panel's content (the panel's transform, with the clip offset moving the other way)
-/// when dragged; ResetPosition puts the content's top-left at the clip's top-left.
+/// horizontally (the app's scroll views all move so); ResetPosition puts the content's left edge
+/// at the clip's left edge.
 /// </summary>
 [RequireComponent(typeof(UIPanel))]
 public class UIScrollView : MonoBehaviour
 {
-    public enum Movement
-    {
-        Horizontal,
-        Vertical,
-        Unrestricted,
-        Custom,
-    }
-
-    public Movement movement = Movement.Horizontal;
-    public Vector2 customMovement = new Vector2(1f, 0f);
-    public UIWidget.Pivot contentPivot = UIWidget.Pivot.TopLeft;
-
     public static UIScrollView current;
 
     private UIPanel mPanel;
@@ -379,16 +229,6 @@ public class UIScrollView : MonoBehaviour
         }
     }
 
-    public bool canMoveHorizontally
-    {
-        get { return movement == Movement.Horizontal || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.x != 0f); }
-    }
-
-    public bool canMoveVertically
-    {
-        get { return movement == Movement.Vertical || movement == Movement.Unrestricted || (movement == Movement.Custom && customMovement.y != 0f); }
-    }
-
     /// <summary>
     /// The box around the active widgets under the scroll view, in its local space.
     /// </summary>
@@ -398,24 +238,11 @@ public class UIScrollView : MonoBehaviour
     }
 
     /// <summary>
-    /// Puts the content's contentPivot corner at the clip region's same corner.
+    /// Scrolls to the start: the content's left edge at the clip region's left edge.
     /// </summary>
     public void ResetPosition()
     {
-        if (!NGUITools.GetActive(this))
-        {
-            return;
-        }
-        Vector2 pv = NGUIMath.GetPivotOffset(contentPivot);
-        SetDragAmount(pv.x, 1f - pv.y);
-    }
-
-    /// <summary>
-    /// Scrolls to x, y in 0..1 of the content's scrollable range (0, 0: top-left).
-    /// </summary>
-    public void SetDragAmount(float x, float y)
-    {
-        if (panel == null)
+        if (!NGUITools.GetActive(this) || panel == null)
         {
             return;
         }
@@ -426,39 +253,11 @@ public class UIScrollView : MonoBehaviour
             return;
         }
         Vector4 clip = panel.finalClipRegion;
-        float hx = clip.z * 0.5f;
-        float hy = clip.w * 0.5f;
-        float left = b.min.x + hx;
-        float right = b.max.x - hx;
-        float bottom = b.min.y + hy;
-        float top = b.max.y - hy;
-        if (panel.clipping == UIDrawCall.Clipping.SoftClip)
-        {
-            left -= panel.clipSoftness.x;
-            right += panel.clipSoftness.x;
-            bottom -= panel.clipSoftness.y;
-            top += panel.clipSoftness.y;
-        }
-        float ox = Mathf.Lerp(left, right, x);
-        float oy = Mathf.Lerp(top, bottom, y);
+        float left = b.min.x + clip.z * 0.5f;
         Vector3 pos = transform.localPosition;
-        if (canMoveHorizontally)
-        {
-            pos.x += clip.x - ox;
-        }
-        if (canMoveVertically)
-        {
-            pos.y += clip.y - oy;
-        }
+        pos.x += clip.x - left;
         transform.localPosition = pos;
-        if (canMoveHorizontally)
-        {
-            clip.x = ox;
-        }
-        if (canMoveVertically)
-        {
-            clip.y = oy;
-        }
+        clip.x = left;
         Vector4 cr = panel.baseClipRegion;
         panel.clipOffset = new Vector2(clip.x - cr.x, clip.y - cr.y);
     }
@@ -491,11 +290,8 @@ public class UIScrollView : MonoBehaviour
 /// </summary>
 public class SpringPanel : MonoBehaviour
 {
-    public delegate void OnFinished();
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
-    public OnFinished onFinished;
 
     private UIPanel mPanel;
 
@@ -515,14 +311,12 @@ public class SpringPanel : MonoBehaviour
         {
             mPanel = GetComponent<UIPanel>();
         }
-        bool trigger = false;
         Vector3 before = transform.localPosition;
         Vector3 after = NGUIMath.SpringLerp(before, target, strength, Time.deltaTime);
         if ((after - target).sqrMagnitude < 0.01f)
         {
             after = target;
             enabled = false;
-            trigger = true;
         }
         transform.localPosition = after;
         if (mPanel != null)
@@ -532,10 +326,6 @@ public class SpringPanel : MonoBehaviour
             cr.x -= offset.x;
             cr.y -= offset.y;
             mPanel.clipOffset = cr;
-        }
-        if (trigger && onFinished != null)
-        {
-            onFinished();
         }
     }
 
@@ -548,7 +338,6 @@ public class SpringPanel : MonoBehaviour
         }
         sp.target = pos;
         sp.strength = strength;
-        sp.onFinished = null;
         sp.enabled = true;
         return sp;
     }
@@ -559,8 +348,10 @@ public class SpringPanel : MonoBehaviour
 /// </summary>
 public class UICenterOnChild : MonoBehaviour
 {
-    public float springStrength = 8f;
-    public SpringPanel.OnFinished onFinished;
+    /// <summary>
+    /// The spring's strength (NGUI's default; the app leaves it).
+    /// </summary>
+    private const float springStrength = 8f;
 
     private UIScrollView mScrollView;
 
@@ -597,17 +388,9 @@ public class UICenterOnChild : MonoBehaviour
         Transform panelTrans = sv.panel.transform;
         Vector3 cp = panelTrans.InverseTransformPoint(target.position);
         Vector3 cc = panelTrans.InverseTransformPoint(panelCenter);
-        Vector3 localOffset = cp - cc;
-        if (!sv.canMoveHorizontally)
-        {
-            localOffset.x = 0f;
-        }
-        if (!sv.canMoveVertically)
-        {
-            localOffset.y = 0f;
-        }
-        localOffset.z = 0f;
-        SpringPanel.Begin(sv.panel.gameObject, panelTrans.localPosition - localOffset, springStrength).onFinished = onFinished;
+        // Horizontal scroll views only: the offset along x.
+        Vector3 localOffset = new Vector3(cp.x - cc.x, 0f, 0f);
+        SpringPanel.Begin(sv.panel.gameObject, panelTrans.localPosition - localOffset, springStrength);
     }
 }
 

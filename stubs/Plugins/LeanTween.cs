@@ -5,7 +5,6 @@ using UnityEngine;
 
 public enum LeanTweenType
 {
-    linear,
     easeInOutSine,
     easeOutBack,
 }
@@ -26,7 +25,10 @@ public class LTDescr
     public Action type;
     public float time;
     public float passed;
-    public LeanTweenType tweenType = LeanTweenType.linear;
+    /// <summary>
+    /// Every tween of the app sets its ease.
+    /// </summary>
+    public LeanTweenType tweenType;
     public bool hasInitiliazed;
 
     public Vector3 from;
@@ -176,18 +178,13 @@ public static class LeanTween
     /// </summary>
     public static float Ease(LeanTweenType type, float t)
     {
-        switch (type)
+        if (type == LeanTweenType.easeInOutSine)
         {
-            case LeanTweenType.easeInOutSine: return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
-            case LeanTweenType.easeOutBack:
-                {
-                    const float s = 1.70158f;
-                    float u = t - 1f;
-                    return u * u * ((s + 1f) * u + s) + 1f;
-                }
-            default:
-                return t;
+            return -0.5f * (Mathf.Cos(Mathf.PI * t) - 1f);
         }
+        const float s = 1.70158f;
+        float u = t - 1f;
+        return u * u * ((s + 1f) * u + s) + 1f;
     }
 }
 

@@ -81,16 +81,16 @@ public abstract class UITweener : MonoBehaviour
                     if (onFinished != null)
                     {
                         // Delegates may remove themselves (RemoveOnFinished) or add others while
-                        // they run; one-shot ones are dropped afterwards.
+                        // they run; those left are kept afterwards.
                         mTemp = onFinished;
                         onFinished = new List<EventDelegate>();
                         EventDelegate.Execute(mTemp);
                         for (int i = 0; i < mTemp.Count; ++i)
                         {
                             EventDelegate ed = mTemp[i];
-                            if (ed != null && !ed.oneShot)
+                            if (ed != null)
                             {
-                                EventDelegate.Add(onFinished, ed, ed.oneShot);
+                                EventDelegate.Add(onFinished, ed);
                             }
                         }
                         mTemp = null;

@@ -53,7 +53,6 @@ public class UIWidget : UIRect
     {
         Free,
         BasedOnWidth,
-        BasedOnHeight,
     }
 
     [SerializeField] protected Color mColor = Color.white;
@@ -139,7 +138,7 @@ public class UIWidget : UIRect
             {
                 value = minWidth;
             }
-            if (mWidth != value && keepAspectRatio != AspectRatioSource.BasedOnHeight)
+            if (mWidth != value)
             {
                 SetDimensions(value, mHeight);
             }
@@ -201,10 +200,6 @@ public class UIWidget : UIRect
         {
             mHeight = Mathf.RoundToInt(mWidth / aspectRatio);
         }
-        else if (keepAspectRatio == AspectRatioSource.BasedOnHeight)
-        {
-            mWidth = Mathf.RoundToInt(mHeight * aspectRatio);
-        }
         else
         {
             aspectRatio = mHeight != 0 ? mWidth / (float)mHeight : 1f;
@@ -258,29 +253,20 @@ public class UIWidget : UIRect
 }
 
 /// <summary>
-/// Base of the sprite widgets: how the art fills the rectangle.
+/// Base of the sprite widgets. How the art fills the rectangle is taken and ignored: nothing is
+/// drawn, and sliced sprites (the only other type the app sets) keep their art's size as simple
+/// ones do.
 /// </summary>
 public abstract class UIBasicSprite : UIWidget
 {
     public enum Type
     {
-        Simple,
         Sliced,
-        Tiled,
     }
 
-    [SerializeField] protected Type mType = Type.Simple;
-
-    public virtual Type type
+    public Type type
     {
-        set
-        {
-            if (mType != value)
-            {
-                mType = value;
-                MarkAsChanged();
-            }
-        }
+        set { }
     }
 }
 
@@ -399,7 +385,7 @@ public class UISprite : UIBasicSprite
     }
 
     /// <summary>
-    /// Takes the atlas sprite's size, except for tiled sprites.
+    /// Takes the atlas sprite's size.
     /// </summary>
     public override void MakePixelPerfect()
     {
@@ -409,10 +395,6 @@ public class UISprite : UIBasicSprite
             return;
         }
         base.MakePixelPerfect();
-        if (mType == Type.Tiled)
-        {
-            return;
-        }
         SetPixelSize(sp.width, sp.height);
     }
 }
@@ -440,7 +422,7 @@ public class UI2DSprite : UIBasicSprite
     public override void MakePixelPerfect()
     {
         base.MakePixelPerfect();
-        if (mType == Type.Tiled || mSprite == null)
+        if (mSprite == null)
         {
             return;
         }
@@ -478,7 +460,7 @@ public class UITexture : UIBasicSprite
     public override void MakePixelPerfect()
     {
         base.MakePixelPerfect();
-        if (mType == Type.Tiled || mTexture == null)
+        if (mTexture == null)
         {
             return;
         }
@@ -518,7 +500,6 @@ public class UILabel : UIWidget
     public enum Overflow
     {
         ShrinkContent,
-        ClampContent,
         ResizeFreely,
         ResizeHeight,
     }
@@ -531,7 +512,6 @@ public class UILabel : UIWidget
     [SerializeField] private string mText = string.Empty;
     [SerializeField] private int mFontSize = 16;
     [SerializeField] private Overflow mOverflow = Overflow.ShrinkContent;
-    [SerializeField] private bool mEncoding = true;
 
     private Vector2 mPrintedSize;
 
@@ -587,16 +567,12 @@ public class UILabel : UIWidget
         }
     }
 
+    /// <summary>
+    /// Always on (the app only sets it on): NGUI's markup tags are stripped before layout.
+    /// </summary>
     public bool supportEncoding
     {
-        set
-        {
-            if (mEncoding != value)
-            {
-                mEncoding = value;
-                ProcessText();
-            }
-        }
+        set { }
     }
 
     /// <summary>
@@ -628,8 +604,7 @@ public class UILabel : UIWidget
     /// </summary>
     public void ProcessText()
     {
-        string plain = mEncoding ? NGUIText.StripSymbols(mText) : mText;
-        plain = plain ?? string.Empty;
+        string plain = NGUIText.StripSymbols(mText);
         bool wrap = mOverflow != Overflow.ResizeFreely;
         float scale = 1f;
         List<string> lines;
@@ -644,15 +619,6 @@ public class UILabel : UIWidget
                 break;
             }
             scale = Mathf.Max(0.05f, scale - 0.05f);
-        }
-        if (mOverflow == Overflow.ClampContent && mFontSize > 0)
-        {
-            int fit = Mathf.Max(0, Mathf.FloorToInt(mHeight / (float)mFontSize));
-            if (lines.Count > fit)
-            {
-                lines.RemoveRange(fit, lines.Count - fit);
-                size = Measure(lines, mFontSize);
-            }
         }
         mPrintedSize = size;
 
