@@ -19,14 +19,7 @@ namespace UnityEngine
     public enum WrapMode
     {
         Default = 0,
-        Loop = 2,
-        PingPong = 4,
         ClampForever = 8
-    }
-
-    public enum PlayMode
-    {
-        StopSameLayer = 0
     }
 
     public sealed partial class AnimationState
@@ -49,29 +42,23 @@ namespace UnityEngine
             get { return length > 0f ? m_Time / length : 0f; }
             set { m_Time = value * length; }
         }
-        public float speed { get; set; } = 1f;
-        public WrapMode wrapMode { get; set; }
-
-        internal void Tick(float dt, WrapMode fallback)
+        /// <summary>
+        /// Advances the time; at the end a ClampForever clip holds its last frame, others stop.
+        /// </summary>
+        internal void Tick(float dt)
         {
             if (!m_Enabled) return;
-            m_Time += dt * speed;
+            m_Time += dt;
             float len = length;
-            WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : (clip != null && clip.wrapMode != WrapMode.Default ? clip.wrapMode : fallback);
             if (m_Time < len && m_Time >= 0f) return;
-            switch (mode)
+            if (clip != null && clip.wrapMode == WrapMode.ClampForever)
             {
-                case WrapMode.Loop:
-                case WrapMode.PingPong:
-                    m_Time = len > 0f ? Mathf.Repeat(m_Time, len) : 0f;
-                    break;
-                case WrapMode.ClampForever:
-                    m_Time = Mathf.Clamp(m_Time, 0f, len);
-                    break;
-                default:
-                    m_Enabled = false;
-                    m_Time = 0f;
-                    break;
+                m_Time = Mathf.Clamp(m_Time, 0f, len);
+            }
+            else
+            {
+                m_Enabled = false;
+                m_Time = 0f;
             }
         }
     }
@@ -81,7 +68,6 @@ namespace UnityEngine
         [SerializeField] AnimationClip m_Animation;
         [SerializeField] AnimationClip[] m_Animations = new AnimationClip[0];
         [SerializeField] bool m_PlayAutomatically = true;
-        [SerializeField] WrapMode m_WrapMode;
 
         readonly List<AnimationState> m_States = new List<AnimationState>();
 
@@ -119,9 +105,7 @@ namespace UnityEngine
 
         public bool Play() { return m_Animation != null && Play(m_Animation.name); }
 
-        public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-
-        public bool Play(string animation, PlayMode mode)
+        public bool Play(string animation)
         {
             AnimationState state = this[animation];
             if (state == null)
@@ -166,7 +150,7 @@ namespace UnityEngine
 
         internal void Tick(float dt)
         {
-            foreach (AnimationState s in m_States.ToArray()) s.Tick(dt, m_WrapMode);
+            foreach (AnimationState s in m_States.ToArray()) s.Tick(dt);
         }
     }
 }

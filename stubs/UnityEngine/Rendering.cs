@@ -14,16 +14,12 @@ namespace UnityEngine
     {
         [SerializeField] bool m_Orthographic;
         [SerializeField] float m_OrthographicSize = 5f;
-        [SerializeField] float m_FieldOfView = 60f;
         [SerializeField] float m_NearClipPlane = 0.3f;
         [SerializeField] float m_FarClipPlane = 1000f;
-        [SerializeField] Rect m_Rect = new Rect(0f, 0f, 1f, 1f);
         [SerializeField] float m_Depth;
         [SerializeField] int m_CullingMask = -1;
         [SerializeField] CameraClearFlags m_ClearFlags = CameraClearFlags.Skybox;
         [SerializeField] Color m_BackgroundColor = new Color(0.192f, 0.302f, 0.475f, 0f);
-        [SerializeField] RenderTexture m_TargetTexture;
-        [SerializeField] float m_Aspect = -1f;
 
         public bool orthographic { get { return m_Orthographic; } set { m_Orthographic = value; } }
         public float orthographicSize { get { return m_OrthographicSize; } set { m_OrthographicSize = value; } }
@@ -33,37 +29,29 @@ namespace UnityEngine
         public int cullingMask { get { return m_CullingMask; } set { m_CullingMask = value; } }
         public CameraClearFlags clearFlags { get { return m_ClearFlags; } set { m_ClearFlags = value; } }
         public Color backgroundColor { get { return m_BackgroundColor; } set { m_BackgroundColor = value; } }
-        public RenderTexture targetTexture { get { return m_TargetTexture; } set { m_TargetTexture = value; } }
+        /// <summary>
+        /// Cameras here render to the screen only: the app sets no target texture.
+        /// </summary>
+        public RenderTexture targetTexture { get { return null; } }
 
-        public float aspect
-        {
-            get { return m_Aspect > 0f ? m_Aspect : (pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f); }
-            set { m_Aspect = value; }
-        }
+        /// <summary>
+        /// The screen's width over its height: the cameras keep the full-screen viewport rect
+        /// and Unity's computed aspect.
+        /// </summary>
+        float aspect { get { return pixelHeight > 0 ? (float)pixelWidth / pixelHeight : 1f; } }
 
-        float TargetWidth { get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; } }
-        float TargetHeight { get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; } }
-
-        public Rect pixelRect
-        {
-            get
-            {
-                float w = TargetWidth, h = TargetHeight;
-                float x0 = Mathf.Clamp01(m_Rect.xMin), x1 = Mathf.Clamp01(m_Rect.xMax);
-                float y0 = Mathf.Clamp01(m_Rect.yMin), y1 = Mathf.Clamp01(m_Rect.yMax);
-                return new Rect(x0 * w, y0 * h, (x1 - x0) * w, (y1 - y0) * h);
-            }
-            set
-            {
-                float w = TargetWidth, h = TargetHeight;
-                m_Rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
-            }
-        }
+        /// <summary>
+        /// The full screen: the app sets no viewport rect.
+        /// </summary>
+        public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
         public int pixelWidth { get { return (int)pixelRect.width; } }
         public int pixelHeight { get { return (int)pixelRect.height; } }
 
-        float TanHalfFov { get { return (float)Math.Tan(m_FieldOfView * 0.5f * Mathf.Deg2Rad); } }
+        /// <summary>
+        /// Of Unity's default field of view, 60 degrees (the app sets none).
+        /// </summary>
+        float TanHalfFov { get { return (float)Math.Tan(60f * 0.5f * Mathf.Deg2Rad); } }
 
         Vector3 ToCameraSpace(Vector3 world) { return Quaternion.Inverse(transform.rotation) * (world - transform.position); }
 
