@@ -12,18 +12,13 @@ public static class NGUITools
         get { return PlayerPrefs.GetFloat("Sound", 1f); }
     }
 
+    /// <summary>
+    /// Plays the clip once, at the UI sound volume, through the AudioSource of the main camera (or
+    /// of the first camera), adding one there when it has none.
+    /// </summary>
     public static AudioSource PlaySound(AudioClip clip)
     {
-        return PlaySound(clip, 1f, 1f);
-    }
-
-    /// <summary>
-    /// Plays the clip once through the AudioSource of the main camera (or of the first camera),
-    /// adding one there when it has none.
-    /// </summary>
-    public static AudioSource PlaySound(AudioClip clip, float volume, float pitch)
-    {
-        volume *= soundVolume;
+        float volume = soundVolume;
         if (clip == null || volume <= 0.01f)
         {
             return null;
@@ -42,7 +37,6 @@ public static class NGUITools
         {
             source = cam.gameObject.AddComponent<AudioSource>();
         }
-        source.pitch = pitch;
         source.PlayOneShot(clip, volume);
         return source;
     }

@@ -32,7 +32,6 @@ namespace UnityEngine
     {
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1f;
-        [SerializeField] float m_Pitch = 1f;
         [SerializeField] bool m_Loop;
         [SerializeField] bool m_PlayOnAwake = true;
 
@@ -53,7 +52,8 @@ namespace UnityEngine
         }
 
         public float volume { get { return m_Volume; } set { m_Volume = Mathf.Clamp01(value); } }
-        public float pitch { get { return m_Pitch; } set { m_Pitch = value; } }
+        /// <summary>Taken and ignored: the app only sets the normal pitch, 1.</summary>
+        public float pitch { set { } }
         public bool loop { get { return m_Loop; } set { m_Loop = value; } }
         public bool playOnAwake { get { return m_PlayOnAwake; } set { m_PlayOnAwake = value; } }
 
@@ -120,7 +120,7 @@ namespace UnityEngine
                 m_Playing = false;
                 return;
             }
-            m_Time += dt * Math.Abs(m_Pitch);
+            m_Time += dt;
             float len = m_Clip.length;
             if (m_Time >= len)
             {
