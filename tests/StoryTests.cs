@@ -260,7 +260,7 @@ public class ComprehensionTests
         OpenQuiz();
 
         Assert.Equal(new[] { "1. Who woke up early?", "2. What did she find?", "3. Where was it?" }, Texts("QuestionView(Clone)/Question"));
-        Assert.Equal(new[] { "Bella the bear", "a bird" }, Texts("QuestionView(Clone)/Answers/AnswerView(Clone)/Answer").Take(2));
+        Assert.Equal(new[] { "Bella the bear", "a bird", "a big basket of blue berries" }, Texts("QuestionView(Clone)/Answers/AnswerView(Clone)/Answer").Take(3));
         Assert.Empty(TestHost.Errors);
     }
 
