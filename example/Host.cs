@@ -196,8 +196,7 @@ public static class Host
             return string.Format("{0}: '{1}' has its collider off, NGUI sends it nothing", verb, name);
         }
 
-        send(go);
-        EngineHost.Frame();
+        EngineHost.Frame(() => send(go));
         return string.Empty;
     }
 

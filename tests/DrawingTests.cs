@@ -69,7 +69,7 @@ public class DrawingTests
         Assert.Contains("back @(1416,1944)", Host.Describe(TestHost.Find("back")));
         Assert.Contains("[Warning] Warning: check 'saveItem.Command' failed on DrawingTopMenuBarController of 'TopBar'", TestHost.Logs);
         TestHost.Run("click back", "wait 1");
-        Assert.True(Application.loadedLevelName == "ActivitiesSelectMenu" || TestHost.Errors.Single().Contains("'ActivitiesSelectMenu'"));
+        Assert.Equal("ActivitiesSelectMenu", Application.loadedLevelName);
 
         TestHost.Load("Drawing");
         TestHost.Run("click home", "wait 1");

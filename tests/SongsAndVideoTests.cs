@@ -15,13 +15,13 @@ public class SongsAndVideoTests
     public void ASongPlaysPausesSeeksAndClosingEndsTheStage()
     {
         TestHost.Load("SongsAndVideo");
-        TestHost.Run("wait 0.1", "click Letter0", "wait 0.4");
+        TestHost.Run("click Letter0", "wait 0.4");
         Assert.Null(TestHost.Find("Player(Clone)"));
         TestHost.Run("wait 1.2");
 
         Assert.Equal("00:04", Text("Length"));
         Assert.Equal("00:01", Text("Time"));
-        Assert.Equal(TestHost.Find("Sound").audio.time / 4f, TestHost.Find<UISlider>("Slider").value, 2);
+        Assert.Equal(TestHost.Find("Sound").audio.time / 4f, TestHost.Find<UISlider>("Slider").value, 0.01f);
         TestHost.Run("click Pause", "wait 1");
         Assert.Null(TestHost.Find("Pause"));
         Assert.Equal("00:01", Text("Time"));

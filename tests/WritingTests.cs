@@ -71,7 +71,9 @@ public class WritingTests
         Assert.Null(TestHost.Find("BLower(Clone)"));
         Assert.NotNull(TestHost.Find("Congrats"));
         Assert.Contains(TestHost.Logs, l => l.StartsWith("[Log] Analytics: stage 'B Writing' completed"));
-        TestHost.Run("lift", "click PlayAgain");
+        TestHost.Run("lift", "wait 0.5");
+        Assert.Equal(Vector3.one, TestHost.Find("Congrats").transform.localScale);
+        TestHost.Run("click PlayAgain");
         Assert.Null(TestHost.Find("Congrats"));
         Assert.NotNull(TestHost.Find("BLower(Clone)"));
         Assert.Empty(TestHost.Errors);

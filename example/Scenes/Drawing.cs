@@ -40,9 +40,9 @@ namespace Scenes
             }
 
             Button(root.transform, atlas, "Brush", "brush", new Vector3(300f, -900f, 0f), controller, "SetBrush");
-            var eraser = Button(root.transform, atlas, "Eraser", "eraser", new Vector3(500f, -900f, 0f), controller, "ChangeColor").GetComponent<UIButton>();
-            eraser.onClick[0].parameters = new[] { new EventDelegate.Parameter(Color.white) };
-            eraser.onClick.Add(new EventDelegate(controller, "SetEraser"));
+            var eraser = Button(root.transform, atlas, "Eraser", "eraser", new Vector3(500f, -900f, 0f), controller, "ChangeColor");
+            eraser.GetComponent<UIButton>().onClick[0].parameters = new[] { new EventDelegate.Parameter(eraser, "color") };
+            eraser.GetComponent<UIButton>().onClick.Add(new EventDelegate(controller, "SetEraser"));
 
             var bar = Build.Object("TopBar", root.transform, new Vector3(0f, 920f, 0f));
             bar.SetActive(false);

@@ -49,9 +49,9 @@ namespace Scenes
             });
             var bar = ActivityFrame.Bar(controller, activity, picker, null);
             bar.gameObject.SetActive(false);
-            var home = (Veltevia.UI.MenuItem)Build.Get(controller, "homeBtn");
-            Build.Add<Veltevia.Maze.SongsAndVideoTmbController>(bar.gameObject, ("topMenuBar", bar),
-                ("homeItem", Build.New<Veltevia.UI.MenuItem>(("button", home.Button), ("command", home.Command))));
+            // The home item is the top bar controller's, not the activity controller's.
+            Build.Add<Veltevia.Maze.SongsAndVideoTmbController>(bar.gameObject, ("topMenuBar", bar), ("homeItem", Build.Get(controller, "homeBtn")));
+            Build.Set(controller, "homeBtn", new Veltevia.UI.MenuItem());
             bar.gameObject.SetActive(true);
         }
     }

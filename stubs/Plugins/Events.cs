@@ -14,15 +14,13 @@ public class EventDelegate
     public delegate void Callback();
 
     /// <summary>
-    /// An argument of the called method: a fixed value, an object, or a field/property of an object.
+    /// An argument of the called method: an object, or a field/property of an object.
     /// </summary>
     [Serializable]
     public class Parameter
     {
         public UnityEngine.Object obj;
         public string field;
-
-        [NonSerialized] private object mValue;
 
         public Parameter()
         {
@@ -34,19 +32,10 @@ public class EventDelegate
             this.field = field;
         }
 
-        public Parameter(object val)
-        {
-            mValue = val;
-        }
-
         public object value
         {
             get
             {
-                if (mValue != null)
-                {
-                    return mValue;
-                }
                 if (obj == null)
                 {
                     return null;

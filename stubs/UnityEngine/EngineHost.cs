@@ -85,8 +85,8 @@ namespace UnityEngine
             Scenes.Load(index);
         }
 
-        /// <summary>Runs one frame of FrameTime seconds in Unity's order.</summary>
-        public static void Frame()
+        /// <summary>Runs one frame of FrameTime seconds in Unity's order; input (as NGUI's UICamera sends it) comes after the Start pass.</summary>
+        public static void Frame(Action input = null)
         {
             World.InFrame = true;
             World.EndOfFramePassed = false;
@@ -104,6 +104,7 @@ namespace UnityEngine
                         Messages.Send(mb, "Start");
                     }
                 }
+                input?.Invoke();
                 CallAll("Update");
                 Coroutines.Resume(false);
                 CallAll("LateUpdate");
