@@ -363,6 +363,10 @@ public static class Host
         {
             parts.Add(string.Format(CultureInfo.InvariantCulture, "plays {0} {1:0.0}s/{2:0.0}s volume {3:0.##}", source.clip.name, source.time, source.clip.length, source.volume));
         }
+        else if (source != null && source.isPlaying)
+        {
+            parts.Add("plays a one-shot");
+        }
 
         var animation = go.GetComponent<Animation>();
         var state = animation != null && animation.clip != null ? animation[animation.clip.name] : null;

@@ -29,9 +29,7 @@ public class ActivityFrameTests
     public void PlayHidesThePickerAndBackShowsItAgainWithTheStageLines()
     {
         TestHost.Load("Spots");
-        Assert.Contains("Letter2", TestHost.Run("show ActivitySelection"));
-
-        TestHost.Run("wait 0.1", "click Letter1");
+        TestHost.Run("click Letter1");
         Assert.Equal(1, SceneManager.Instance.CurrentLetterIndex);
         Assert.Null(TestHost.Find("ActivitySelection"));
         var bar = TestHost.Run("show Buttons");
@@ -43,7 +41,7 @@ public class ActivityFrameTests
         Assert.NotNull(TestHost.Find("Help"));
 
         TestHost.Run("click ButtonBack");
-        Assert.NotNull(TestHost.Find("ThreeLetters"));
+        Assert.Contains("Letter2", TestHost.Run("show ActivitySelection"));
         Assert.Null(TestHost.Find("Game"));
         Assert.Contains("ButtonLeave", TestHost.Run("show Buttons"));
         Assert.Contains("[Log] Analytics: stage 'D Spots' playing", TestHost.Logs);
@@ -97,9 +95,11 @@ public class SpotsTests
         Assert.NotNull(TestHost.Find("Check"));
 
         TestHost.Run("click Picture1Spot0");
+        Assert.False(TestHost.Find<AudioSource>("SpotEffect").isPlaying);
         Assert.Equal("1/3 differences", TestHost.Find<UILabel>("Progress").text);
 
         TestHost.Run("click Picture1Spot1", "click Picture2Spot2", "wait 1.5");
+        Assert.True(TestHost.Find<Spot>("Picture2Spot1").IsSelected);
         Assert.Equal("3/3 differences", TestHost.Find<UILabel>("Progress").text);
         Assert.Null(TestHost.Find("Picture1"));
         Assert.Contains("Hooray @(768,1424)", TestHost.Run("show Game"));

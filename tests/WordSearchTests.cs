@@ -51,6 +51,7 @@ public class WordSearchTests
     {
         Play(1, "B\t7\t5\t0\t0\tBAT\t3\tBAT\n");
         Assert.Null(TestHost.Find("Temp"));
+        Assert.Empty(TestHost.Errors);
 
         Play(0, "B\t7\t5\t0\t0\tBAT\t3\tBAT\nD\t7\t5\t0\t0\tDOG\t3\n");
         Assert.Contains("[Log] wrong settings format in WordSearchSelectMenu", TestHost.Logs);

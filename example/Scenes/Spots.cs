@@ -89,10 +89,10 @@ namespace Scenes
                 ("homeItem", Copy(controller, "homeBtn")), ("backItem", Copy(controller, "backBtn")), ("playAgainItem", Copy(controller, "playAgainBtn")));
         }
 
+        // The same button with no command: ActivityController already runs the command, and a second item would run it twice.
         private static Veltevia.UI.MenuItem Copy(ActivityController controller, string item)
         {
-            var source = (Veltevia.UI.MenuItem)Build.Get(controller, item);
-            return Build.New<Veltevia.UI.MenuItem>(("button", source.Button), ("command", source.Command));
+            return Build.New<Veltevia.UI.MenuItem>(("button", ((Veltevia.UI.MenuItem)Build.Get(controller, item)).Button));
         }
     }
 }

@@ -95,15 +95,21 @@ namespace UnityEngine
                 Time.Advance(FrameTime);
                 Input.NextFrame();
 
-                Component[] all = World.Components();
-                foreach (Component c in all)
+                // Start also reaches what a Start made active or added, before this frame's Update.
+                bool started;
+                do
                 {
-                    if (c is MonoBehaviour mb && !mb.m_Started && IsRunning(mb))
+                    started = false;
+                    foreach (Component c in World.Components())
                     {
-                        mb.m_Started = true;
-                        Messages.Send(mb, "Start");
+                        if (c is MonoBehaviour mb && !mb.m_Started && IsRunning(mb))
+                        {
+                            mb.m_Started = started = true;
+                            Messages.Send(mb, "Start");
+                        }
                     }
                 }
+                while (started);
                 CallAll("Update");
                 Coroutines.Resume(false);
                 CallAll("LateUpdate");
