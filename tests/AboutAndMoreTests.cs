@@ -35,13 +35,17 @@ public class AboutAppTests
         Assert.Null(TestHost.Find("AboutSection1(Clone)"));
         TestHost.Run("wait 0.5");
         Tap("For parents");
+        TestHost.Run("wait 0.25");
         Tap("About the app");
-        TestHost.Run("wait 0.6");
+        var mask = TestHost.Find<MeshFilter>("mask").mesh;
+        Assert.InRange(mask.vertices[1].y, 100f, 800f);
+        TestHost.Run("wait 0.35");
 
         Assert.Contains("colour #29ABE3", Host.Describe(Row("For parents")));
         Assert.Contains("colour #666666", Host.Describe(Row("About the app")));
         Assert.NotNull(TestHost.Find("line/AboutSection1(Clone)/Bottom/arrow"));
         Assert.Equal(privacy - 900f, Y("Privacy"), 2);
+        Assert.Equal(0f, mask.vertices[1].y, 1);
 
         Tap("For parents");
         TestHost.Run("wait 0.6");

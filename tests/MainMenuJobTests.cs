@@ -108,6 +108,8 @@ public class RateMyAppTests
 
         Assert.NotNull(TestHost.Find("RateView"));
         Assert.Equal(0, PlayerPrefs.GetInt("LaunchStoryCount"));
+        Load("ActivitiesSelectMenu");
+        Assert.Equal(1, PlayerPrefs.GetInt("LaunchActivitiesCount"));
     }
 
     [Fact]
@@ -167,7 +169,7 @@ public class SceneManagerJobTests
     {
         TestHost.Load("MainMenu");
 
-        TestHost.Run("touch 5 5", "lift", "wait 599");
+        TestHost.Run("wait 300", "touch 5 5", "lift", "wait 599");
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
         Assert.EndsWith("screen sleep: system setting", TestHost.Run("wait 2", "show"));
         TestHost.Run("touch 5 5");
@@ -180,7 +182,7 @@ public class SceneManagerJobTests
         TestHost.Load("MainMenu");
 
         SceneManager.Instance.ScreenSleep = false;
-        TestHost.Run("wait 700");
+        TestHost.Run("touch 5 5", "lift", "wait 700");
         Assert.Equal(SleepTimeout.NeverSleep, Screen.sleepTimeout);
     }
 
@@ -251,6 +253,7 @@ public class MainMenuOverlayTests
         TestHost.Load("MainMenu", release: true);
 
         Assert.Equal("gui: nothing drawn", TestHost.Run("gui"));
+        Assert.False(TestHost.Find<UnityLibrary.Debugging.VersionIndicator>("DebugOverlays").enabled);
     }
 
     [Fact]

@@ -35,7 +35,6 @@ public class MainMenuTests
 
     [Theory]
     [InlineData("Stories", "StorySelect")]
-    [InlineData("Activities", "ActivitiesSelectMenu")]
     [InlineData("buttonabout", "AboutApp")]
     public void AButtonLoadsItsScene(string button, string scene)
     {

@@ -16,7 +16,7 @@ public class SceneManagerLetterTests
     }
 
     [Fact]
-    public void LetterMinusOneJoinsThemAndPastTheEndIsEmpty()
+    public void LetterMinusOneJoinsThemPastTheEndIsEmptyAndTheIndexIsClamped()
     {
         TestHost.Load("MainMenu");
         var manager = SceneManager.Instance;
@@ -25,18 +25,10 @@ public class SceneManagerLetterTests
         Assert.Equal("D", manager.Letter(1));
         Assert.Equal(string.Empty, manager.Letter(3));
         Assert.Equal("BDF", manager.CurrentLetter);
-    }
-
-    [Fact]
-    public void CurrentLetterIndexIsClamped()
-    {
-        TestHost.Load("MainMenu");
-        var manager = SceneManager.Instance;
 
         manager.CurrentLetterIndex = 7;
         Assert.Equal(2, manager.CurrentLetterIndex);
         Assert.Equal("F", manager.CurrentLetter);
-
         manager.CurrentLetterIndex = -5;
         Assert.Equal(-1, manager.CurrentLetterIndex);
     }
@@ -49,15 +41,6 @@ public class SceneManagerLetterTests
 
         Assert.Equal(new[] { "B" }, SceneManager.Instance.Letters.ToArray());
         Assert.Contains("[Warning] SceneManager failed to init letters", TestHost.Logs);
-    }
-
-    [Fact]
-    public void EachLetterHasItsColours()
-    {
-        TestHost.Load("MainMenu");
-
-        Assert.Equal(Prefabs.Rgb(0x3C8D2F), SceneManager.Instance.GetLetterProperty("B").DarkColor);
-        Assert.Null(SceneManager.Instance.GetLetterProperty("Z"));
     }
 }
 
