@@ -76,8 +76,9 @@ namespace UnityEngine
 
     public sealed partial class Random
     {
-        static int s_Seed = 12345;
-        static System.Random s_Rng = new System.Random(12345);
+        // A new seed each launch, as the player has; EngineHost.Reset fixes it for tests.
+        static int s_Seed = System.Environment.TickCount;
+        static System.Random s_Rng = new System.Random(s_Seed);
 
         public static int seed
         {
