@@ -388,6 +388,19 @@ public static class Build
     }
 
     /// <summary>
+    /// The main camera's Drawing with its canvas: a UITexture of the screen's width in a "Paint" panel.
+    /// </summary>
+    public static Drawing Canvas(UIRoot root, int depth = 0)
+    {
+        var panel = Object("Paint", root.transform).AddComponent<UIPanel>();
+        var canvas = Object("Canvas", panel.transform).AddComponent<UITexture>();
+        canvas.width = 1536;
+        canvas.depth = depth;
+        return Add<Drawing>(UiCamera(root).gameObject,
+            ("brushMat", new Material(Shader.Find("Brush"))), ("root", root), ("clearTexture", new Texture2D(4, 4)), ("uirenderText", canvas), ("panel", panel));
+    }
+
+    /// <summary>
     /// A box collider of that size, centred on the object (as NGUI's "Add Collider" for a centred widget).
     /// </summary>
     public static BoxCollider Collider(GameObject go, float width, float height, Vector3? center = null)

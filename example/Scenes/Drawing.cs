@@ -24,11 +24,7 @@ namespace Scenes
         {
             var root = Build.UiRoot();
             var atlas = Build.Atlas(Atlas);
-            var panel = Build.Object("Paint", root.transform).AddComponent<UIPanel>();
-            var canvas = Build.Object("Canvas", panel.transform).AddComponent<UITexture>();
-            canvas.width = 1536;
-            var drawing = Build.Add<Drawing>(Build.UiCamera(root).gameObject,
-                ("brushMat", new Material(Shader.Find("Brush"))), ("root", root), ("clearTexture", new Texture2D(4, 4)), ("uirenderText", canvas), ("panel", panel));
+            var drawing = Build.Canvas(root);
             var controller = Build.Add<DrawingController>(Build.Object("DrawingController", root.transform),
                 ("brushColor", Color.black), ("brushTexture", new Texture2D(32, 32)), ("brushSize", 40), ("maxIndent", 50), ("drawing", drawing));
 

@@ -75,14 +75,9 @@ namespace Scenes
         {
             var root = Build.UiRoot();
             var atlas = Build.Atlas(Atlas);
-            var panel = Build.Object("Paint", root.transform).AddComponent<UIPanel>();
-            var canvas = Build.Object("Canvas", panel.transform).AddComponent<UITexture>();
-            canvas.width = 1536;
-            canvas.depth = 2;
-            Build.Add<Drawing>(Build.UiCamera(root).gameObject,
-                ("brushMat", new Material(Shader.Find("Brush"))), ("root", root), ("clearTexture", new Texture2D(4, 4)), ("uirenderText", canvas), ("panel", panel));
+            var drawing = Build.Canvas(root, 2);
             var writing = Build.Add<WritingController>(Build.Object("Writing", root.transform),
-                ("brushTexture", new Texture2D(32, 32) { name = "brush" }), ("drawing", Build.UiCamera(root).GetComponent<Drawing>()),
+                ("brushTexture", new Texture2D(32, 32) { name = "brush" }), ("drawing", drawing),
                 ("back", Build.Sprite(root.transform, "Back", atlas, "back", 1536, 2048)));
 
             var ui = Build.Object("WritingUI", root.transform).AddComponent<WritingUIController>();
