@@ -197,7 +197,7 @@ public class StoryTests
     public void TheNarrationHighlightsThePhraseBeingSpoken()
     {
         Open(0, "ReadToMe");
-        Assert.Contains("[Warning] 'Text' AudioNarrator has unformatted labels 'start\tend\ttext' line value", TestHost.Logs);
+        Assert.DoesNotContain(TestHost.Logs, l => l.Contains("AudioNarrator has unformatted labels"));
         var label = TestHost.Find<UILabel>("Text");
         Assert.Equal("[000000]Bella the bear woke up early.[-]", label.text);
 

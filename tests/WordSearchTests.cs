@@ -73,7 +73,8 @@ public class WordSearchTests
         TestHost.Run("release");
         Assert.Equal(1f, Alpha(0));
         Assert.Equal(1f, Alpha(2));
-        Assert.NotEqual(Color.black, Word("BAT").color);
+        Assert.Equal((Color)Utils.ClrHex(0x2A9FD6), Word("BAT").color);
+        Assert.Equal((Color)Utils.ClrHex(0xD1E8B2), TestHost.Find("cell#2").transform.Find("tile").GetComponent<UISprite>().color);
         Assert.True(TestHost.Find<AudioSource>("WordSearchEffect(Clone)").isPlaying);
 
         Drag(0, 7, 14);
