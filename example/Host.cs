@@ -334,6 +334,12 @@ public static class Host
             parts.Add(Pixels(texture));
         }
 
+        var sprite2D = go.GetComponent<UI2DSprite>();
+        if (sprite2D != null)
+        {
+            parts.Add("texture " + (sprite2D.sprite2D != null ? sprite2D.sprite2D.name : "(none)"));
+        }
+
         var widget = go.GetComponent<UIWidget>();
         if (widget != null)
         {

@@ -30,8 +30,6 @@ public class DrawingTopMenuBarController : MonoBehaviour
             saveItem.Init();
             newItem.Init();
             backItem.Init();
-            foreach (var item in new[] { homeItem, saveItem, newItem, backItem })
-                if (item.Command != null) item.Button.gameObject.SetActive(true);
 			if(topMenuBar!=null)
 			topMenuBar.Reposition();
         }

@@ -41,7 +41,7 @@ public class ActivityFrameTests
         Assert.NotNull(TestHost.Find("Help"));
 
         TestHost.Run("click ButtonBack");
-        Assert.Contains("Letter2", TestHost.Run("show ActivitySelection"));
+        Assert.Contains("texture FSpotsIcon", TestHost.Run("show ActivitySelection"));
         Assert.Null(TestHost.Find("Game"));
         Assert.Contains("ButtonLeave", TestHost.Run("show Buttons"));
         Assert.Contains("[Log] Analytics: stage 'D Spots' playing", TestHost.Logs);

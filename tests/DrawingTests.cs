@@ -55,7 +55,7 @@ public class DrawingTests
 
         TestHost.Run("click Blue", "touch 100 200", "touch 150 200", "touch 200 200", "touch 250 200", "lift");
         Assert.True(Painted(Prefabs.Rgb(0x1E88E5)) > 0);
-        TestHost.Run("click new");
+        TestHost.Run("click ButtonNew");
         Assert.Equal(384 * 512, Painted(Color.white));
     }
 
@@ -64,15 +64,16 @@ public class DrawingTests
     {
         TestHost.Load("Drawing");
 
-        Assert.Null(TestHost.Find("save"));
-        Assert.Contains("home @(120,1944)", Host.Describe(TestHost.Find("home")));
-        Assert.Contains("back @(1416,1944)", Host.Describe(TestHost.Find("back")));
-        Assert.Contains("[Warning] Warning: check 'saveItem.Command' failed on DrawingTopMenuBarController of 'TopBar'", TestHost.Logs);
-        TestHost.Run("click back", "wait 1");
+        var bar = TestHost.Run("show Buttons");
+        Assert.DoesNotContain("ButtonSave", bar);
+        Assert.Contains("ButtonHome @(120,1948)", bar);
+        Assert.Contains("ButtonNew @(768,1948)", bar);
+        Assert.Contains("ButtonBack @(1416,1948)", bar);
+        TestHost.Run("click ButtonBack", "wait 1");
         Assert.Equal("ActivitiesSelectMenu", Application.loadedLevelName);
 
         TestHost.Load("Drawing");
-        TestHost.Run("click home", "wait 1");
+        TestHost.Run("click ButtonHome", "wait 1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
 }

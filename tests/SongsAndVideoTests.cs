@@ -49,7 +49,7 @@ public class SongsAndVideoTests
     }
 
     [Fact]
-    public void AVideoPlaysOnceUntilTheAppPausesAndComesBack()
+    public void AVideoPausesTheAppUntilItEndsThenASongPlays()
     {
         var output = new StringWriter();
         var console = Console.Out;
@@ -57,13 +57,11 @@ public class SongsAndVideoTests
         try
         {
             TestHost.Load("SongsAndVideo");
-            TestHost.Run("wait 0.1", "click Letter3", "wait 0.6", "click ButtonBack", "click Letter3", "wait 0.6");
+            TestHost.Run("wait 0.1", "click Letter3", "wait 0.6");
             Assert.Equal("PlayFullScreenMovie: B_video.mp4" + Environment.NewLine, output.ToString());
             Assert.Single(TestHost.Logs.FindAll(l => l.StartsWith("[Log] Analytics: stage 'B SongsAndVideo' abandoned")));
-            TestHost.Run("pause on", "pause off");
-            Assert.Equal(2, TestHost.Logs.FindAll(l => l.StartsWith("[Log] Analytics: stage 'B SongsAndVideo' abandoned")).Count);
-            TestHost.Run("click ButtonBack", "click Letter3", "wait 0.6");
-            Assert.Equal(2, output.ToString().Split("B_video.mp4").Length - 1);
+            TestHost.Run("click ButtonBack", "click Letter0", "wait 1.6");
+            Assert.True(TestHost.Find("Sound").audio.isPlaying);
         }
         finally
         {

@@ -37,9 +37,9 @@ public class StorySelectTests
 
 public class StoryTests
 {
-    public static PageController Open(int cover = 0, string mode = null)
+    public static PageController Open(int cover = 0, string mode = null, int width = 1536, int height = 2048)
     {
-        TestHost.Load("StorySelect");
+        TestHost.Load("StorySelect", width, height);
         TestHost.Run("click Cover" + cover, "wait 1");
         if (mode != null)
         {
@@ -243,9 +243,9 @@ public class StoryTests
 
 public class ComprehensionTests
 {
-    private static void OpenQuiz()
+    private static void OpenQuiz(int width = 1536, int height = 2048)
     {
-        StoryTests.Open(0, "ReadByMyself");
+        StoryTests.Open(0, "ReadByMyself", width, height);
         TestHost.Run("key RightArrow", "wait 1.5", "key RightArrow", "wait 1.5");
     }
 
@@ -262,6 +262,18 @@ public class ComprehensionTests
         Assert.Equal(new[] { "1. Who woke up early?", "2. What did she find?", "3. Where was it?" }, Texts("QuestionView(Clone)/Question"));
         Assert.Equal(new[] { "Bella the bear", "a bird", "a big basket of blue berries" }, Texts("QuestionView(Clone)/Answers/AnswerView(Clone)/Answer").Take(3));
         Assert.Empty(TestHost.Errors);
+    }
+
+    [Fact]
+    public void OnATallScreenTheQuestionsSpreadOverATallerGrid()
+    {
+        OpenQuiz();
+        var wide = Host.FindAll("QuestionView(Clone)").Select(q => q.transform.localPosition.y).ToArray();
+        OpenQuiz(1080, 2340);
+        var tall = Host.FindAll("QuestionView(Clone)").Select(q => q.transform.localPosition.y).ToArray();
+
+        // The root is 1536 * 2340 / 1080 = 3328 units high: 3328 / 2048 of the grid's height.
+        Assert.Equal((wide[0] - wide[2]) * 3328f / 2048f, tall[0] - tall[2], 1);
     }
 
     [Fact]

@@ -35,6 +35,9 @@ public class WritingTests
         Assert.Contains(TestHost.Logs, l => l.StartsWith("[Log] Analytics: stage 'B Writing' abandoned"));
         Assert.Contains("[Log] Analytics: stage 'D Writing' playing", TestHost.Logs);
         Assert.Empty(TestHost.Errors);
+
+        TestHost.Run("click ButtonBack", "wait 1");
+        Assert.Equal("ActivitiesSelectMenu", Application.loadedLevelName);
     }
 
     [Fact]

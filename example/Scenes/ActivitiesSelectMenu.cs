@@ -16,7 +16,7 @@ namespace Scenes
         {
             ActivityFrame.RegisterResources();
             Build.Atlas("Textures/Atlases/fill", ("fill", 4, 4));
-            Build.Atlas(ActivityFrame.Atlas, ("buttonactivity", 600, 400), ("buttonsave", 160, 160), ("buttonnew", 160, 160));
+            Build.Atlas(ActivityFrame.Atlas, ("buttonactivity", 600, 400));
         }
 
         public static void Create()
@@ -24,12 +24,7 @@ namespace Scenes
             var root = Build.UiRoot();
             root.gameObject.AddComponent<ActivitiesSelectMenu>();
 
-            var bar = ActivityFrame.TopBar(root.transform);
-            var home = ActivityFrame.LoadCommand(bar.transform, "MainMenu");
-            Build.Add<Veltevia.Activities.ActivitiesTopMenuBarController>(bar.gameObject, ("topMenuBar", bar), ("showBack", true),
-                ("homeBtn", ActivityFrame.Item(bar, "ButtonHome", home)), ("playAgainBtn", ActivityFrame.Item(bar, "ButtonPlayAgain", null)),
-                ("saveBtn", ActivityFrame.Item(bar, "ButtonSave", null)), ("newBtn", ActivityFrame.Item(bar, "ButtonNew", null)),
-                ("backBtn", ActivityFrame.Item(bar, "ButtonBack", null)));
+            ActivityFrame.MenuBar(root.transform, false);
 
             for (var i = 0; i < scenes.Length; i++)
             {

@@ -19,7 +19,7 @@ namespace Scenes
         public static void RegisterResources()
         {
             Build.Atlas(Atlas, ("topbar", 1536, 200), ("buttonhome", 160, 160), ("buttonleave", 160, 160), ("buttonback", 160, 160),
-                ("buttonplayagain", 160, 160), ("buttonhelp", 160, 160), ("buttonletter", 300, 300));
+                ("buttonplayagain", 160, 160), ("buttonhelp", 160, 160), ("buttonletter", 300, 300), ("buttonsave", 160, 160), ("buttonnew", 160, 160));
             Click = Click ?? Build.Clip("ButtonClick", 0.5f);
         }
 
@@ -67,6 +67,20 @@ namespace Scenes
         }
 
         /// <summary>
+        /// The activities' top bar with ActivitiesTopMenuBarController: home loads MainMenu, back
+        /// loads ActivitiesSelectMenu where back is set, new runs that command; the other items have none.
+        /// </summary>
+        public static TopMenuBar MenuBar(Transform parent, bool back, Command newCommand = null)
+        {
+            var bar = TopBar(parent);
+            Build.Add<Veltevia.Activities.ActivitiesTopMenuBarController>(bar.gameObject, ("topMenuBar", bar), ("showBack", true),
+                ("homeBtn", Item(bar, "ButtonHome", LoadCommand(bar.transform, "MainMenu"))), ("playAgainBtn", Item(bar, "ButtonPlayAgain", null)),
+                ("saveBtn", Item(bar, "ButtonSave", null)), ("newBtn", Item(bar, "ButtonNew", newCommand)),
+                ("backBtn", Item(bar, "ButtonBack", back ? LoadCommand(bar.transform, "ActivitiesSelectMenu") : null)));
+            return bar;
+        }
+
+        /// <summary>
         /// A bar button (sprite, collider, EventButton) bound to the command (or to none).
         /// </summary>
         public static MenuItem Item(TopMenuBar bar, string name, Command command)
@@ -78,10 +92,25 @@ namespace Scenes
         }
 
         /// <summary>
-        /// The picker: ActivitySelection with a "ThreeLetters" row of count ActivityButtons named
-        /// Letter0.., each labelled with its letter and given fields(i) (letter i by default).
+        /// Blank placeholder art for the picker buttons: Letters/{letter}/{path}/{name} for each letter.
         /// </summary>
-        public static ActivitySelection Picker(Transform parent, string resourcesPath, int count, Func<int, (string, object)[]> fields)
+        public static void Art(string path, params string[] names)
+        {
+            foreach (var letter in "BDF")
+            {
+                foreach (var name in names)
+                {
+                    EngineHost.RegisterResource(string.Format("Letters/{0}/{1}/{2}", letter, path, name), new Texture2D(240, 240) { name = letter + path + name });
+                }
+            }
+        }
+
+        /// <summary>
+        /// The picker: ActivitySelection with a "ThreeLetters" row of count ActivityButtons named
+        /// Letter0.., each with one TextureChange (an "Art" UI2DSprite and the name art(i)) and given
+        /// fields(i) (letter i by default).
+        /// </summary>
+        public static ActivitySelection Picker(Transform parent, string resourcesPath, int count, Func<int, string> art, Func<int, (string, object)[]> fields)
         {
             var go = Build.Object("ActivitySelection", parent);
             var three = Build.Object("ThreeLetters", go);
@@ -89,9 +118,10 @@ namespace Scenes
             for (var i = 0; i < count; i++)
             {
                 var sprite = Build.Sprite(three.transform, "Letter" + i, Build.Atlas(Atlas), "buttonletter", 300, 300, new Vector3((i - (count - 1) * 0.5f) * 400f, 0f, 0f), 20);
-                Build.Label(sprite.transform, "Label", Build.Font("Fonts/Billy Bold"), "BDF".Substring(i % 3, 1), 150, null, 21);
+                var texture = Build.Object("Art", sprite.transform).AddComponent<UI2DSprite>();
+                texture.depth = 21;
                 Build.Collider(sprite.gameObject, 300, 300);
-                Build.Add<ActivityButton>(sprite.gameObject, ("letter", i), ("textures", new TextureChange[0]));
+                Build.Add<ActivityButton>(sprite.gameObject, ("letter", i), ("textures", new[] { new TextureChange { texture = texture, name = art(i) } }));
                 Build.Set(sprite.GetComponent<ActivityButton>(), fields(i));
             }
 

@@ -19,6 +19,7 @@ namespace Scenes
         public static void RegisterResources()
         {
             ActivityFrame.RegisterResources();
+            ActivityFrame.Art("CardGame", "Icon", "IconMixed");
             var atlas = Build.Atlas(Atlas, ("cardfront", 300, 320), ("cardback", 300, 320), ("star", 100, 100), ("help", 1200, 600), ("welldone", 1000, 600));
             lower = Build.Atlas("Textures/Atlases/LowerLetters");
             upper = Build.Atlas("Textures/Atlases/UpperLetters");
@@ -75,10 +76,8 @@ namespace Scenes
                 ("lower", lower), ("upper", upper), ("effect1", effects[0]), ("effect2", effects[1]), ("Activity_GO", game), ("actCon", controller));
             Build.Add<UIButton>(help).onClick.Add(new EventDelegate(activity, "CloseAnimation"));
 
-            var picker = ActivityFrame.Picker(root.transform, "Letters/{0}/CardGame/GameData", 2,
+            var picker = ActivityFrame.Picker(root.transform, "Letters/{0}/CardGame/GameData", 2, i => i == 0 ? "Icon" : "IconMixed",
                 i => new (string, object)[] { ("letter", 0), ("path", "CardGame"), ("addition", i == 0 ? "GameData" : "GameDataMixed") });
-            picker.transform.Find("ThreeLetters/Letter1/Label").GetComponent<UILabel>().text = "Bb";
-            picker.transform.Find("ThreeLetters/Letter0/Label").GetComponent<UILabel>().text = "bb";
             ActivityFrame.Bar(controller, activity, picker, help.AddComponent<ActivateCommand>());
         }
     }

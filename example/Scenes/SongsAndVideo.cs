@@ -15,6 +15,7 @@ namespace Scenes
         public static void RegisterResources()
         {
             ActivityFrame.RegisterResources();
+            ActivityFrame.Art("SongsAndVideo", "Song", "Video");
             var atlas = Build.Atlas(Atlas, ("player", 1200, 500), ("bar", 1000, 40), ("thumb", 60, 60), ("play", 160, 160), ("pause", 160, 160));
             Build.Prefab("Player", go =>
             {
@@ -43,9 +44,9 @@ namespace Scenes
             var root = Build.UiRoot();
             var controller = ActivityFrame.MainCamera(root);
             var activity = Build.Add<SongAndVideo>(Build.Object("SongAndVideo", root.transform), ("actCon", controller));
-            var picker = ActivityFrame.Picker(root.transform, "{0}_song.wav", 4, i => new (string, object)[]
+            var picker = ActivityFrame.Picker(root.transform, "{0}_song.wav", 4, i => i < 3 ? "Song" : "Video", i => new (string, object)[]
             {
-                ("letter", i % 3), ("addPathandAdition", false), ("addition", i < 3 ? "_song.wav" : "_video.mp4"),
+                ("letter", i % 3), ("path", "SongsAndVideo"), ("addPathandAdition", false), ("addition", i < 3 ? "_song.wav" : "_video.mp4"),
             });
             var bar = ActivityFrame.Bar(controller, activity, picker, null);
             bar.gameObject.SetActive(false);

@@ -17,6 +17,7 @@ namespace Scenes
         public static void RegisterResources()
         {
             ActivityFrame.RegisterResources();
+            ActivityFrame.Art("Spots", "Icon");
             var atlas = Build.Atlas(Atlas, ("picture", 1300, 700), ("star", 100, 100), ("starempty", 100, 100), ("hooray", 800, 600), ("help", 1200, 600));
             star = Build.Prefab("Star", go =>
             {
@@ -83,7 +84,7 @@ namespace Scenes
             var activity = Build.Add<SpotControllerView>(view, ("spotController", spots), ("starPrefab", star), ("positioner", stars),
                 ("hooray", hooray), ("progressLabel", label), ("Activity_GO", game), ("actCon", controller));
 
-            var picker = ActivityFrame.Picker(root.transform, "Letters/{0}/Spots/GameData", 3, i => new (string, object)[] { ("path", "Spots") });
+            var picker = ActivityFrame.Picker(root.transform, "Letters/{0}/Spots/GameData", 3, i => "Icon", i => new (string, object)[] { ("path", "Spots") });
             var bar = ActivityFrame.Bar(controller, activity, picker, show);
             Build.Add<Veltevia.Maze.SpotTopMenuBarController>(bar.gameObject, ("topMenuBar", bar),
                 ("homeItem", Copy(controller, "homeBtn")), ("backItem", Copy(controller, "backBtn")), ("playAgainItem", Copy(controller, "playAgainBtn")));

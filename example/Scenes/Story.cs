@@ -186,6 +186,7 @@ namespace Scenes
             Build.Add<ComprehensionResultView>(result, ("answerStateViewPrefab", state), ("gridPositioner", Build.Add<GridPositioner>(result, ("size", new Vector2(600f, 150f)), ("columnCount", 0))));
             Build.Add<ComprehensionView>(view, ("questionViewPrefab", question), ("comprehensionResultView", result),
                 ("gridPositioner", Build.Add<GridPositioner>(view, ("size", new Vector2(1400f, 1800f)), ("columnCount", 1))));
+            view.AddComponent<GridPositionerAspectAdjuster>();
             Build.Add<ComprehensionPage>(go, ("comprehensionView", view));
         }
     }

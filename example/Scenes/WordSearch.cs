@@ -13,6 +13,7 @@ namespace Scenes
         public static void RegisterResources()
         {
             ActivityFrame.RegisterResources();
+            ActivityFrame.Art("WordSearch", "Icon");
             Build.Atlas("Shapes", ("shape1", 200, 200), ("shape3", 200, 200));
             var fill = Build.Atlas("Textures/Atlases/fill", ("fill", 4, 4), ("congratulation", 1000, 500));
             Build.Prefab("WordSearchEffect", go =>
@@ -34,7 +35,7 @@ namespace Scenes
             var view = Build.Object("WordSearch", root.transform);
             var game = Build.Object("Game", view);
             var activity = Build.Add<GameWordSearch>(view, ("settings", Resources.Load<TextAsset>("WordSearch")), ("Activity_GO", game), ("actCon", controller));
-            var picker = ActivityFrame.Picker(root.transform, "{0}", 3, i => new (string, object)[] { ("addPathandAdition", false), ("addition", string.Empty) });
+            var picker = ActivityFrame.Picker(root.transform, "{0}", 3, i => "Icon", i => new (string, object)[] { ("path", "WordSearch"), ("addPathandAdition", false), ("addition", string.Empty) });
             ActivityFrame.Bar(controller, activity, picker, null);
         }
     }

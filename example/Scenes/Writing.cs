@@ -7,7 +7,7 @@ using veltevia.Writing;
 namespace Scenes
 {
     /// <summary>
-    /// Letter tracing: eight tabs (two a letter), the letter parent, skip and play-again buttons,
+    /// Letter tracing: the activities' top bar (home and back), eight tabs (two a letter), the letter parent, skip and play-again buttons,
     /// the congratulation panel, WritingController drawing into the main camera's Drawing; each
     /// letter's Lower and Upper prefab is made by Letter from its strokes' control points.
     /// </summary>
@@ -26,6 +26,7 @@ namespace Scenes
 
         public static void RegisterResources()
         {
+            ActivityFrame.RegisterResources();
             var atlas = Build.Atlas(Atlas, ("trafaret", 600, 700), ("front", 600, 700), ("dot", 60, 60), ("back", 1536, 2048), ("skip", 200, 120), ("again", 300, 160), ("congrats", 900, 600));
             for (var i = 0; i < Strokes.GetLength(0); i++)
             {
@@ -84,7 +85,7 @@ namespace Scenes
             var tabs = new List<GameObject>();
             for (var i = 0; i < 8; i++)
             {
-                var tab = Build.Object("Tab" + i, root.transform, new Vector3(-630f + 180f * i, 900f, 0f));
+                var tab = Build.Object("Tab" + i, root.transform, new Vector3(-630f + 180f * i, 720f, 0f));
                 Build.Collider(tab, 160, 160);
                 Build.Object("Sprite", tab).AddComponent<UI2DSprite>().depth = 8;
                 tabs.Add(tab);
@@ -99,6 +100,7 @@ namespace Scenes
                 ("tabs", tabs), ("letterParent", Build.Object("Letter", root.transform).transform), ("writingController", writing),
                 ("skipButton", Button(root.transform, atlas, "Skip", "skip", new Vector3(600f, -900f, 0f), ui, "AnimationFinished")),
                 ("playAgainButton", again), ("congratsScreen", congrats));
+            ActivityFrame.MenuBar(root.transform, true);
         }
 
         private static GameObject Button(Transform parent, UIAtlas atlas, string name, string sprite, Vector3 position, WritingUIController ui, string method)

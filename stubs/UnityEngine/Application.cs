@@ -159,7 +159,22 @@ namespace UnityEngine
 
     public sealed partial class Handheld
     {
-        public static void PlayFullScreenMovie(string path) { Console.Out.WriteLine("PlayFullScreenMovie: " + path); }
+        static bool s_Playing;
+
+        /// <summary>The app is paused while the movie plays; no movie plays here, so it resumes on the next frame.</summary>
+        public static void PlayFullScreenMovie(string path)
+        {
+            Console.Out.WriteLine("PlayFullScreenMovie: " + path);
+            s_Playing = true;
+            EngineHost.SendToAll("OnApplicationPause", true);
+        }
+
+        internal static void EndMovie()
+        {
+            if (!s_Playing) return;
+            s_Playing = false;
+            EngineHost.SendToAll("OnApplicationPause", false);
+        }
 
         public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { PlayFullScreenMovie(path); }
     }

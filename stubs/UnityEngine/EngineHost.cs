@@ -38,6 +38,7 @@ namespace UnityEngine
         {
             World.Clear();
             Scenes.ClearPending();
+            Handheld.EndMovie();
             Application.SetLoaded(-1, "");
             Application.s_LogCallback = null;
             PlayerPrefs.DeleteAll();
@@ -94,6 +95,7 @@ namespace UnityEngine
             {
                 Time.Advance(FrameTime);
                 Input.NextFrame();
+                Handheld.EndMovie();
 
                 // Start also reaches what a Start made active or added, before this frame's Update.
                 bool started;
