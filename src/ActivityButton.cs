@@ -56,12 +56,11 @@ public class ActivityButton : MonoBehaviour {
         if(textures == null) {
             return;
         }
+        string letterAddition = addition + ("_" + Enumerable.ElementAtOrDefault(SceneManager.Instance.Letters, letter));
         foreach (var t in textures) {
 
             if(t.AtlasPArt != null) {
-                // Appends the letter on every atlas entry, so a second atlas entry gets the suffix
-                // twice.
-                addition = addition + ("_" + Enumerable.ElementAtOrDefault(SceneManager.Instance.Letters, letter)); 
+                addition = letterAddition; 
                 UIAtlas an = Resources.Load<UIAtlas>(String.Format("{0}/{1}", path, addition));
                 if(an != null) {
                     int oldWidth = t.AtlasPArt.width;

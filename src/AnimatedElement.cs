@@ -3,7 +3,7 @@ using System.Collections;
 
 /// <summary>
 /// Animates brush strokes through the Drawing component on the main camera: a spiralling ellipse
-/// around a label or point, or a horizontal underline.
+/// around a label or point, or a line struck through a label.
 /// </summary>
 public class AnimatedElement : MonoBehaviour {
 	
@@ -22,8 +22,7 @@ public class AnimatedElement : MonoBehaviour {
 		set{
 			labelToAnimate = value;
 			centerPos = UICamera.mainCamera.WorldToScreenPoint(labelToAnimate.transform.position);
-			// If this setter runs before Start, fluff is still 0, so halfSize collapses to zero.
-			halfSize = (labelToAnimate.printedSize / 2) * fluff;
+			halfSize = UICamera.mainCamera.WorldToScreenPoint(labelToAnimate.transform.TransformPoint(labelToAnimate.printedSize / 2)) - centerPos;
 		}
 	}
 	
@@ -67,7 +66,7 @@ public class AnimatedElement : MonoBehaviour {
 		
 		// The ellipse is padded by one average character width horizontally and 20% of the text
 		// height vertically. Empty label text divides by zero.
-		Vector3 extraSize = new Vector3((labelToAnimate.printedSize.x/labelToAnimate.text.Length)*fluff, 0.2f*labelToAnimate.printedSize.y*fluff, 0);
+		Vector3 extraSize = new Vector3((2*halfSize.x/labelToAnimate.text.Length), 0.4f*halfSize.y, 0);
 		Vector3 ellipeSize = halfSize + extraSize;
 		
 		

@@ -124,8 +124,8 @@ public class Drawing : MonoBehaviour
 		// The texture matches the screen in pixels. This lets touch positions and
 		// GL.LoadPixelMatrix coordinates be used directly as texture pixels.
 		renderTexture = new RenderTexture(Screen.width, Screen.height, 16, RenderTextureFormat.ARGB32);
-		renderTexture.Create();
 		renderTexture.useMipMap = false;
+		renderTexture.Create();
 		renderTexture.filterMode = FilterMode.Bilinear;
 		uirenderText.mainTexture = renderTexture;
 	}

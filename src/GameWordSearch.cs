@@ -385,7 +385,7 @@ public class GameWordSearch : Activity
             // spacing.
             lineWidth += i < meshWordsToSearch.Count ? meshWordsToSearch[i].Label.printedSize.x : 100;
         }
-        float wordInterval = (width - margin.xMin - margin.xMax - lineWidth - 200) / (wordsInCurrentLine - 1);
+        float wordInterval = wordsInCurrentLine > 1 ? (width - margin.xMin - margin.xMax - lineWidth - 200) / (wordsInCurrentLine - 1) : 0;
         float startX = (width - (wordsInCurrentLine - 1) * wordInterval - lineWidth) * 0.5f;
         float offsetWord = meshWordsToSearch[0].Label.width + wordInterval;
         int i2=0;
@@ -406,15 +406,14 @@ public class GameWordSearch : Activity
         {
             meshWordsToSearch[i2].Label.transform.localPosition = new Vector3(
                 startX + meshWordsToSearch[i2].Label.width * 0.5f + offsetWord, yPosition, -0.2f);
-            int index = i2 + wordsInCurrentLine;
-            if (index < wordsToSearch.Count)
+            for (int index = i2 + wordsInCurrentLine; index < wordsToSearch.Count; index += wordsInCurrentLine)
             {
                 // When a column's lower word is the very last slot of a full grid, it is centred
                 // under the word above it.
                 float xpos = meshWordsToSearch[i2].Label.transform.localPosition.x + ((index + 1 == linesCount * wordsInLine)
                     ? (meshWordsToSearch[i2].Label.width - meshWordsToSearch[index].Label.width) * 0.5f : 0);
                 meshWordsToSearch[index].Label.transform.localPosition = new Vector3(xpos,
-                    meshWordsToSearch[wordsInCurrentLine].Label.transform.localPosition.y, -0.2f);
+                    meshWordsToSearch[index - i2].Label.transform.localPosition.y, -0.2f);
             }
             offsetWord += meshWordsToSearch[i2].Label.width + wordInterval;
             i2++;

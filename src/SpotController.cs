@@ -51,7 +51,7 @@ public class SpotController : MonoBehaviour, ISpotController {
         get
         {
             // A pair counts as found by Spot1 alone, since either spot selects both.
-            return level.SpotPairs.Where(p => p != null && p.IsValid).Count(p => p.Spot1.IsSelected);
+            return level != null ? level.SpotPairs.Where(p => p != null && p.IsValid).Count(p => p.Spot1.IsSelected) : 0;
         }
     }
 
@@ -108,9 +108,7 @@ public class SpotController : MonoBehaviour, ISpotController {
 
         OnChanged();
 
-        // Compared with all pairs, null and invalid ones too, so a level with such a pair never
-        // reaches Win.
-        if (SelectedSpotCount == level.SpotPairs.Count())
+        if (SelectedSpotCount == level.SpotPairs.Count(p => p != null && p.IsValid))
         {
             Win();
         }

@@ -1,4 +1,5 @@
 // The tests' part: the activities menu, the activity frame and spot the difference, as the host builds them.
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -111,5 +112,39 @@ public class SpotsTests
         Assert.Null(TestHost.Find("Check"));
         Assert.Contains("painted 0", TestHost.Run("show DrawingTexture"));
         Assert.Empty(TestHost.Errors);
+    }
+
+    [Fact]
+    public void TwoAtlasPartsBothTakeTheLettersAtlasAndAMissingLevelCountsNoDifferences()
+    {
+        TestHost.Load("Spots");
+        var button = Build.Sprite(TestHost.Find("ThreeLetters").transform, "Parts", null, null, 300, 300);
+        Build.Collider(button.gameObject, 300, 300);
+        var atlas = Build.Atlas("Letters/B/Spots/GameData_B", ("top", 100, 100), ("bottom", 100, 100));
+        var parts = new[] { "top", "bottom" }.Select(n => new TextureChange { AtlasPArt = Build.Sprite(button.transform, n, null, null, 100, 100), name = n }).ToArray();
+        Build.Add<ActivityButton>(button.gameObject, ("path", "Spots"), ("textures", parts));
+
+        TestHost.Run("wait 0.1", "click Parts");
+
+        Assert.All(parts, p => Assert.Same(atlas, p.AtlasPArt.atlas));
+        Assert.Contains("[Warning] Failed to load resource 'Letters/B/Spots/GameData_B'", TestHost.Logs);
+        Assert.Equal("0/0 differences", TestHost.Find<UILabel>("Progress").text);
+        Assert.Empty(TestHost.Errors);
+    }
+
+    [Fact]
+    public void ALabelMarkedAtOnceIsCircledAroundItsText()
+    {
+        TestHost.Load("Spots");
+        TestHost.Run("wait 0.1", "click Letter0");
+        var mark = Build.Object("Mark", TestHost.Find("UI Root")).AddComponent<AnimatedElement>();
+        mark.BrushSizeEllipse = 10;
+        mark.ColorEllipse = Color.blue;
+        mark.LabelToAnimate = TestHost.Find<UILabel>("Progress");
+        mark.DrawEllipse();
+
+        TestHost.Run("wait 1.5");
+
+        Assert.True(Camera.main.GetComponent<Drawing>().GetTexture().GetPixels().Count(c => c == Color.blue) > 5000);
     }
 }

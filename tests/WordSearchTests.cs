@@ -64,6 +64,21 @@ public class WordSearchTests
     }
 
     [Fact]
+    public void WordsLineUpInColumnsOnEveryLineAndALoneWordStaysOnScreen()
+    {
+        const string grid = "B\t7\t5\tD1E8B2\t2A9FD6\tBATQWERUXBEDZKSLOPMNHYBOXCVJGFIRTUQ\t3\t";
+        Play(0, grid + "BAT BUS BED BOX BIG BEE BUG BAG\n");
+        TestHost.Run("wait 0.1");
+
+        Assert.Equal(Word("BUS").transform.localPosition.x, Word("BAG").transform.localPosition.x);
+        Assert.Equal(Word("BUG").transform.localPosition.y, Word("BAG").transform.localPosition.y);
+
+        Play(0, grid + "BAT\n");
+        TestHost.Run("wait 0.1");
+        Assert.InRange(Word("BAT").transform.localPosition.x, 0f, 1536f);
+    }
+
+    [Fact]
     public void DraggingRightOrDownOverAWordMarksItAndOtherRunsClear()
     {
         Play(0);

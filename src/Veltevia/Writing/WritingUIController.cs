@@ -237,13 +237,13 @@ namespace veltevia.Writing
                 letter = Instantiate(letter) as GameObject;
                 var data = letter.GetComponent<WritingData>();
                 letter.layer = letterParent.gameObject.layer;
-                // The letter color tints the active tab; line 696 resets it to white.
-                sprite.color = data.LetterColor;
                 letter.transform.parent = letterParent;
                 letter.transform.localPosition = Vector3.zero;
                 letter.transform.localScale = Vector3.one;
                 if (data != null)
                 {
+                    // The letter color tints the active tab; the next switch resets it to white.
+                    sprite.color = data.LetterColor;
                     writingController.SetData(data);
                     characterEffect = data.FrontSprite;
                 }
