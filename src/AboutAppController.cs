@@ -127,7 +127,7 @@ public class AboutAppController : MonoBehaviour {
 		}
 		// Moves the panel clip down by half the height difference between the two backgrounds and
 		// shrinks it by that difference so the taller background is not covered.
-		if(hills_9_16.activeSelf) {
+		if(hills_9_16 != null && hills_3_4 != null && hills_9_16.activeSelf) {
 			int diff = hills_9_16.GetComponent<UIWidget>().height - hills_3_4.GetComponent<UIWidget>().height;
 			panel.SetRect(0, diff / 2, 1500, content.transform.localPosition.y * 2 - diff);
 		} else {

@@ -82,6 +82,24 @@ public class AboutAppTests
         TestHost.Run("click Back", "wait 1");
         Assert.Equal("MainMenu", Application.loadedLevelName);
     }
+
+    [Fact]
+    public void WithoutTheTallBackgroundTheSectionsStillOpen()
+    {
+        TestHost.RegisterTestScene("AboutAppWithoutTallHills", () =>
+        {
+            Scenes.AboutAppScene.Create();
+            Build.Set(UnityEngine.Object.FindObjectOfType<AboutAppController>(), "hills_9_16", null);
+        });
+        TestHost.Reset();
+        Host.Start("AboutAppWithoutTallHills");
+
+        TestHost.Run("wait 0.5");
+        Tap("Privacy");
+        TestHost.Run("wait 0.6");
+        Assert.NotNull(TestHost.Find("line/AboutSection2(Clone)"));
+        Assert.Empty(TestHost.Errors);
+    }
 }
 
 public class MoreVelteviaersTests

@@ -248,6 +248,22 @@ public class MainMenuOverlayTests
     }
 
     [Fact]
+    public void TheConsoleKeepsNothingLoggedWhileItWasDisabled()
+    {
+        TestHost.Load("MainMenu");
+        var console = TestHost.Find<UnityLibrary.Debuging.ConsoleGui>("DebugOverlays");
+
+        console.enabled = false;
+        Debug.Log("line off");
+        console.enabled = true;
+        Debug.Log("line on");
+
+        var text = TestHost.Run("gui");
+        Assert.Contains("Log: line on", text);
+        Assert.DoesNotContain("line off", text);
+    }
+
+    [Fact]
     public void ReleaseBuildsDrawNoVersion()
     {
         TestHost.Load("MainMenu", release: true);

@@ -1,6 +1,7 @@
 // The tests' part: the StorySelect and Story scenes as the host builds them, driven by the host's commands.
 using System.Linq;
 using UnityEngine;
+using UnityLibrary.Effects;
 using Veltevia.Story;
 using Veltevia.UI;
 using Xunit;
@@ -225,6 +226,35 @@ public class StoryTests
         Assert.Equal(0f, sound.volume);
         TestHost.Run("focus on", "wait 1.1");
         Assert.Equal(1f, sound.volume);
+    }
+
+    [Fact]
+    public void ASourceSetBelowFullVolumeComesBackToItsLevelAfterFocusAndFadesUpToIt()
+    {
+        TestHost.Load("StorySelect");
+        var go = new GameObject("SoundController");
+        go.SetActive(false);
+        var sound = go.AddComponent<SoundController>().audio;
+        sound.volume = 0.8f;
+        go.SetActive(true);
+        Object.DontDestroyOnLoad(go);
+
+        TestHost.Run("focus off", "focus on", "wait 1.1");
+        Assert.Equal(0.8f, sound.volume);
+        TestHost.Run("click Cover0", "wait 3");
+        Assert.Equal("AmbientB0", sound.clip.name);
+        Assert.Equal(0.8f, sound.volume);
+    }
+
+    [Fact]
+    public void AButtonWhoseColliderIsOffCentreKeepsItsHeightPageAfterPage()
+    {
+        Open(0, "ReadByMyself");
+        var home = TestHost.Find<BoxCollider>("Home");
+        home.center = new Vector3(0f, -40f, 0f);
+
+        TestHost.Run("click Next", "wait 1.5", "click Next", "wait 1.5", "click Previous", "wait 1.5");
+        Assert.Equal(40f, home.transform.localPosition.y);
     }
 
     [Fact]

@@ -21,6 +21,7 @@ namespace UnityLibrary.Debuging
         private float barWidth = 0;
 
         private bool initialized = false;
+        private bool listening = false;
 
         private class Message
         {
@@ -130,12 +131,14 @@ namespace UnityLibrary.Debuging
             set
             {
                 // Skips repeat work once initialized; before that the callback must be set even
-                // when the value is unchanged.
-                if (this.enabled == value && initialized)
+                // when the value is unchanged. The callback's own state is compared, because Unity
+                // has already changed enabled when OnEnable or OnDisable runs.
+                if (listening == value && initialized)
                 {
                     return;
                 }
 
+                listening = value;
                 this.enabled = value;
                 if (this.enabled)
                 {
@@ -252,7 +255,7 @@ namespace UnityLibrary.Debuging
             }
 
             int top = this.barHeight;
-            barScrollVector = GUI.BeginScrollView(new Rect(border, this.top, viewportSize.x - 4, this.top + barHeight), barScrollVector, new Rect(0, 0, this.barHeight, this.barHeight));
+            barScrollVector = GUI.BeginScrollView(new Rect(border, this.top, viewportSize.x - 4, this.top + barHeight), barScrollVector, new Rect(0, 0, barWidth, this.barHeight));
             float left = 0;
             txtContent.text = "Enabled";
             float width = GUI.skin.toggle.CalcSize(txtContent).x;

@@ -22,9 +22,9 @@ namespace UnityLibrary.Effects
 		#endregion
 
 		/// <summary>
-		/// The target volume.
+		/// The target volume, as a fraction of the initial volume.
 		/// </summary>
-		private float volumeSp = -1;
+		private float volumeSp = 1;
 
 		/// <summary>
 		/// The sound component.
@@ -37,9 +37,14 @@ namespace UnityLibrary.Effects
 		private float initVolume;
 
 		/// <summary>
-		/// The current volume level.
+		/// The current volume level, as a fraction of the initial volume.
 		/// </summary>
 		private float currentVolume;
+
+		/// <summary>
+		/// The callback of the fade in progress, which a resume from pause passes on.
+		/// </summary>
+		private Action fadeCompleted;
 
 		/// <summary>
 		/// Flag meaning that application is paused.
@@ -59,7 +64,7 @@ namespace UnityLibrary.Effects
 				this.initVolume = this.audioSource.volume;
 			}
 
-			this.currentVolume = this.initVolume;
+			this.currentVolume = 1;
 		}
 		#endregion
 
@@ -98,6 +103,7 @@ namespace UnityLibrary.Effects
 				this.SetVolume(this.volumeSp);
 			}
 
+			this.fadeCompleted = null;
 			onComplited.SendEvent();
 		}
 
@@ -111,9 +117,9 @@ namespace UnityLibrary.Effects
 			if (this.audioSource != null)
 			{
 				// Volume is stored as a fraction of the starting volume: with a start of 0.8,
-				// value 0.5 gives 0.4.
-				this.currentVolume = this.initVolume * value;
-				this.audioSource.volume = this.currentVolume;
+				// value 0.5 gives the source 0.4.
+				this.currentVolume = value;
+				this.audioSource.volume = this.initVolume * value;
 			}
 		}
 
@@ -124,6 +130,7 @@ namespace UnityLibrary.Effects
 		{
 			value = Mathf.Clamp01(value);
 			this.volumeSp = value;
+			this.fadeCompleted = onCompleted;
 
 			// Stopping running fades keeps two coroutines from moving the volume in opposite
 			// directions; their completion callbacks are dropped.
@@ -203,14 +210,14 @@ namespace UnityLibrary.Effects
 			if (pause)
 			{
 				// Muting is immediate; on resume FadeSounds raises the volume back toward the last
-				// target.
+				// target and then runs the callback of the fade that was in progress.
 				this.audioSource.volume = 0;
 				this.currentVolume = 0;
 			}
 			else
 			{
 				this.StopAllCoroutines();
-				this.StartCoroutine(this.FadeSounds(null));
+				this.StartCoroutine(this.FadeSounds(this.fadeCompleted));
 			}
 
 			this.handlingPause = false;

@@ -114,8 +114,8 @@ namespace Veltevia.UI
             {
                 Vector3 lp = boxCollider.transform.localPosition;
                 // The collider centre is subtracted so the collider box, not the pivot, lands at x
-                // and at the original height.
-                boxCollider.transform.localPosition = new Vector3(-this.size.x / 2f + x + boxCollider.size.x / 2f - boxCollider.center.x, lp.y - boxCollider.center.y, lp.z);
+                // and on the row's centre line, however often this runs.
+                boxCollider.transform.localPosition = new Vector3(-this.size.x / 2f + x + boxCollider.size.x / 2f - boxCollider.center.x, -boxCollider.center.y, lp.z);
                 x += p + boxCollider.size.x;
             }
         }
