@@ -56,7 +56,7 @@ public class ParentalGate : MonoBehaviourSingletone<ParentalGate>
 
         this.Check("question", question, LogType.Warning);
         this.Check("answer", answer, LogType.Warning);
-        this.Check("digits", digits.Any() || digits.Any(d => d == null), LogType.Warning);
+        this.Check("digits", digits.Any() && !digits.Any(d => d == null), LogType.Warning);
         this.Check("tweener", tweener, LogType.Warning);
 
         // The gate stays hidden until Show is called.

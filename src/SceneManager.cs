@@ -469,7 +469,7 @@ public class SceneManager : MonoBehaviourSingletone<SceneManager>, IEventReporte
     }
 
     /// <summary>
-    /// The stage name uses the clamped index, so an index past the end gives an empty letter.
+    /// The stage name uses the clamped index, so an index past the end gives the last letter.
     /// </summary>
     public void StartNewStage(int letterIndex, string newLevelName = null)
     {
@@ -477,7 +477,7 @@ public class SceneManager : MonoBehaviourSingletone<SceneManager>, IEventReporte
 
         var levelName = newLevelName ?? Application.loadedLevelName;
 
-        var stageName = GenerateStageName(Letter(letterIndex), levelName);
+        var stageName = GenerateStageName(Letter(CurrentLetterIndex), levelName);
 
         MonoBehaviourSingletone<AnalyticsManager>.Instance.LogStagePlaying(stageName);
     }
