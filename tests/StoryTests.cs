@@ -1,7 +1,9 @@
 // The tests' part: the StorySelect and Story scenes as the host builds them, driven by the host's commands.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Veltevia.Story;
+using Veltevia.Story.Comprehension;
 using Veltevia.UI;
 using Xunit;
 
@@ -98,6 +100,16 @@ public class StoryTests
         TestHost.Run("wait 5");
         Assert.Equal(2, pages.CurrentPageIndex);
         Assert.True(SceneManager.Instance.ScreenSleep);
+    }
+
+    [Fact]
+    public void AutoplayGoesOnPastATextBoxWithoutNarration()
+    {
+        var pages = Open();
+        TestHost.Find("Book").transform.Find("Page1(Clone)/Text").GetComponent<AudioSource>().clip = null;
+
+        TestHost.Run("click AutoPlay", "wait 6.5");
+        Assert.Equal(2, pages.CurrentPageIndex);
     }
 
     [Fact]
@@ -296,6 +308,26 @@ public class ComprehensionTests
         Assert.Contains("#0000FF", TestHost.Run("show Paint"));
         Assert.Contains("collider off", TestHost.Run("show AnswerView(Clone)#2"));
         Assert.Contains("has its collider off", TestHost.Run("click AnswerView(Clone)#2"));
+    }
+
+    [Fact]
+    public void AnEmptyOrRepeatedAnswerBeforeTheRightOneLeavesItRight()
+    {
+        var quiz = Build.New<ComprehensionData>();
+        Build.Item(quiz, "questions", ("question", "Who woke up early?"), ("answers", new List<string> { "a bird", "", "a bird", "Bella the bear" }), ("correctAnswerIndex", 3));
+        EngineHost.RegisterResource("Letters/B/Quiz", quiz);
+        try
+        {
+            OpenQuiz();
+            TestHost.Run("click AnswerView(Clone)#1", "wait 0.2");
+        }
+        finally
+        {
+            EngineHost.RegisterResource("Letters/B/Quiz", null);
+        }
+
+        Assert.Equal(new[] { "a bird", "Bella the bear" }, Texts("AnswerView(Clone)/Answer"));
+        Assert.Contains("[Log] Analytics: stage completed", TestHost.Logs);
     }
 
     [Fact]

@@ -253,6 +253,7 @@ namespace Veltevia.Story
 		public void SetPagePathList(List<string> pathList)
 		{
 			pagePaths.Clear();
+			pages.Clear();
 			foreach(var path in pathList)
 			{
 				if(string.IsNullOrEmpty(path) == false)

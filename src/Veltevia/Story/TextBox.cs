@@ -66,6 +66,8 @@ namespace Veltevia.Story
                 StartCoroutine(DelayedStop(dur));
             }
             else {
+                // A frame later, so that listeners hear Playing (sent as Play returns) before Stopped.
+                yield return null;
                 Stop();
             }
         }

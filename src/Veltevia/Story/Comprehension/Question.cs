@@ -30,11 +30,11 @@ namespace Veltevia.Story.Comprehension
                 this.text = text;
             }
 
-            // The index is checked against the raw list, before empty and duplicate answers are
-            // removed, so after that removal it may point to a different answer.
+            // The index is checked against the raw list, then moved to where its answer stands once
+            // empty and duplicate answers are removed; an empty correct answer leaves it invalid.
             if (correctAnswerIndex >= 0 && correctAnswerIndex < answers.Count())
             {
-                this.correctAnswerIndex = correctAnswerIndex;
+                this.correctAnswerIndex = this.answers.FindIndex(a => a.Text == answers.ElementAt(correctAnswerIndex));
             }
 
             if (!this.answers.Any())

@@ -118,15 +118,16 @@ namespace Veltevia.Story.Comprehension.Ui
 					continue;
 				}
 
-				if (index >= this.views.Count())
+				while (index >= this.views.Count())
 				{
-					// A view is only instantiated when the pool is shorter than the question list,
-					// so repeated Show calls never grow the pool past the largest question count
-					// seen.
+					// Views are only instantiated, hidden, until the pool reaches this slot (slots of
+					// null questions before it too), so repeated Show calls never grow the pool past
+					// the largest question count seen.
 					QuestionView instance = Object.Instantiate(this.questionViewPrefab) as QuestionView;
 
 					instance.transform.parent = (this.gridPositioner != null) ? this.gridPositioner.transform : this.transform;
 					instance.transform.ResetLocal();
+					instance.Hide();
 
 					this.views.Add(instance);
 				}
