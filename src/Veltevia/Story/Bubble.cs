@@ -34,8 +34,8 @@ namespace Veltevia.Story
             // The bubble starts hidden; the tweens grow it from zero.
             transform.localScale = Vector3.zero;
 
-            // Starts at 1, so the first extra tweener's object keeps its scale.
-            for(int i=1; i < tweeners.Count; i++) {
+            // Each extra tweener's object starts hidden too, until its tween grows it.
+            for(int i=0; i < tweeners.Count; i++) {
                 var tweener = tweeners[i];
                 if (tweener != null)
                     tweener.transform.localScale = Vector3.zero;

@@ -109,8 +109,8 @@ namespace Veltevia.Story
 			pageMaterial.SetFloat("_Edge", forward ? progress : 1 - progress);
 			if(pageBend != null)
 			{		
-				// Forward moves the bend from the right edge to the left while it shrinks to zero
-				// width; backward reverses it.
+				// PageController passes forward for a turn back: it moves the bend from the left edge
+				// to the right while it shrinks to zero width; a turn to the next page reverses it.
 				var nextPosX = Mathf.Lerp(defXPos, nextXPos , forward ? 1 - progress : progress);
 				pageBend.localPosition = new Vector3(nextPosX, pageBend.localPosition.y, pageBend.localPosition.z);
 				pageBend.localScale = new Vector3(firstScale * (forward ? 1 - progress : progress), pageBend.localScale.y, pageBend.localScale.z);

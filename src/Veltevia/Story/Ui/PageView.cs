@@ -88,9 +88,13 @@ namespace Veltevia.Story.Ui
 					icon.SetSprite(string.Format(spriteNameTemplate, Target.PageIndex), defaultIcon);
 				}
 				
-				if (border != null)
+				if (label != null)
 				{
 					label.SetLabel(string.Format(pageTemplate, Target.PageIndex, Target.PageCount));
+				}
+
+				if (border != null)
+				{
 					// The border marks the thumbnail of the current page.
 					border.gameObject.SetActive(Target.IsActive);
 				}

@@ -78,6 +78,11 @@ namespace Veltevia.Story.Comprehension.Ui
 				}
 			}
 
+			if (this.comprehensionResultView != null)
+			{
+				this.comprehensionResultView.Hide();
+			}
+
 			base.Hide();
 		}
 
