@@ -145,6 +145,6 @@ public class SpotsTests
 
         TestHost.Run("wait 1.5");
 
-        Assert.True(Camera.main.GetComponent<Drawing>().GetTexture().GetPixels().Count(c => c == Color.blue) > 5000);
+        Assert.True(DrawingTests.Painted(Color.blue) > 5000);
     }
 }

@@ -5,7 +5,7 @@ using Xunit;
 
 public class DrawingTests
 {
-    private static int Painted(Color colour)
+    internal static int Painted(Color colour)
     {
         return Camera.main.GetComponent<Drawing>().GetTexture().GetPixels().Count(c => c == colour);
     }
